@@ -1,0 +1,1 @@
+// Placeholder until the engine stand-in lands.
