@@ -113,7 +113,7 @@ namespace UnityEngine
 				float lo = Mathf.Min(t0, t1), hi = Mathf.Max(t0, t1);
 				foreach (AnimationEvent e in s.clip.events ?? new AnimationEvent[0])
 				{
-					if (e.time >= lo && (e.time < hi || end && e.time <= hi)) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+					if (e.time >= lo && (e.time < hi || end && e.time <= hi)) gameObject.SendMessage(e.functionName);
 				}
 				if (end)
 				{

@@ -18,7 +18,7 @@ namespace UnityEngine
 		// World length of a local axis of this collider's transform.
 		internal float Scale(Vector3 axis) => (transform.TransformPoint(center + axis) - transform.TransformPoint(center)).magnitude;
 
-		internal float MaxScale => Mathf.Max(Scale(Physics.X), Mathf.Max(Scale(Vector3.up), Scale(Vector3.forward)));
+		internal float MaxScale => Mathf.Max(Scale(Vector3.right), Mathf.Max(Scale(Vector3.up), Scale(Vector3.forward)));
 
 		internal Rigidbody Body
 		{
@@ -37,8 +37,8 @@ namespace UnityEngine
 		internal static Vector3 Capsule(Vector3 a, Vector3 b, float r, Vector3 p)
 		{
 			Vector3 ab = b - a;
-			float len = Physics.Dot(ab, ab);
-			Vector3 q = len > 0 ? a + ab * Mathf.Clamp(Physics.Dot(p - a, ab) / len, 0f, 1f) : a;
+			float len = Vector3.Dot(ab, ab);
+			Vector3 q = len > 0 ? a + ab * Mathf.Clamp(Vector3.Dot(p - a, ab) / len, 0f, 1f) : a;
 			Vector3 d = p - q;
 			float m = d.magnitude;
 			return m <= r ? p : q + d * (r / m);
@@ -72,7 +72,7 @@ namespace UnityEngine
 			return Capsule(c - dir, c + dir, r, p);
 		}
 
-		Vector3 Axis => direction == 0 ? Physics.X : direction == 1 ? Vector3.up : Vector3.forward;
+		Vector3 Axis => direction == 0 ? Vector3.right : direction == 1 ? Vector3.up : Vector3.forward;
 
 		internal override float Extent => Mathf.Max(height * 0.5f * Scale(Axis), radius * MaxScale);
 	}

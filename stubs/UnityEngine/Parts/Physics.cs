@@ -35,13 +35,10 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		internal static readonly Vector3 X = new Vector3(1, 0, 0);
 		const int DefaultRaycastLayers = ~4;
 		static readonly int[] ignoredLayers = new int[32];
 		static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-
-		internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
 		{
@@ -141,7 +138,7 @@ namespace UnityEngine
 					hit = new RaycastHit { collider = c, point = q, normal = (b - c.Closest(b)).normalized };
 					return true;
 				}
-				if (Dot(q - p, d) <= 0f) return false;
+				if (Vector3.Dot(q - p, d) <= 0f) return false;
 				t += gap;
 			}
 			return false;
@@ -199,9 +196,9 @@ namespace UnityEngine
 
 		static void Send(Collider c, string message, Collider other)
 		{
-			c.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			c.gameObject.SendMessage(message, other);
 			Rigidbody rb = c.Body;
-			if (rb && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			if (rb && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(message, other);
 		}
 	}
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		[SerializeField] Material m_Material;
-		bool instanced;
+		[NonSerialized] bool instanced;
 
 		// The first read makes this renderer's own copy of its material.
 		public Material material
