@@ -1,0 +1,141 @@
+// Field reflection shared by Instantiate and Resources.Load (stand-in for Unity's serializer).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	internal static class Serial
+	{
+		static readonly Assembly Own = typeof(Object).Assembly;
+		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
+		static Dictionary<string, Type> types;
+		static int asmCount;
+
+		internal static FieldInfo[] Fields(Type t)
+		{
+			if (fields.TryGetValue(t, out var r)) return r;
+			var l = new List<FieldInfo>();
+			for (Type k = t; k != null; k = k.BaseType)
+				l.AddRange(k.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
+			return fields[t] = l.ToArray();
+		}
+
+		// Unity's rule: public or [SerializeField], not [NonSerialized].
+		internal static bool Saved(FieldInfo f) => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+
+		internal static object New(Type t) =>
+			t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+
+		internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+
+		// A [Serializable] class of the game or a stand-in (not an engine object, not a System type).
+		internal static bool Plain(Type t) =>
+			t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Object).IsAssignableFrom(t)
+			&& !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+
+		// Instantiate's copy: stand-in fields all (but [NonSerialized]), game fields as Unity serializes them.
+		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		{
+			foreach (var f in Fields(from.GetType()))
+				if (!f.IsNotSerialized && (f.DeclaringType.Assembly == Own || Saved(f)) && Copy(f.GetValue(from), map, out object v))
+					f.SetValue(to, v);
+		}
+
+		static bool Copy(object v, Dictionary<Object, Object> map, out object r)
+		{
+			r = v;
+			if (v == null || v is string || v.GetType().IsValueType) return true;
+			if (v is Object o)
+			{
+				if (map.TryGetValue(o, out Object m)) r = m;
+				return true;
+			}
+			Type t = v.GetType();
+			if (v is Array a)
+			{
+				var n = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++)
+				{
+					Copy(a.GetValue(i), map, out object e);
+					n.SetValue(e, i);
+				}
+				r = n;
+				return true;
+			}
+			if (IsList(t))
+			{
+				var n = (IList)New(t);
+				foreach (object x in (IList)v)
+				{
+					Copy(x, map, out object e);
+					n.Add(e);
+				}
+				r = n;
+				return true;
+			}
+			if (!Plain(t)) return false;
+			r = New(t);
+			CopyFields(v, r, map);
+			return true;
+		}
+
+		// Unity never leaves serialized strings, lists, arrays or [Serializable] classes null; with a loader,
+		// unset engine-object references get blank placeholders too.
+		internal static void Defaults(object o, Loader ld, GameObject owner, int depth)
+		{
+			if (depth > 6) return;
+			foreach (var f in Fields(o.GetType()))
+			{
+				if (!Saved(f) || f.IsInitOnly) continue;
+				Type t = f.FieldType;
+				object v = f.GetValue(o);
+				if (v == null)
+				{
+					if (t == typeof(string)) v = "";
+					else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+					else if (IsList(t) || Plain(t)) v = New(t);
+					else if (ld != null && typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !ld.nulls.Contains((o, f.Name)))
+						v = ld.Placeholder(t, f.Name, owner, depth);
+					if (v != null) f.SetValue(o, v);
+				}
+				if (v != null && Plain(v.GetType())) Defaults(v, ld, owner, depth + 1);
+				else if (v is IList l && !(v is Array && t.GetElementType().IsValueType))
+					foreach (object e in l)
+						if (e != null && Plain(e.GetType())) Defaults(e, ld, owner, depth + 1);
+			}
+		}
+
+		// Resolves a simple or full type name among the loaded engine-object types (game types win on clashes).
+		internal static Type FindType(string name)
+		{
+			for (int tries = 0; tries < 2; tries++)
+			{
+				Assembly[] asms = AppDomain.CurrentDomain.GetAssemblies();
+				if (types == null || asms.Length != asmCount)
+				{
+					types = new Dictionary<string, Type>();
+					asmCount = asms.Length;
+					foreach (var a in asms)
+					{
+						Type[] ts;
+						try { ts = a.GetTypes(); }
+						catch (ReflectionTypeLoadException e) { ts = e.Types; }
+						foreach (var t in ts)
+						{
+							if (t == null || !typeof(Object).IsAssignableFrom(t)) continue;
+							types[t.FullName.Replace('+', '.')] = t;
+							if (a != Own || !types.ContainsKey(t.Name)) types[t.Name] = t;
+						}
+					}
+				}
+				if (types.TryGetValue(name, out Type r)) return r;
+				try { Assembly.Load(new AssemblyName("Game")); } catch (Exception) { return null; }
+			}
+			return null;
+		}
+	}
+}
