@@ -224,21 +224,18 @@ namespace UnityEngine
 			return ev;
 		}
 
-		// A blank stand-in for a reference the data leaves unset.
+		// A blank stand-in for a reference the data leaves unset (its own references stay unset).
 		internal Object Placeholder(Type t, string name, GameObject owner, int depth)
 		{
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				var g = new GameObject(name);
 				if (owner != null) g.transform.Attach(owner.transform);
-				if (t == typeof(GameObject)) return g;
-				Component c = g.Add(t);
-				Serial.Defaults(c, this, g, depth + 1);
-				return c;
+				return t == typeof(GameObject) ? g : g.Add(t);
 			}
 			var o = (Object)Serial.New(t);
 			o.name = name;
-			Serial.Defaults(o, this, null, depth + 1);
+			Serial.Defaults(o, null, null, depth + 1);
 			return o;
 		}
 	}

@@ -24,7 +24,7 @@ namespace UnityEngine
 		}
 
 		// Unity's rule: public or [SerializeField], not [NonSerialized].
-		internal static bool Saved(FieldInfo f) => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+		internal static bool Saved(FieldInfo f) => !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
 		internal static object New(Type t) =>
 			t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
@@ -34,14 +34,14 @@ namespace UnityEngine
 
 		// A [Serializable] class of the game or a stand-in (not an engine object, not a System type).
 		internal static bool Plain(Type t) =>
-			t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Object).IsAssignableFrom(t)
+			t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
 			&& !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 
 		// Instantiate's copy: stand-in fields all (but [NonSerialized]), game fields as Unity serializes them.
 		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
 			foreach (var f in Fields(from.GetType()))
-				if (!f.IsNotSerialized && (f.DeclaringType.Assembly == Own || Saved(f)) && Copy(f.GetValue(from), map, out object v))
+				if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.DeclaringType.Assembly == Own || Saved(f)) && Copy(f.GetValue(from), map, out object v))
 					f.SetValue(to, v);
 		}
 
