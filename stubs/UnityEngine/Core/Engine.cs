@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal static readonly List<Component> live = new List<Component>();
 		internal static readonly List<Object> doomed = new List<Object>();
 		static readonly List<Coroutine> cos = new List<Coroutine>();
-		static readonly Dictionary<(Type, string), MethodInfo> msgs = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string), (MethodInfo mi, int n)> msgs = new Dictionary<(Type, string), (MethodInfo, int)>();
 		internal static int hold, loading;
 		internal static AsyncOperation pendingScene;
 		internal static string sceneName = "";
@@ -167,15 +167,15 @@ namespace UnityEngine
 		internal static void Call(Component c, string name, object arg = null)
 		{
 			Type t = c.GetType();
-			if (!msgs.TryGetValue((t, name), out MethodInfo m))
+			if (!msgs.TryGetValue((t, name), out var m))
 			{
-				for (Type k = t; k != null && m == null; k = k.BaseType)
+				for (Type k = t; k != null && m.mi == null; k = k.BaseType)
 					foreach (var mi in k.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-						if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; break; }
+						if (mi.Name == name && mi.GetParameters().Length <= 1) { m = (mi, mi.GetParameters().Length); break; }
 				msgs[(t, name)] = m;
 			}
-			if (m == null) return;
-			try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+			if (m.mi == null) return;
+			try { m.mi.Invoke(c, m.n == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 		}
 

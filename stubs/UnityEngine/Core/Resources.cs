@@ -77,8 +77,8 @@ namespace UnityEngine
 			if (j.TryGetProperty("components", out v))
 				foreach (var p in v.EnumerateObject())
 				{
-					Type t = Serial.FindType(p.Name);
-					if (t == null || !typeof(Component).IsAssignableFrom(t))
+					Type t = Serial.FindType(p.Name, typeof(Component));
+					if (t == null)
 					{
 						Debug.LogError(path + ": unknown component type " + p.Name);
 						continue;
@@ -100,6 +100,7 @@ namespace UnityEngine
 			Type t = o.GetType();
 			foreach (var p in j.EnumerateObject())
 			{
+				if (p.Name == "$type") continue;
 				FieldInfo f = Array.Find(Serial.Fields(t), x => x.Name == p.Name);
 				if (f != null)
 				{
@@ -161,6 +162,11 @@ namespace UnityEngine
 				MethodInfo m = t.GetMethod("op_Implicit", new[] { typeof(int) });
 				if (m != null) return m.Invoke(null, new object[] { e.GetInt32() });
 			}
+			if (e.ValueKind == JsonValueKind.Object && e.TryGetProperty("$type", out var tn))
+			{
+				t = Serial.FindType(tn.GetString(), t) ?? t;
+				cur = t.IsInstanceOfType(cur) ? cur : null;
+			}
 			if (e.ValueKind == JsonValueKind.Object && !t.IsAbstract)
 			{
 				object o = cur ?? Serial.New(t);
@@ -210,7 +216,7 @@ namespace UnityEngine
 			foreach (var c in e.EnumerateArray())
 			{
 				string tn = Str(c, "type") ?? "GameObject";
-				Type ct = tn == "GameObject" ? typeof(GameObject) : Serial.FindType(tn);
+				Type ct = tn == "GameObject" ? typeof(GameObject) : Serial.FindType(tn, typeof(Component));
 				var pc = new PersistentCall { method = Str(c, "method"), target = Ref(Str(c, "target") ?? "#", ct ?? typeof(GameObject)) };
 				if (c.TryGetProperty("arg", out var a))
 				{

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		static readonly Assembly Own = typeof(Object).Assembly;
 		static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
-		static Dictionary<string, Type> types;
+		static Dictionary<string, List<Type>> types;
 		static int asmCount;
 
 		internal static FieldInfo[] Fields(Type t)
@@ -109,30 +109,37 @@ namespace UnityEngine
 			}
 		}
 
-		// Resolves a simple or full type name among the loaded engine-object types (game types win on clashes).
-		internal static Type FindType(string name)
+		// Resolves a simple or full type name to a loaded type assignable to baseType (game types win on clashes).
+		internal static Type FindType(string name, Type baseType)
 		{
 			for (int tries = 0; tries < 2; tries++)
 			{
 				Assembly[] asms = AppDomain.CurrentDomain.GetAssemblies();
 				if (types == null || asms.Length != asmCount)
 				{
-					types = new Dictionary<string, Type>();
+					types = new Dictionary<string, List<Type>>();
 					asmCount = asms.Length;
 					foreach (var a in asms)
 					{
+						string an = a.GetName().Name;
+						if (a.IsDynamic || an.StartsWith("System") || an.StartsWith("Microsoft") || an == "netstandard") continue;
 						Type[] ts;
 						try { ts = a.GetTypes(); }
 						catch (ReflectionTypeLoadException e) { ts = e.Types; }
 						foreach (var t in ts)
-						{
-							if (t == null || !typeof(Object).IsAssignableFrom(t)) continue;
-							types[t.FullName.Replace('+', '.')] = t;
-							if (a != Own || !types.ContainsKey(t.Name)) types[t.Name] = t;
-						}
+							if (t != null)
+								foreach (string n in new[] { t.Name, t.FullName.Replace('+', '.') })
+								{
+									if (!types.TryGetValue(n, out var l)) types[n] = l = new List<Type>();
+									l.Add(t);
+								}
 					}
 				}
-				if (types.TryGetValue(name, out Type r)) return r;
+				Type best = null;
+				if (types.TryGetValue(name, out var found))
+					foreach (var t in found)
+						if (baseType.IsAssignableFrom(t) && (best == null || best.Assembly == Own)) best = t;
+				if (best != null) return best;
 				try { Assembly.Load(new AssemblyName("Game")); } catch (Exception) { return null; }
 			}
 			return null;
