@@ -18,6 +18,7 @@ namespace UnityEngine
 		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 	}
 

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
@@ -100,10 +102,20 @@ namespace UnityEngine
 			foreach (var k in g.transform.kids) Collect(k.gameObject, l, all);
 		}
 
+		public T[] GetComponents<T>()
+		{
+			var l = new List<T>();
+			foreach (var c in comps) if (c is T t) l.Add(t);
+			return l.ToArray();
+		}
+
+		// Calls the named method (any access, base classes included) on every component; no receiver is fine.
 		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (var c in comps.ToArray()) Engine.Call(c, methodName, value);
 		}
+		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => SendMessage(methodName, value);
 
 		public static GameObject Find(string name)
 		{
