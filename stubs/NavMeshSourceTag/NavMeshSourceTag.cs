@@ -1,0 +1,6 @@
+// Stand-in for the NavMeshComponents sample's NavMeshSourceTag (a marker on navigation meshes).
+using UnityEngine;
+
+public class NavMeshSourceTag : MonoBehaviour
+{
+}
