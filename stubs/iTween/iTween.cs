@@ -70,7 +70,7 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 		if (_args["oncomplete"] is string method)
 		{
-			gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage(method);
 		}
 	}
 }
