@@ -28,6 +28,8 @@ namespace MoreMountains.Feedbacks
 	}
 }
 
+// Only imported by the callers; a namespace must hold a type to be seen from another assembly.
 namespace MoreMountains.Tools
 {
+	internal static class Namespace { }
 }
