@@ -193,7 +193,7 @@ namespace UnityEngine
 			return co;
 		}
 
-		static bool Ready(Coroutine co) => co.wait switch
+		static bool Ready(Coroutine co) => Time.frameCount > co.frame && co.wait switch
 		{
 			WaitForSeconds _ => Time.t >= co.until - 1e-6,
 			AsyncOperation op => op.isDone,
@@ -207,6 +207,7 @@ namespace UnityEngine
 			{
 				if (!co.routine.MoveNext()) { co.done = true; return; }
 				co.wait = co.routine.Current;
+				co.frame = Time.frameCount;
 				if (co.wait is WaitForSeconds w) co.until = Time.t + w.seconds;
 			}
 			catch (Exception e)

@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal object wait;
 		internal double until;
+		internal int frame;
 		internal bool done;
 	}
 
