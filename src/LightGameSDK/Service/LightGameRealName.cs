@@ -10,7 +10,7 @@ namespace LightGameSDK.Service
     /// </summary>
     public class LightGameRealName : MonoBehaviour
     {
-        LGAbsRealName _realName;
+        LGAbsRealName _realName = new LGAbsRealName();
 
         void Awake()
         {

@@ -1,0 +1,124 @@
+// The player's taps: one command a line (see README).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Commands
+{
+	/// <summary>
+	/// Runs one command; false on quit.
+	/// </summary>
+	public static bool Run(string line, TextWriter output)
+	{
+		var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		var rest = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "call":
+				Call(rest, output);
+				Engine.Step();
+				break;
+			case "wait":
+				Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+				break;
+			case "show":
+				Show(output);
+				break;
+			case "scene":
+				SceneManager.LoadScene(rest);
+				Engine.Step();
+				break;
+			case "quit":
+				return false;
+			default:
+				output.WriteLine("unknown command: " + words[0]);
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Invokes a public method on the first active instance of a type, as a button's click does.
+	/// </summary>
+	public static object Call(string text, TextWriter output)
+	{
+		var parts = text.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		var dot = parts[0].LastIndexOf('.');
+		var typeName = parts[0].Substring(0, dot);
+		var methodName = parts[0].Substring(dot + 1);
+		var args = parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+		var target = Engine.FindAll<Component>().FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
+		if (target == null)
+		{
+			output.WriteLine("no active " + typeName);
+			return null;
+		}
+		var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+		if (method == null)
+		{
+			output.WriteLine("no public " + typeName + "." + methodName + " taking " + args.Length + " arguments");
+			return null;
+		}
+		var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+		return method.Invoke(target, values);
+	}
+
+	static object Convert(string text, Type type)
+	{
+		if (type.IsEnum)
+		{
+			return Enum.Parse(type, text);
+		}
+		if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
+		{
+			var found = Engine.FindAll<Component>().FirstOrDefault(c => c.gameObject.name == text);
+			return found == null ? null : type == typeof(GameObject) ? found.gameObject : found.GetComponent(type);
+		}
+		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// Prints the text of every active Text and TextMeshProUGUI with its object path.
+	/// </summary>
+	public static void Show(TextWriter output)
+	{
+		foreach (var text in Engine.FindAll<UnityEngine.UI.Text>())
+		{
+			Print(text, text.text, output);
+		}
+		foreach (var text in Engine.FindAll<TMPro.TMP_Text>())
+		{
+			Print(text, text.text, output);
+		}
+	}
+
+	/// <summary>
+	/// A text under a disabled canvas is not on screen.
+	/// </summary>
+	static void Print(Component text, string value, TextWriter output)
+	{
+		for (var t = text.transform; t != null; t = t.parent)
+		{
+			var canvas = t.GetComponent<Canvas>();
+			if (canvas != null && !canvas.enabled)
+			{
+				return;
+			}
+		}
+		output.WriteLine(PathOf(text.transform) + ": " + value);
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}

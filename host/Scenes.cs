@@ -1,0 +1,33 @@
+// The scene table: each scene name the code loads, and the views in src/Resources that make it up.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	public const string First = "Loading";
+
+	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
+	{
+		{ "Loading", new[] { "Scenes/Loading" } },
+	};
+
+	public static void Install()
+	{
+		Engine.SceneBuilder = Build;
+	}
+
+	static bool Build(string name)
+	{
+		if (!Table.TryGetValue(name, out var views))
+		{
+			Console.WriteLine("scene " + name + " is not in the host's table");
+			return false;
+		}
+		foreach (var view in views)
+		{
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>(view));
+		}
+		return true;
+	}
+}

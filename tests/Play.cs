@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the host does, each test with its own persistentDataPath, and records the
+/// scenes the code asks for.
+/// </summary>
+static class Play
+{
+	public static readonly List<string> AskedScenes = new List<string>();
+
+	public static void Start(string scene = Scenes.First, Action beforeScene = null)
+	{
+		Engine.Reset(Path.Combine(Path.GetTempPath(), "tankgame-tests", Guid.NewGuid().ToString("N")));
+		ResetStatics(typeof(LoadingSceneBegin).Assembly);
+		beforeScene?.Invoke();
+		Scenes.Install();
+		var build = Engine.SceneBuilder;
+		AskedScenes.Clear();
+		Engine.SceneBuilder = name =>
+		{
+			AskedScenes.Add(name);
+			return build(name);
+		};
+		Engine.RunStartupMethods(typeof(LoadingSceneBegin).Assembly);
+		if (scene != null)
+		{
+			SceneManager.LoadScene(scene);
+		}
+		Engine.Step();
+	}
+
+	/// <summary>
+	/// Gives the game's static fields their start values again, as a new process would.
+	/// </summary>
+	static void ResetStatics(Assembly game)
+	{
+		foreach (var type in game.GetTypes().Where(t => !t.ContainsGenericParameters && !t.IsDefined(typeof(CompilerGeneratedAttribute))))
+		{
+			foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+				}
+			}
+			type.TypeInitializer?.Invoke(null, null);
+		}
+	}
+
+	public static void Wait(float seconds) => Engine.Run(seconds);
+
+	public static void Call(string method)
+	{
+		Commands.Run("call " + method, TextWriter.Null);
+	}
+
+	public static string Show()
+	{
+		var output = new StringWriter();
+		Commands.Show(output);
+		return output.ToString();
+	}
+
+	public static T Find<T>() where T : Component => Engine.FindAll<T>().FirstOrDefault();
+}
