@@ -132,9 +132,9 @@ namespace UnityEngine.EventSystems
 			for (Transform t = target.transform; t; t = t.parent)
 			{
 				bool found = false;
-				foreach (T h in t.GetComponentsInChildren<T>())
+				foreach (T h in t.GetComponents<T>())
 				{
-					if (h is Component c && c.gameObject == t.gameObject && (!(c is Behaviour b) || b.enabled))
+					if (!(h is Behaviour b) || b.enabled)
 					{
 						send(h);
 						found = true;
