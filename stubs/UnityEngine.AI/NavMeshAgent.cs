@@ -5,11 +5,8 @@ namespace UnityEngine.AI
 	{
 		public float speed = 3.5f;
 		public Vector3 velocity;
-		public bool isStopped;
 		Vector3 destination;
 		bool hasPath;
-
-		public float remainingDistance => hasPath ? (destination - transform.position).magnitude : 0f;
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -28,7 +25,7 @@ namespace UnityEngine.AI
 		void Update()
 		{
 			velocity = Vector3.zero;
-			if (!hasPath || isStopped) return;
+			if (!hasPath) return;
 			Vector3 d = destination - transform.position;
 			float step = speed * Time.deltaTime;
 			if (d.magnitude <= step)
