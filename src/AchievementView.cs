@@ -43,7 +43,6 @@ public class AchievementView : DialogBase
 
     private void Start()
     {
-        GamePlayerData.AddLevel();
         RefreshItem();
 
         RefreshActive();

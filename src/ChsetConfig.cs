@@ -54,7 +54,7 @@ public class ChestAwardSettingItem
     {
         AwardViewItemData awardViewItemData = new AwardViewItemData();
         awardViewItemData.type = awardType;
-        if (awardType == AwardType.GOLD)
+        if (awardType == AwardType.COIN)
         {
             awardViewItemData.amount = Random.Range(min, max + 1);
         }

@@ -71,7 +71,7 @@ public class GetChestView : DialogBase
         {
             AwardType awardType = awardSettingItems[i].awardType;
 
-            if (awardType == AwardType.MONEY)
+            if (awardType == AwardType.COIN)
             {
                 int max = awardSettingItems[i].max;
                 int min = awardSettingItems[i].min;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using BridaRa;
 using BridaRa.Dialog;
 
 public class HomeLevelManage : MonoBehaviour

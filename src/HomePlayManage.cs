@@ -266,7 +266,7 @@ public class HomePlayManage : PanelInstance
             tankIntroduceData.gameObject.SetActive(true);
         }
         string lv = TankManage.GetTankLevel(tankName).ToString();
-        TankConfigSingle tankConfig = TankConfig.GetTankConfig(tankName);
+        TankConfigItem tankConfig = TankConfig.GetTankConfig(tankName);
         tankIntroduceData.SetData(lv, tankConfig.shopName);
     }
 

@@ -174,7 +174,7 @@ public class SettlementView : DialogBase
             GetAwardViewItem item = awardItemList[i];
             string eventKey = "";
             GameObject screenFrom = item.awardImage.gameObject;
-            if (dataItem.type == AwardType.MONEY)
+            if (dataItem.type == AwardType.COIN)
             {
                 eventKey = GameUIEvent.CoinFlyEffect;
                 GamePlayerData.AddMoney((int)dataItem.amount * multiple);
@@ -193,7 +193,7 @@ public class SettlementView : DialogBase
 
                 string skinId = dataItem.skinId;
 
-                TankConfig tankConfig = TankConfig.GetTankConfig(skinId);
+                TankConfigItem tankConfig = TankConfig.GetTankConfig(skinId);
                 string tankKey = tankConfig.tankKey;
                 TankLocalityData tankLocalityData = TankLocalityData.GetLocalityData(tankKey);
                 // The fragment count is read, incremented and saved back per tank key. Several
