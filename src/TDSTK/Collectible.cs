@@ -30,7 +30,7 @@ namespace TDSTK
 			UnitPlayer player = col.gameObject.GetComponent<UnitPlayer>();
 			if (player == null || player.IsDestroyed()) return;
 
-			foreach (CollectEffect effect in GetComponents<CollectEffect>())
+			foreach (CollectEffect effect in GetComponentsInChildren<CollectEffect>())
 				effect.Apply(player);
 			GameManager.CollectibleCollected(this);
 			if (collectEffect != null)
