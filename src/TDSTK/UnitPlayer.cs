@@ -71,8 +71,7 @@ namespace TDSTK
 			if (IsDestroyed() || IsStunned() || !GameManager.IsGamePlaying() || (group != null && !group.GetAllowMove())) return;
 			float speed = GetMoveSpeed() * (_boosting && energy > 0 ? boostMultiplier : 1);
 			Vector3 step = ScreenDirectionToWorld(cam, screenDir) * (Mathf.Min(1, screenDir.magnitude) * speed * Time.deltaTime);
-			if (_agent && _agent.enabled) _agent.Move(step);
-			else transform.position += step;
+			transform.position += step;
 		}
 
 		// A screen direction as a unit vector on the ground, through the camera's flattened axes.
