@@ -10,6 +10,14 @@ public static class Scenes
 	public static readonly Dictionary<string, string[]> Table = new Dictionary<string, string[]>
 	{
 		{ "Loading", new[] { "Scenes/Loading" } },
+		{ "DemoUI", new[] { "Scenes/DemoUI" } },
+		{ "MainScene", new[] { "Scenes/MainScene" } },
+		{ "EndlessRoad", new[] { "Scenes/EndlessRoad" } },
+		{ "Waves", new[] { "Scenes/Waves" } },
+		{ "Boss", new[] { "Scenes/Boss" } },
+		{ "MatchingScene", new[] { "Scenes/MatchingScene" } },
+		{ "wo", new[] { "Scenes/wo" } },
+		{ "TestUI", new[] { "Scenes/TestUI" } },
 	};
 
 	public static void Install()
@@ -19,7 +27,7 @@ public static class Scenes
 
 	static bool Build(string name)
 	{
-		if (!Table.TryGetValue(name, out var views))
+		if (!Table.TryGetValue(name, out var views) || Resources.Load<GameObject>(views[0]) == null)
 		{
 			Console.WriteLine("scene " + name + " is not in the host's table");
 			return false;
