@@ -55,7 +55,9 @@ public static class Commands
 		var typeName = parts[0].Substring(0, dot);
 		var methodName = parts[0].Substring(dot + 1);
 		var args = parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
-		var target = Engine.FindAll<Component>().FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
+		// A button wired to a hidden object still reaches it, so a hidden instance serves when no active one is there.
+		var target = Engine.FindAll<Component>().Concat(Engine.FindAll<Component>(true))
+			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (target == null)
 		{
 			output.WriteLine("no active " + typeName);

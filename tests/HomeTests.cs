@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection.Emit;
 using BridaRa;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,25 +7,12 @@ using Xunit;
 
 public class HomeTests
 {
-	// Play's reset nulls the game's statics but Invoke cannot run a type initializer twice; this runs them again.
-	static void Start(string scene = Scenes.First) => Play.Start(scene, () =>
-	{
-		foreach (var t in typeof(GameUIEvent).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-		{
-			var init = new DynamicMethod("init", null, System.Type.EmptyTypes, t, true);
-			var il = init.GetILGenerator();
-			il.Emit(OpCodes.Call, t.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			init.Invoke(null, null);
-		}
-	});
-
 	static GameObject Page(string name) => Play.Find<HomeManagerH>().transform.Find(name).gameObject;
 
 	[Fact]
 	public void AfterLoadingTheHomeSceneShowsANewPlayersLevelCoinsDiamondsAndStamina()
 	{
-		Start();
+		Play.Start();
 		Play.Wait(3);
 		Assert.Equal("DemoUI", SceneManager.GetActiveScene().name);
 		Assert.Equal("DemoUI", TDSTK.GameManager.MainMenu);
@@ -40,7 +26,7 @@ public class HomeTests
 	[Fact]
 	public void PagesShowOneAtATimeAndHomeManagerBringsBackTheHomePage()
 	{
-		Start("DemoUI");
+		Play.Start("DemoUI");
 		var pages = new[] { "HomePlayManage", "HomeTankManage", "HomeShopManage", "HomeChipManager", "HomeTrainingManage" };
 		var top = Play.Find<HomeManagerH>().transform.Find("TopData").gameObject;
 		foreach (var (click, page) in new[] { ("Tank", "HomeTankManage"), ("Shop", "HomeShopManage"), ("Chip", "HomeChipManager"), ("Training", "HomeTrainingManage") })
@@ -62,7 +48,7 @@ public class HomeTests
 	[Fact]
 	public void PanelSlidesInAndOutAndHidesAtTheEnd()
 	{
-		Start("DemoUI");
+		Play.Start("DemoUI");
 		var panel = Page("HomeTrainingManage").GetComponent<PanelInstance>();
 		panel.gameObject.SetActive(true);
 		panel.ShowPanel(true);
@@ -81,7 +67,7 @@ public class HomeTests
 	[Fact]
 	public void LoadedConfigAnswersForEveryNameAndChestType()
 	{
-		Start("DemoUI");
+		Play.Start("DemoUI");
 		Assert.NotEmpty(TankConfig.GetAllTankName());
 		Assert.NotEmpty(ChipConfig.GetAllChipName());
 		Assert.All(TankConfig.GetAllTankName(), n => Assert.Equal(n, TankConfig.GetTankConfig(n).tankKey));
@@ -92,7 +78,7 @@ public class HomeTests
 	[Fact]
 	public void SavedCoinsDiamondsAndStaminaShowAtOnceAndSurviveARestart()
 	{
-		Start("DemoUI");
+		Play.Start("DemoUI");
 		GamePlayerData.AddMoney(500);
 		GamePlayerData.AddDiamond(20);
 		GamePlayerData.AddStamina(-5);
@@ -111,7 +97,7 @@ public class HomeTests
 	[Fact]
 	public void FlyEventsSendTenIconsToTheirLabelAndLeaveNoneBehind()
 	{
-		Start("DemoUI");
+		Play.Start("DemoUI");
 		var icon = new GameObject("icon");
 		foreach (var key in new[] { GameUIEvent.CoinFlyEffect, GameUIEvent.DiamondFlyEffect, GameUIEvent.StaminaFlyEffect })
 		{
@@ -129,7 +115,7 @@ public class HomeTests
 	[Fact]
 	public void MusicPlaysWhenSoundIsOnAndFollowsStopAndRecover()
 	{
-		Start("DemoUI");
+		Play.Start("DemoUI");
 		var bgm = Play.Find<Bgm>();
 		Assert.True(bgm.sound.isPlaying);
 		Assert.Same(bgm.bgMusic, bgm.sound.clip);

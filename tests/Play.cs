@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -53,7 +54,15 @@ static class Play
 					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 				}
 			}
-			type.TypeInitializer?.Invoke(null, null);
+			if (type.TypeInitializer != null)
+			{
+				// A type initializer runs once through reflection; a call from IL runs it again.
+				var init = new DynamicMethod("init", null, Type.EmptyTypes, type, true);
+				var il = init.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				init.Invoke(null, null);
+			}
 		}
 	}
 

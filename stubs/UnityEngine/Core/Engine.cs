@@ -82,10 +82,11 @@ namespace UnityEngine
 			for (int n = (int)Math.Ceiling(seconds / Time.unscaledDeltaTime - 1e-3); n > 0; n--) Step();
 		}
 
-		public static IEnumerable<T> FindAll<T>() where T : Component
+		// Components on active objects; with includeInactive also those whose object was active once and is hidden now.
+		public static IEnumerable<T> FindAll<T>(bool includeInactive = false) where T : Component
 		{
 			foreach (var c in live.ToArray())
-				if (c is T t && !c.destroyed && c.go.activeInHierarchy) yield return t;
+				if (c is T t && !c.destroyed && (includeInactive || c.go.activeInHierarchy)) yield return t;
 		}
 
 		public static void RunStartupMethods(params Assembly[] asms)
