@@ -18,6 +18,12 @@ public static class Scenes
 		{ "MatchingScene", new[] { "Scenes/MatchingScene" } },
 		{ "wo", new[] { "Scenes/wo" } },
 		{ "TestUI", new[] { "Scenes/TestUI" } },
+		{ "TestDialog", new[] { "Scenes/TestDialog" } },
+		{ "TestToastAndWaiting", new[] { "Scenes/TestToastAndWaiting" } },
+		{ "TestBossLifebar", new[] { "Scenes/TestBossLifebar" } },
+		{ "TextFont", new[] { "Scenes/TextFont" } },
+		{ "TankPreview", new[] { "Scenes/TankPreview" } },
+		{ "EnemyPreview", new[] { "Scenes/EnemyPreview" } },
 	};
 
 	public static void Install()

@@ -84,7 +84,7 @@ namespace UnityEngine
 		}
 
 		// Unity never leaves serialized strings, lists, arrays or [Serializable] classes null; with a loader,
-		// unset engine-object references get blank placeholders too.
+		// unset engine-object references get blank placeholders too (not [HideInInspector] ones: code sets those).
 		internal static void Defaults(object o, Loader ld, GameObject owner, int depth)
 		{
 			if (depth > 6) return;
@@ -98,7 +98,7 @@ namespace UnityEngine
 					if (t == typeof(string)) v = "";
 					else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 					else if (IsList(t) || Plain(t)) v = New(t);
-					else if (ld != null && typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !ld.nulls.Contains((o, f.Name)))
+					else if (ld != null && typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !ld.nulls.Contains((o, f.Name)) && !f.IsDefined(typeof(HideInInspector)))
 						v = ld.Placeholder(t, f.Name, owner, depth);
 					if (v != null) f.SetValue(o, v);
 				}
