@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection.Emit;
 using BridaRa;
 using BridaRa.Dialog;
 using DefaultNamespace;
@@ -15,25 +14,12 @@ using Xunit;
 
 public class TestScenesTests
 {
-	// Play's reset nulls the game's statics and Invoke cannot rerun a type initializer; this reruns them.
-	static void Start(string scene) => Play.Start(scene, () =>
-	{
-		foreach (var t in typeof(GameEvent).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-		{
-			var init = new DynamicMethod("init", null, Type.EmptyTypes, t, true);
-			var il = init.GetILGenerator();
-			il.Emit(OpCodes.Call, t.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			init.Invoke(null, null);
-		}
-	});
-
 	static void Click(string name) => EventSystem.Click(GameObject.Find(name));
 
 	[Fact]
 	public void DialogButtonsOpenTheTestDialogsWithTheirDataAndTheLabelCountsThem()
 	{
-		Start("TestDialog");
+		Play.Start("TestDialog");
 		Click("TestOpenDialog");
 		Play.Wait(0.1f);
 		Assert.Contains("Count: 当前弹窗数量:0", Play.Show());
@@ -55,7 +41,7 @@ public class TestScenesTests
 	[Fact]
 	public void DialogOptionsSkipTheAnimationHideTheBackdropAndCloseOnABackdropTap()
 	{
-		Start("TestDialog");
+		Play.Start("TestDialog");
 		Play.Call("TestDialogScene.TestOpenDialogWithoutAnim");
 		Assert.Equal(1, DialogManager.OpeningDialogCount);
 		Play.Call("TestDialogScene.TestOpenDialogWithoutBlackMask");
@@ -77,7 +63,7 @@ public class TestScenesTests
 	[Fact]
 	public void ToastButtonsShowAndHideAndWaitingHidesAfterTwoSeconds()
 	{
-		Start("TestToastAndWaiting");
+		Play.Start("TestToastAndWaiting");
 		Click("ShowToastShortMessageNoAutoHide");
 		Play.Wait(3);
 		Assert.Contains("Message: 消息不会自动隐藏", Play.Show());
@@ -98,7 +84,7 @@ public class TestScenesTests
 	[Fact]
 	public void BossLifebarDrainsLayerByLayerToTheRedLast()
 	{
-		Start("TestBossLifebar");
+		Play.Start("TestBossLifebar");
 		var bar = Play.Find<BossLifebar>();
 		Play.Wait(1);
 		Assert.Equal("X10", bar.levelLabel.text);
@@ -118,7 +104,7 @@ public class TestScenesTests
 	[Fact]
 	public void FontCheckShowsTheDigits()
 	{
-		Start("TextFont");
+		Play.Start("TextFont");
 		Play.Wait(0.1f);
 		Assert.Contains("Canvas/Label: 0123456789", Play.Show());
 	}
@@ -126,7 +112,7 @@ public class TestScenesTests
 	[Fact]
 	public void TankPreviewStepsThroughTheTanksAndDevModeSpawnsTheSavedOne()
 	{
-		Start("TankPreview");
+		Play.Start("TankPreview");
 		Play.Wait(1);
 		var tanks = Play.Find<UnitPlayerManager>().unitPlayersList;
 		Assert.Equal(tanks[0].name + "(Clone)", GameManager.GetMainPlayer().name);
@@ -146,7 +132,7 @@ public class TestScenesTests
 	[Fact]
 	public void EnemyPreviewStepsThroughTheEnemiesOfTheDatabase()
 	{
-		Start("EnemyPreview");
+		Play.Start("EnemyPreview");
 		Play.Wait(0.1f);
 		var enemies = UnitAIDB.Load();
 		var point = GameObject.Find("SpawnPoint").transform;
@@ -161,7 +147,7 @@ public class TestScenesTests
 	[Fact]
 	public void MorePatternViewHighlightsTheModeAndLoadsItsScenes()
 	{
-		Start(null);
+		Play.Start(null);
 		DialogManager.OpenDialog(Resources.Load<GameObject>("Prefabs/MorePatternView"), new DialogManager.Option { showPopupAnim = true, hideBlackMask = false });
 		Play.Wait(0.5f);
 		var modes = Play.Find<CombatModeView>();
@@ -176,7 +162,7 @@ public class TestScenesTests
 	[Fact]
 	public void ChickenMatchingFillsTenSlotsOneByOneThenSucceedsAndCloses()
 	{
-		Start("MatchingScene");
+		Play.Start("MatchingScene");
 		Play.Wait(0.06f);
 		var items = Engine.FindAll<MatchingItem>().ToList();
 		Assert.Equal(10, items.Count);
@@ -199,7 +185,7 @@ public class TestScenesTests
 		InlineData("BossMode", "Boss"), InlineData("DemoStartGame", "EndlessRoad")]
 	public void TestMenuButtonsLoadTheirScenes(string button, string scene)
 	{
-		Start("TestUI");
+		Play.Start("TestUI");
 		Click("" + button);
 		Engine.Step();
 		Assert.Equal(new[] { "TestUI", scene }, Play.AskedScenes);
