@@ -9,7 +9,7 @@ using Xunit;
 public class BattleCoreTests
 {
 	// A battle without a scene: a GameManager (shots pass each other, no objective reached), the player roster, then units from views.
-	static GameManager NewGameManager()
+	static void NewGameManager()
 	{
 		new GameObject("UnitPlayerManager").AddComponent<UnitPlayerManager>();
 		var go = new GameObject("GameManager");
@@ -23,18 +23,11 @@ public class BattleCoreTests
 		gm.objective.killTarget = 99;
 		go.SetActive(true);
 		GameManager.ResumeGame();
-		return gm;
 	}
 
 	static UnitPlayer Battle(string tank)
 	{
 		Play.Start(null);
-		// Play.Start nulls static fields and .NET 10 does not run their initializers again: the ones a battle reads.
-		GameEvent.UnitApplyAttack = "UnitApplyAttack";
-		GameEvent.UnitDestroyed = "UnitDestroyed";
-		GameEvent.GameOver = "GameOver";
-		TankConfig.staticItemList = new List<TankConfigItem>();
-		TankConfig.allTankName = new List<string>();
 		NewGameManager();
 		GameManager.SpawnMainPlayer(Resources.Load<GameObject>("Prefabs/Tanks/" + tank).GetComponent<UnitPlayer>());
 		Play.Wait(0.06f);
