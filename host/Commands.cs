@@ -36,6 +36,19 @@ public static class Commands
 				SceneManager.LoadScene(rest);
 				Engine.Step();
 				break;
+			case "click":
+				var pressed = Engine.FindAll<Component>().Select(c => c.transform).FirstOrDefault(t => t.name == rest || PathOf(t) == rest);
+				if (pressed == null)
+				{
+					output.WriteLine("no active " + rest);
+					break;
+				}
+				UnityEngine.EventSystems.EventSystem.Click(pressed.gameObject);
+				Engine.Step();
+				break;
+			case "network":
+				Application.internetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				break;
 			case "quit":
 				return false;
 			default:
