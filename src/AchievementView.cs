@@ -176,6 +176,7 @@ public class AchievementView : DialogBase
     {
         // Reloaded so a claim stored since the panel opened is seen, and the daily reset can run.
         _achievementData = AchievementData.GetAchievementLocalityData();
+        RefreshActive();
 
 
         if (_achievementData.finishAllTask)
@@ -189,7 +190,7 @@ public class AchievementView : DialogBase
 
 
 
-        // Uses the count cached by the last RefreshActive, not the data loaded just above.
+        // Counted by RefreshActive from the data loaded just above.
         if (_achievementFinishNumber >= 6)
         {
             GamePlayerData.AddDiamond(activeAwardNumber);

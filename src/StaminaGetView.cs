@@ -60,8 +60,8 @@ public class StaminaGetView : DialogBase
                 {
                     count = maxStamina - currentStamina;
                 }
-                // No diamonds are deducted here; the check above only compares the balance to
-                // needDiamond.
+                // The exchange costs needDiamond.
+                GamePlayerData.AddDiamond(-needDiamond);
                 GamePlayerData.AddStamina(count);
                 EventManager.Broadcast(GameUIEvent.StaminaFlyEffect, staminaPrototype.transform.position, staminaPrototype);
                 CloseView();
