@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection.Emit;
 using BridaRa.Dialog;
 using LightGameSDK.Ad;
 using UnityEngine;
@@ -8,21 +7,6 @@ using Xunit;
 
 public class DailyTests
 {
-	// Play.Start nulls the game's statics and a type initializer invoked by reflection does not run
-	// again on .NET 10, so each one is called through IL before the scene is built.
-	public static void Start(string scene = null, System.Action before = null) => Play.Start(scene, () =>
-	{
-		foreach (var t in typeof(LoadingSceneBegin).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-		{
-			var m = new DynamicMethod("cctor", null, System.Type.EmptyTypes, t.Module, true);
-			var il = m.GetILGenerator();
-			il.Emit(OpCodes.Call, t.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			m.Invoke(null, null);
-		}
-		before?.Invoke();
-	});
-
 	static T Open<T>() where T : DialogBase
 	{
 		var dialog = (T)DialogManager.OpenDialog(Resources.Load<GameObject>("Prefabs/" + typeof(T).Name));
@@ -33,7 +17,7 @@ public class DailyTests
 	// A home-screen start: the SDK's reward video is cached a few frames after its init.
 	static void StartWithVideo()
 	{
-		Start();
+		Play.Start(null);
 		RewardVideoAd.Init();
 		Play.Wait(0.1f);
 	}
@@ -79,7 +63,7 @@ public class DailyTests
 	[Fact]
 	public void SignInWithTripleOffPaysTheDayOnceWithoutAVideo()
 	{
-		Start();
+		Play.Start(null);
 		var view = Open<SignView>();
 		Play.Call("SignView.OnThreeGetChangeClick");
 		Assert.Equal("领取", view.getLabel.text);
@@ -92,7 +76,7 @@ public class DailyTests
 	[Fact]
 	public void TasksAdvanceWithLevelsCardDrawsAndChestsOpened()
 	{
-		Start();
+		Play.Start(null);
 		new GameObject("mode").AddComponent<GameMode.EndlessRoadMode>().AddLevel();
 		var data = AchievementData.GetAchievementLocalityData();
 		Assert.Equal(1, data.achievementPassLevel.proceedCount);
@@ -101,7 +85,7 @@ public class DailyTests
 	[Fact]
 	public void ATaskRowPaysAReachedTaskOnceAndRefusesOneNotReached()
 	{
-		Start();
+		Play.Start(null);
 		GamePlayerData.AddMoney(500);
 		Open<AchievementView>();
 		Assert.Equal(1, GamePlayerData.GetLevel());
@@ -123,7 +107,7 @@ public class DailyTests
 	[Fact]
 	public void TheBonusPaysOnceAllSixAreClaimedAndTasksStartAgainOnANewDay()
 	{
-		Start();
+		Play.Start(null);
 		var data = AchievementData.GetAchievementLocalityData();
 		foreach (var task in new AchievementBase[] { data.achievementGold, data.achievementDiamond, data.achievementVideo, data.achievementCard, data.achievementOpenBox, data.achievementPassLevel })
 		{
@@ -161,7 +145,7 @@ public class DailyTests
 	[Fact]
 	public void VipViewShowsLevelProgressAndPerksAndPagesThroughV1ToV7()
 	{
-		Start();
+		Play.Start(null);
 		var view = Open<VipView>();
 		Assert.Equal("1", view.currentVipText.text);
 		Assert.Equal("V1奖励", view.vipAwardLabel.text);
@@ -254,7 +238,7 @@ public class DailyTests
 	[Fact]
 	public void RewardAdComponentLoadsAndShowsThroughTheSdkAndRaisesItsEvents()
 	{
-		Start();
+		Play.Start(null);
 		var ad = new GameObject("ad").AddComponent<LightGameRewardAd>();
 		var seen = new List<string>();
 		ad.onRewardAdLoaded.AddListener(() => seen.Add("loaded"));
