@@ -254,4 +254,52 @@ public class DailyTests
 		Play.Wait(0.1f);
 		Assert.Equal(new[] { "loaded", "cached", "show", "complete", "verify True", "close" }, seen);
 	}
+
+	[Fact]
+	public void TheSeventhDayOpensTheHigherChestThenItsAwardsWhoseClaimPaysThem()
+	{
+		Play.Start("DemoUI", () => SignLocalityData.SetSignLocalityData(new SignLocalityData { signDays = 6, time = TimeManager.NowTime() - 86400 }));
+		Play.Call("HomePlayManage.OpenSettingView");
+		var mask = Play.Find<SettingView>().maskGameObject;
+		Play.Call("SettingView.OpenSignView");
+		Play.Wait(0.5f);
+		Assert.Equal("高级宝箱", Play.Find<SignView>().signItems[6].awardAmountLabel.text);
+		Play.Call("SignView.OnThreeGetChangeClick");
+		Play.Call("SignView.OnSignGetAward");
+		Assert.False(mask.activeSelf);
+		Assert.Equal(ChestType.HIGHER, Play.Find<OpenChestView>().GetData<ChestAwardsConfig>().type);
+		Play.Wait(2);
+		var award = Play.Find<GetAwardView>();
+		var awards = award.GetData<List<AwardViewItemData>>();
+		Assert.NotEmpty(awards);
+		Play.Wait(2);
+		Play.Call("GetAwardView.OnGetAwardClick");
+		Play.Wait(1);
+		Assert.Equal(awards.Where(a => a.type == AwardType.COIN).Sum(a => a.amount), GamePlayerData.GetMoney());
+		Assert.Equal(awards.Where(a => a.type == AwardType.DIAMOND).Sum(a => a.amount), GamePlayerData.GetDiamond());
+		Assert.Null(Play.Find<GetAwardView>());
+		Assert.True(mask.activeSelf);
+		Assert.Equal(7, SignLocalityData.GetSignLocalityData().signDays);
+	}
+
+	[Fact]
+	public void StaminaRefillsEveryFiveMinutesBelowTheCapAndForTheTimeTheGameWasClosed()
+	{
+		Play.Start("DemoUI", () =>
+		{
+			GamePlayerData.AddStamina(-10);
+			GamePlayerData.SetResidueStaminaRecoverTime(300);
+		});
+		var label = Play.Find<StaminaLabel>();
+		Play.Wait(290);
+		Assert.Equal("20", label.label.text);
+		Play.Wait(15);
+		Assert.Equal("21", label.label.text);
+		var path = Application.persistentDataPath;
+		Engine.Quit();
+		Engine.Reset(path);
+		GamePlayerData.SetExitTime(GamePlayerData.GetExitTime() - 1000);
+		Program.Start("DemoUI", path);
+		Assert.Equal("24", Play.Find<StaminaLabel>().label.text);
+	}
 }
