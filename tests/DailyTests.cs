@@ -74,12 +74,21 @@ public class DailyTests
 	}
 
 	[Fact]
-	public void TasksAdvanceWithLevelsCardDrawsAndChestsOpened()
+	public void TasksAdvanceWithCardDrawsChestsOpenedAndLevelsPassed()
 	{
-		Play.Start(null);
+		Play.Start("DemoUI", () =>
+		{
+			GamePlayerData.AddMoney(2000);
+			HomeViewChestListLocality.SetHomeViewChestListLocality(new List<ChestListLocalItem> { new ChestListLocalItem { chestType = ChestType.NORMAL, existBox = true } });
+		});
+		Play.Call("DrawCard.OnBeginLotteryClick");
+		Play.Find<ChestListPage>().listChestListPageItem[0].OnFinishClick();
 		new GameObject("mode").AddComponent<GameMode.EndlessRoadMode>().AddLevel();
 		var data = AchievementData.GetAchievementLocalityData();
+		Assert.Equal(1, data.achievementCard.proceedCount);
+		Assert.Equal(1, data.achievementOpenBox.proceedCount);
 		Assert.Equal(1, data.achievementPassLevel.proceedCount);
+		Assert.Equal(2000, data.achievementGold.proceedCount);
 	}
 
 	[Fact]
