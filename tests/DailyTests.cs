@@ -30,13 +30,6 @@ public class DailyTests
 
 	static AchievementViewItem Row(string task) => Engine.FindAll<AchievementViewItem>().First(r => r.describeText.text == task);
 
-	static void Yesterday(System.Func<AchievementData, AchievementData> edit = null)
-	{
-		var data = AchievementData.GetAchievementLocalityData();
-		data.time -= 86400;
-		AchievementData.SetAchievementLocalityData(edit?.Invoke(data) ?? data);
-	}
-
 	[Fact]
 	public void FirstDaySignInWithTriplePaysThreeTimesAfterTheVideoAndOnlyOnce()
 	{
@@ -143,7 +136,9 @@ public class DailyTests
 		Assert.Equal(diamonds + 100, GamePlayerData.GetDiamond());
 		view.CloseView();
 		Play.Wait(0.5f);
-		Yesterday();
+		data = AchievementData.GetAchievementLocalityData();
+		data.time -= 86400;
+		AchievementData.SetAchievementLocalityData(data);
 		view = Open<AchievementView>();
 		Assert.Equal("0/6", view.proText.text);
 		Assert.Equal("进行中", view.buttonText.text);
