@@ -37,14 +37,24 @@ public static class Commands
 				Engine.Step();
 				break;
 			case "click":
-				var pressed = Engine.FindAll<Component>().Select(c => c.transform).FirstOrDefault(t => t.name == rest || PathOf(t) == rest);
-				if (pressed == null)
+				var pressed = Find(rest, output);
+				if (pressed != null)
 				{
-					output.WriteLine("no active " + rest);
-					break;
+					UnityEngine.EventSystems.EventSystem.Click(pressed.gameObject);
+					Engine.Step();
 				}
-				UnityEngine.EventSystems.EventSystem.Click(pressed.gameObject);
-				Engine.Step();
+				break;
+			case "drag":
+				var ends = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(name => Find(name, output)).ToArray();
+				if (ends.Length == 2 && ends[0] != null && ends[1] != null)
+				{
+					UnityEngine.EventSystems.EventSystem.Press(ends[0].gameObject, ends[0].position);
+					Engine.Step();
+					UnityEngine.EventSystems.EventSystem.Drag(ends[1].position);
+					Engine.Step();
+					UnityEngine.EventSystems.EventSystem.Release(ends[1].position);
+					Engine.Step();
+				}
 				break;
 			case "network":
 				Application.internetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -85,6 +95,19 @@ public static class Commands
 		}
 		var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		return method.Invoke(target, values);
+	}
+
+	/// <summary>
+	/// The active object of that name or path.
+	/// </summary>
+	static Transform Find(string name, TextWriter output)
+	{
+		var found = Engine.FindAll<Component>().Select(c => c.transform).FirstOrDefault(t => t.name == name || PathOf(t) == name);
+		if (found == null)
+		{
+			output.WriteLine("no active " + name);
+		}
+		return found;
 	}
 
 	static object Convert(string text, Type type)
