@@ -56,6 +56,10 @@ public static class Commands
 					Engine.Step();
 				}
 				break;
+			case "stick":
+				var axes = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+				Engine.FindAll<Joystick>().FirstOrDefault()?.SetInput(new Vector2(axes[0], axes[1]));
+				break;
 			case "network":
 				Application.internetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 				break;
@@ -140,10 +144,14 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// A text under a disabled canvas is not on screen.
+	/// A disabled text, or one under a disabled canvas, is not on screen.
 	/// </summary>
-	static void Print(Component text, string value, TextWriter output)
+	static void Print(Behaviour text, string value, TextWriter output)
 	{
+		if (!text.enabled)
+		{
+			return;
+		}
 		for (var t = text.transform; t != null; t = t.parent)
 		{
 			var canvas = t.GetComponent<Canvas>();
