@@ -4,15 +4,17 @@ using BridaRa.Dialog;
 using TDSTK;
 
 /// <summary>
-/// Pause dialog. Both button handlers currently do nothing.
+/// Pause dialog: exit goes home, recover resumes play and closes the view.
 /// </summary>
 public class PauseView : DialogBase
 {
     public void ExitClick()
     {
+        GameManager.LoadMainMenu();
     }
 
     public void RecoverClick()
     {
+        TDSTK_UI.UIMainControl.TogglePause();
     }
 }
