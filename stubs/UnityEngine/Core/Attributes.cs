@@ -29,17 +29,14 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class SpaceAttribute : PropertyAttribute
 	{
-		public SpaceAttribute() { }
-		public SpaceAttribute(float height) { }
 	}
 
 	// Honoured by AddComponent: the listed components are added first when missing.
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal readonly Type[] types;
-		public RequireComponent(Type requiredComponent) { types = new[] { requiredComponent }; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { types = new[] { requiredComponent, requiredComponent2 }; }
+		internal readonly Type type;
+		public RequireComponent(Type requiredComponent) { type = requiredComponent; }
 	}
 
 	public sealed class CreateAssetMenuAttribute : Attribute
@@ -56,7 +53,7 @@ namespace UnityEngine
 
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+	public enum RuntimeInitializeLoadType { BeforeSceneLoad }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute

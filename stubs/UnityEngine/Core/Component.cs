@@ -19,7 +19,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -35,14 +34,12 @@ namespace UnityEngine
 				Engine.Sync(this);
 			}
 		}
-		public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal int coGen;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() => coGen++;
 	}
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
@@ -56,8 +54,7 @@ namespace UnityEngine
 		{
 			if (fresh)
 				foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type q in r.types)
-						if (q != null && !q.IsAbstract && GetComponent(q) == null) Add(q);
+					if (GetComponent(r.type) == null) Add(r.type);
 			if (typeof(Transform).IsAssignableFrom(t))
 			{
 				if (transform.GetType() != t) transform.MoveTo((Transform)Serial.New(t));
@@ -114,8 +111,6 @@ namespace UnityEngine
 		{
 			foreach (var c in comps.ToArray()) Engine.Call(c, methodName, value);
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => SendMessage(methodName, value);
 
 		public static GameObject Find(string name)
 		{

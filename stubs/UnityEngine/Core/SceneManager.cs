@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (scenes are built by the host through Engine.SceneBuilder).
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 		public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
 		static byte B(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255);
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
 	[Serializable]
@@ -28,7 +27,6 @@ namespace UnityEngine
 	{
 		public byte r, g, b, a;
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 	}
 
 	[Serializable]
