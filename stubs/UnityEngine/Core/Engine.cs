@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static event Action FixedStep;
 		public static Func<string, bool> SceneBuilder;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-		public static bool HasQuit { get; private set; }
+		static bool quit;
 
 		public static void Reset(string persistentDataPath)
 		{
@@ -30,7 +30,7 @@ namespace UnityEngine
 			roots.Clear(); live.Clear(); doomed.Clear(); cos.Clear();
 			pendingScene = null;
 			sceneName = "";
-			HasQuit = false;
+			quit = false;
 			Time.Reset();
 			Input.Reset();
 			Resources.cache.Clear();
@@ -99,8 +99,8 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			if (HasQuit) return;
-			HasQuit = true;
+			if (quit) return;
+			quit = true;
 			foreach (var c in live.ToArray()) if (!c.destroyed) Call(c, "OnApplicationQuit");
 		}
 
@@ -198,7 +198,6 @@ namespace UnityEngine
 		{
 			WaitForSeconds _ => Time.t >= co.until - 1e-6,
 			AsyncOperation op => op.isDone,
-			Coroutine inner => inner.done,
 			_ => true
 		};
 
