@@ -48,8 +48,6 @@ namespace UnityEngine.Events
 		public List<PersistentCall> calls = new List<PersistentCall>();
 		[NonSerialized] protected List<Delegate> listeners = new List<Delegate>();
 
-		public void RemoveAllListeners() => listeners.Clear();
-
 		protected void Fire(object[] args)
 		{
 			foreach (var c in calls.ToArray()) c.Run(args);
@@ -72,7 +70,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 		public void Invoke(T0 arg0)
 		{
 			Fire(new object[] { arg0 });
@@ -84,7 +81,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-		public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
 		public void Invoke(T0 arg0, T1 arg1)
 		{
 			Fire(new object[] { arg0, arg1 });
@@ -96,7 +92,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1, T2> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1, T2> call) => listeners.Add(call);
-		public void RemoveListener(UnityAction<T0, T1, T2> call) => listeners.Remove(call);
 		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
 		{
 			Fire(new object[] { arg0, arg1, arg2 });
