@@ -7,18 +7,10 @@ namespace ByteDance.Union
 {
 	public static class LGSDKCore
 	{
-		// Test hook: when true, Init reports failure instead of success.
-		public static bool Failing;
-
 		public static void Init(Action<LGInitSuccessInfo> onSuccess, Action<int, string> onFail)
 		{
 			LGSDKRunner.Later(() =>
 			{
-				if (Failing)
-				{
-					onFail?.Invoke(-1, "init failed");
-					return;
-				}
 				onSuccess?.Invoke(new LGInitSuccessInfo());
 				// The real-name window of a signed-in adult reports back through the global callback.
 				LGSDKRunner.Later(() => LGAbsRealName.GlobalRealNameSuccessCallback?.Invoke(true, null));
