@@ -1,6 +1,5 @@
 // Stand-in for Unity's legacy Animation, AnimationClip/State/Event, Animator and AnimationCurve (clips only run a clock and fire their events).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -32,40 +31,14 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		// The other clips by name (Unity's Animations list).
-		public AnimationClip[] clips;
-		Dictionary<string, AnimationState> states;
+		AnimationState state;
 
 		public AnimationState this[string name] => State(name);
 
-		public bool isPlaying
-		{
-			get
-			{
-				if (states != null)
-				{
-					foreach (AnimationState s in states.Values)
-					{
-						if (s.playing) return true;
-					}
-				}
-				return false;
-			}
-		}
+		public bool isPlaying => state != null && state.playing;
 
-		AnimationState State(string name)
-		{
-			if (states == null)
-			{
-				states = new Dictionary<string, AnimationState>();
-				foreach (AnimationClip c in clips ?? new AnimationClip[0])
-				{
-					if (c) states[c.name ?? ""] = new AnimationState { clip = c };
-				}
-				if (clip) states[clip.name ?? ""] = new AnimationState { clip = clip };
-			}
-			return states.TryGetValue(name ?? "", out AnimationState s) ? s : null;
-		}
+		// A view gives one clip: its state answers to the clip's name.
+		AnimationState State(string name) => clip && clip.name == name ? state ??= new AnimationState { clip = clip } : null;
 
 		public bool Play() => Play(PlayMode.StopSameLayer);
 
@@ -76,24 +49,16 @@ namespace UnityEngine
 		{
 			AnimationState s = State(animation);
 			if (s == null) return false;
-			foreach (AnimationState o in states.Values) o.playing = false;
 			s.playing = true;
 			return true;
 		}
 
-		public void Stop()
-		{
-			if (states == null) return;
-			foreach (AnimationState s in states.Values)
-			{
-				s.playing = false;
-				s.time = 0f;
-			}
-		}
+		public void Stop() => Stop(state);
 
-		public void Stop(string name)
+		public void Stop(string name) => Stop(State(name));
+
+		static void Stop(AnimationState s)
 		{
-			AnimationState s = State(name);
 			if (s != null)
 			{
 				s.playing = false;
@@ -103,24 +68,17 @@ namespace UnityEngine
 
 		void Update()
 		{
-			if (states == null) return;
-			foreach (AnimationState s in new List<AnimationState>(states.Values))
+			AnimationState s = state;
+			if (s == null || !s.playing) return;
+			float t0 = s.time, t1 = Mathf.Clamp(t0 + Time.deltaTime * s.speed, 0f, s.length);
+			bool end = s.speed > 0 ? t1 >= s.length : s.speed < 0 && t1 <= 0f;
+			s.time = t1;
+			float lo = Mathf.Min(t0, t1), hi = Mathf.Max(t0, t1);
+			foreach (AnimationEvent e in s.clip.events ?? new AnimationEvent[0])
 			{
-				if (!s.playing) continue;
-				float t0 = s.time, t1 = Mathf.Clamp(t0 + Time.deltaTime * s.speed, 0f, s.length);
-				bool end = s.speed > 0 ? t1 >= s.length : s.speed < 0 && t1 <= 0f;
-				s.time = t1;
-				float lo = Mathf.Min(t0, t1), hi = Mathf.Max(t0, t1);
-				foreach (AnimationEvent e in s.clip.events ?? new AnimationEvent[0])
-				{
-					if (e.time >= lo && (e.time < hi || end && e.time <= hi)) gameObject.SendMessage(e.functionName);
-				}
-				if (end)
-				{
-					s.playing = false;
-					s.time = 0f;
-				}
+				if (e.time >= lo && (e.time < hi || end && e.time <= hi)) gameObject.SendMessage(e.functionName);
 			}
+			if (end) Stop(s);
 		}
 	}
 

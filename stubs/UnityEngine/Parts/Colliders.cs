@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider, SphereCollider, BoxCollider, CapsuleCollider and Rigidbody (shapes from the transform; a body only drifts by its velocity).
+// Stand-in for Unity's Collider, SphereCollider, CapsuleCollider and Rigidbody (shapes from the transform; a body only drifts by its velocity).
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -7,16 +7,15 @@ namespace UnityEngine
 
 		public bool enabled = true;
 		public bool isTrigger;
-		public Vector3 center;
 
 		// Closest point of the solid shape to p in world space (p itself when inside).
-		internal virtual Vector3 Closest(Vector3 p) => transform.TransformPoint(center);
+		internal virtual Vector3 Closest(Vector3 p) => transform.position;
 
 		// Radius of a sphere round the world centre that holds the shape.
 		internal virtual float Extent => 0f;
 
 		// World length of a local axis of this collider's transform.
-		internal float Scale(Vector3 axis) => (transform.TransformPoint(center + axis) - transform.TransformPoint(center)).magnitude;
+		internal float Scale(Vector3 axis) => (transform.TransformPoint(axis) - transform.position).magnitude;
 
 		internal float MaxScale => Mathf.Max(Scale(Vector3.right), Mathf.Max(Scale(Vector3.up), Scale(Vector3.forward)));
 
@@ -51,7 +50,7 @@ namespace UnityEngine
 
 		internal override Vector3 Closest(Vector3 p)
 		{
-			Vector3 c = transform.TransformPoint(center);
+			Vector3 c = transform.position;
 			return Capsule(c, c, Extent, p);
 		}
 
@@ -62,34 +61,16 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f;
 		public float height = 2f;
-		public int direction = 1;
 
 		internal override Vector3 Closest(Vector3 p)
 		{
 			float r = radius * MaxScale;
-			Vector3 c = transform.TransformPoint(center);
-			Vector3 dir = (transform.TransformPoint(center + Axis) - c).normalized * Mathf.Max(Extent - r, 0f);
+			Vector3 c = transform.position;
+			Vector3 dir = (transform.TransformPoint(Vector3.up) - c).normalized * Mathf.Max(Extent - r, 0f);
 			return Capsule(c - dir, c + dir, r, p);
 		}
 
-		Vector3 Axis => direction == 0 ? Vector3.right : direction == 1 ? Vector3.up : Vector3.forward;
-
-		internal override float Extent => Mathf.Max(height * 0.5f * Scale(Axis), radius * MaxScale);
-	}
-
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = new Vector3(1, 1, 1);
-
-		internal override Vector3 Closest(Vector3 p)
-		{
-			Vector3 l = transform.InverseTransformPoint(p) - center;
-			Vector3 h = size * 0.5f;
-			l = new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z));
-			return transform.TransformPoint(center + l);
-		}
-
-		internal override float Extent => (size * 0.5f).magnitude * MaxScale;
+		internal override float Extent => Mathf.Max(height * 0.5f * Scale(Vector3.up), radius * MaxScale);
 	}
 
 	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }

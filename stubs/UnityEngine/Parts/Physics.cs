@@ -147,7 +147,7 @@ namespace UnityEngine
 		// Alternating projections between two convex shapes meet when they overlap.
 		static bool Overlap(Collider a, Collider b)
 		{
-			Vector3 p = a.Closest(b.transform.TransformPoint(b.center));
+			Vector3 p = a.Closest(b.transform.position);
 			for (int i = 0; i < 8; i++)
 			{
 				Vector3 q = b.Closest(p);
@@ -167,7 +167,7 @@ namespace UnityEngine
 			for (int i = 0; i < cols.Count; i++)
 			{
 				bodies[i] = cols[i].Body;
-				centres[i] = cols[i].transform.TransformPoint(cols[i].center);
+				centres[i] = cols[i].transform.position;
 				extents[i] = cols[i].Extent;
 			}
 			var now = new HashSet<(Collider, Collider)>();

@@ -113,7 +113,7 @@ namespace UnityEngine
 		public void Clear() { }
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+	public enum RenderMode { ScreenSpaceCamera }
 
 	public class Canvas : Behaviour
 	{
