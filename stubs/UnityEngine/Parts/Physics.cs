@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+	public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
 	public struct Ray
 	{
@@ -40,18 +40,10 @@ namespace UnityEngine
 		static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+		public static void IgnoreCollision(Collider collider1, Collider collider2)
 		{
-			if (ignore)
-			{
-				ignoredPairs.Add((collider1, collider2));
-				ignoredPairs.Add((collider2, collider1));
-			}
-			else
-			{
-				ignoredPairs.Remove((collider1, collider2));
-				ignoredPairs.Remove((collider2, collider1));
-			}
+			ignoredPairs.Add((collider1, collider2));
+			ignoredPairs.Add((collider2, collider1));
 		}
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
