@@ -65,13 +65,6 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static void Kill(this Tween t, bool complete = false)
-		{
-			if (complete)
-			{
-				t.Goto(float.MaxValue);
-			}
-			t.done = true;
-		}
+		public static void Kill(this Tween t) => t.done = true;
 	}
 }

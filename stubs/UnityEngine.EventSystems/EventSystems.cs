@@ -12,34 +12,26 @@ namespace UnityEngine.EventSystems
 
 	public class BaseInput : UIBehaviour { }
 
-	public class BaseInputModule : UIBehaviour { }
+	public class StandaloneInputModule : UIBehaviour { }
 
-	public class PointerInputModule : BaseInputModule { }
-
-	public class StandaloneInputModule : PointerInputModule { }
-
-	public class AbstractEventData { }
-
-	public class BaseEventData : AbstractEventData { }
+	public class BaseEventData { }
 
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position { get; set; }
 	}
 
-	public interface IEventSystemHandler { }
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
 
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
 
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public enum EventTriggerType { PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, BeginDrag = 13, EndDrag = 14 }
 
