@@ -76,16 +76,15 @@ namespace UnityEngine
 	{
 		static Vector3 mouse;
 		static bool held, pressed, released;
-		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition => mouse;
 		public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
 		public static bool GetMouseButtonUp(int button) => button == 0 && released;
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
-		public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-		public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0;
+		// No keyboard or wheel: the host and tests feed only the pointer.
+		public static bool GetKey(KeyCode key) => false;
+		public static float GetAxis(string axisName) => 0;
+		public static float GetAxisRaw(string axisName) => 0;
+		public static bool GetButton(string buttonName) => false;
 
 		// Host/test side: presses and releases show as Down/Up during the next frame.
 		public static void SetMouse(Vector3 pos, bool down)
@@ -96,21 +95,12 @@ namespace UnityEngine
 			held = down;
 		}
 
-		public static void SetKey(KeyCode key, bool down)
-		{
-			if (down) keys.Add(key);
-			else keys.Remove(key);
-		}
-
-		public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 		internal static void EndFrame() => pressed = released = false;
 
 		internal static void Reset()
 		{
 			mouse = Vector3.zero;
 			held = pressed = released = false;
-			keys.Clear();
-			axes.Clear();
 		}
 	}
 
