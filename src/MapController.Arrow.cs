@@ -7,9 +7,8 @@ public partial class MapController
 {
 	private void AddArrow(TileWorldCreator twc)
 	{
-		if (!addArrow || arrowPrefab == null) return;
 		GameObject map = FindMapObject(arrowMap);
-		if (map == null || arrowMapIndex < 0 || arrowMapIndex >= map.transform.childCount) return;
+		if (!addArrow || map == null) return;
 		Transform tile = map.transform.GetChild(arrowMapIndex);
 		Instantiate(arrowPrefab, tile.position, tile.rotation, map.transform);
 	}

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -43,21 +42,11 @@ namespace TDSTK{
 		
 	}
 
-	// Drops items by chance where a unit died (SpawnItem) and, with spawnUponStart, keeps up to
-	// maxItemCount items spread over spawnArea.
+	// Drops items by chance where a unit died. CollectibleDropManager turns spawnUponStart off, so drops
+	// only come through SpawnItem.
 	public class CollectibleSpawner : MonoBehaviour{
 		public bool spawnUponStart=true;
-		public TDSArea spawnArea;
-		public float spawnInterval=5;
-		public int maxItemCount=3;
-		public float dropRadius=1;
 		public List<CollectibleSpawnInfo> spawnItemList=new List<CollectibleSpawnInfo>();
-		
-		private readonly List<GameObject> _spawned=new List<GameObject>();
-		
-		void Start(){
-			if(spawnUponStart && spawnArea!=null) StartCoroutine(SpawnRoutine());
-		}
 		
 		void Update(){
 			foreach(CollectibleSpawnInfo info in spawnItemList) info.currentCD-=Time.deltaTime;
@@ -68,17 +57,8 @@ namespace TDSTK{
 			foreach(CollectibleSpawnInfo info in spawnItemList){
 				if(info.item==null || info.currentCD>0 || Random.value>=info.chance) continue;
 				info.currentCD=info.cooldown;
-				_spawned.RemoveAll(go => go==null || !go.activeInHierarchy);
-				_spawned.Add(ObjectPoolManager.Spawn(info.item.gameObject, TDSUtility.GetRandomPositionFromPoint(pos, dropRadius), Quaternion.identity));
+				ObjectPoolManager.Spawn(info.item.gameObject, TDSUtility.GetRandomPositionFromPoint(pos, 1), Quaternion.identity);
 				return;
-			}
-		}
-		
-		IEnumerator SpawnRoutine(){
-			while(true){
-				yield return new WaitForSeconds(spawnInterval);
-				_spawned.RemoveAll(go => go==null || !go.activeInHierarchy);
-				if(GameManager.IsGamePlaying() && _spawned.Count<maxItemCount) SpawnItem(spawnArea.GetPosition());
 			}
 		}
 	}

@@ -9,10 +9,7 @@ namespace TDSTK
 
 		public static List<UnitSpawner> GetAllSpawnerList() { return _spawnerList; }
 
-		public static void AddSpawner(UnitSpawner spawner)
-		{
-			if (!_spawnerList.Contains(spawner)) _spawnerList.Add(spawner);
-		}
+		public static void AddSpawner(UnitSpawner spawner) { _spawnerList.Add(spawner); }
 
 		public static void RemoveSpawner(UnitSpawner spawner) { _spawnerList.Remove(spawner); }
 
