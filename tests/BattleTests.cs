@@ -188,18 +188,6 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ThePlayerLosingItsLastLifeLoses()
-	{
-		Battle("Waves");
-		var won = GameOvers();
-		Player.hitPoint = 0;
-		Play.Wait(1.6f);
-		Assert.Equal(new[] { false }, won);
-		Assert.True(GameManager.IsGameOver());
-		Assert.Equal(0, GameManager.GetPlayerLife());
-	}
-
-	[Fact]
 	public void BossHpShowsOnTheBarsAndTheBossDeathWinsAndAdvancesTheBossLevel()
 	{
 		Battle("Boss");

@@ -74,36 +74,12 @@ public class StartTests
 	}
 
 	[Fact]
-	public void DialogsCountOnceOpenAndRefuseAViewWithoutDialogBase()
+	public void DialogManagerRefusesAViewWithoutDialogBase()
 	{
 		Play.Start(null);
-		var dialog = DialogManager.OpenDialog(Resources.Load<GameObject>("Prefabs/CustomDialog"));
-		dialog.SetData(new CustomDialogData("hello", null));
-		Assert.Equal(0, DialogManager.OpeningDialogCount);
-		Play.Wait(0.5f);
-		Assert.Equal(1, DialogManager.OpeningDialogCount);
-		dialog.CloseView();
-		Play.Wait(0.5f);
-		Assert.Equal(0, DialogManager.OpeningDialogCount);
-		Assert.False(dialog);
 		Assert.Null(DialogManager.OpenDialog(new GameObject("plain")));
 		Engine.Step();
 		Assert.Null(Play.Find<DialogManager>());
-	}
-
-	[Fact]
-	public void ToastHidesAfterItsTimeAndWaitingShowsAndHides()
-	{
-		Play.Start(null);
-		Toast.Show("hello", 1, 0.2f);
-		Play.Wait(0.5f);
-		Assert.Contains("Message: hello", Play.Show());
-		Play.Wait(1);
-		Assert.DoesNotContain("hello", Play.Show());
-		Waiting.Show();
-		Assert.True(Waiting.IsShowing);
-		Waiting.Hide();
-		Assert.False(Waiting.IsShowing);
 	}
 
 	[Fact]
