@@ -121,6 +121,9 @@ public class BattleCoreTests
 				if (k.weapon == "mortar") Assert.InRange(hb - b.hitPoint, 450, 550);
 			}
 		}
+		// The bullet's MMFeedbacks and the missile's MMF_Player each spawn their hit effect from the pool where it hit.
+		Assert.Contains(Engine.FindAll<ParticleSystem>(true), p => p.name.StartsWith("hit") && p.transform.position.z > 5);
+		Assert.Contains(Engine.FindAll<ParticleSystem>(true), p => p.name.StartsWith("spark") && p.transform.position.z > 5);
 	}
 
 	[Fact]
