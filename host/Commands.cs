@@ -98,7 +98,16 @@ public static class Commands
 			return null;
 		}
 		var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-		return method.Invoke(target, values);
+		try
+		{
+			return method.Invoke(target, values);
+		}
+		catch (TargetInvocationException e)
+		{
+			// As in the engine, a failing handler is logged and play goes on.
+			output.WriteLine("Exception: " + e.InnerException);
+			return null;
+		}
 	}
 
 	/// <summary>

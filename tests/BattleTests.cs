@@ -111,18 +111,20 @@ public class BattleTests
 		Assert.True(touch.enabled);
 		EventSystem.Click(GameObject.Find("AutoShoot"));
 		Assert.False(GameManager.EnableAutoFire());
-		var enemy = WaitForEnemy();
+		WaitForEnemy();
+		// Damage taken by the enemies together: a shot hits whichever enemy is nearest, and more enemies come.
+		float Damage() => UnitTracker.GetAllUnitList().Sum(u => u.hitPointFull - u.hitPoint);
 		Play.Wait(0.5f);
-		Assert.Equal(enemy.hitPointFull, enemy.hitPoint);
+		Assert.Equal(0, Damage());
 		EventSystem.Click(GameObject.Find("FireButton"));
 		Play.Wait(0.5f);
-		float hp = enemy.hitPoint;
-		Assert.True(hp < enemy.hitPointFull);
+		float damage = Damage();
+		Assert.True(damage > 0);
 		Play.Wait(0.5f);
-		Assert.Equal(hp, enemy.hitPoint);
+		Assert.Equal(damage, Damage());
 		EventSystem.Click(GameObject.Find("AutoShoot"));
 		Play.Wait(0.5f);
-		Assert.True(enemy.hitPoint < hp);
+		Assert.True(Damage() > damage);
 	}
 
 	[Fact]

@@ -8,6 +8,9 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
+		// As in Unity, a deactivated collider loses its IgnoreCollision pairs.
+		void OnDisable() => Physics.ignoredPairs.RemoveWhere(p => p.Item1 == this || p.Item2 == this);
+
 		// Closest point of the solid shape to p in world space (p itself when inside).
 		internal virtual Vector3 Closest(Vector3 p) => transform.position;
 

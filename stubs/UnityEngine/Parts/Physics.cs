@@ -37,7 +37,7 @@ namespace UnityEngine
 	{
 		const int DefaultRaycastLayers = ~4;
 		static readonly int[] ignoredLayers = new int[32];
-		static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
+		internal static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2)
