@@ -86,6 +86,11 @@ public class BattleCoreTests
 		player.Reload();
 		gun.FireWeapon(enemy);
 		Assert.Equal(FireState.Reloading, fails[^1]);
+
+		// The pool hands the player's spent bullets to the enemy, and they hit the player.
+		float hp = player.hitPoint;
+		Play.Wait(3);
+		Assert.True(player.hitPoint < hp);
 	}
 
 	[Fact]
