@@ -120,6 +120,7 @@ public class ShopTests
 		Press(shop, "Money");
 		Assert.Equal(1500, GamePlayerData.GetMoney());
 		Assert.Equal("剩余次数:0/10", shop.residueMoneyLabel.text);
+		Assert.DoesNotContain("GlodFlyCanvas", Play.Show()); // coin icons fly, not copies of the button
 		Press(shop, "Money");
 		Assert.Contains("次数不足", Play.Show());
 		Play.Wait(0.1f);
