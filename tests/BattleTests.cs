@@ -7,6 +7,7 @@ using TDSTK;
 using TWC;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -221,6 +222,17 @@ public class BattleTests
 		EventSystem.Click(GameObject.Find("Portal(Clone)"));
 		Engine.Step();
 		Assert.Equal("EndlessRoad", Play.AskedScenes.Last());
+		Play.Wait(0.6f);
+		// Leaving the second stage for home: the next start begins at the first stage again.
+		Play.Call("PlayerInput.OnMenuButton");
+		Play.Call("PauseView.ExitClick");
+		Engine.Step();
+		SceneManager.LoadScene("EndlessRoad");
+		Play.Wait(0.6f);
+		Player.multiply = 1000;
+		Play.Wait(6);
+		Assert.Empty(won);
+		EventSystem.Click(GameObject.Find("Portal(Clone)"));
 		Play.Wait(0.6f);
 		Player.multiply = 1000;
 		Play.Wait(6);

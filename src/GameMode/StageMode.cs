@@ -1,20 +1,18 @@
 // A level made of several stages (scenes joined by a portal); the level is the home "level".
-// The stage index is static, since each stage scene makes a new mode component; a loss resets it.
-using BridaRa;
-
+// The stage index is static, since each stage scene makes a new mode component; a start that does
+// not come through the portal (from home, after a loss or an exit) begins at the first stage.
 namespace GameMode
 {
 	public class StageMode : EndlessRoadMode
 	{
 		private static int _stage;
+		private static bool _portal;
 		private int _stageCount = 1;
 
-		private void OnEnable() { EventManager.AddListener<bool>(GameEvent.GameOver, OnGameOver); }
-		private void OnDisable() { EventManager.RemoveListener<bool>(GameEvent.GameOver, OnGameOver); }
-
-		private void OnGameOver(bool won)
+		private void Awake()
 		{
-			if (!won) _stage = 0;
+			if (!_portal) _stage = 0;
+			_portal = false;
 		}
 
 		public void SetStage(int count)
@@ -25,7 +23,8 @@ namespace GameMode
 		public override bool NextStage()
 		{
 			_stage++;
-			if (_stage < _stageCount)
+			_portal = _stage < _stageCount;
+			if (_portal)
 				return false;
 			_stage = 0;
 			return true;
