@@ -1,5 +1,6 @@
 // The player's taps: one command a line (see README).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -40,19 +41,21 @@ public static class Commands
 				var pressed = Find(rest, output);
 				if (pressed != null)
 				{
-					UnityEngine.EventSystems.EventSystem.Click(pressed.gameObject);
+					Tap(() => UnityEngine.EventSystems.EventSystem.Click(pressed.gameObject), output);
 					Engine.Step();
 				}
 				break;
 			case "drag":
-				var ends = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(name => Find(name, output)).ToArray();
+				// drag NAME [N] TARGET
+				var names = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				var ends = names.Length > 1 ? new[] { Find(string.Join(" ", names.Take(names.Length - 1)), output), Find(names[names.Length - 1], output) } : new Transform[0];
 				if (ends.Length == 2 && ends[0] != null && ends[1] != null)
 				{
-					UnityEngine.EventSystems.EventSystem.Press(ends[0].gameObject, ends[0].position);
+					Tap(() => UnityEngine.EventSystems.EventSystem.Press(ends[0].gameObject, ends[0].position), output);
 					Engine.Step();
-					UnityEngine.EventSystems.EventSystem.Drag(ends[1].position);
+					Tap(() => UnityEngine.EventSystems.EventSystem.Drag(ends[1].position), output);
 					Engine.Step();
-					UnityEngine.EventSystems.EventSystem.Release(ends[1].position);
+					Tap(() => UnityEngine.EventSystems.EventSystem.Release(ends[1].position), output);
 					Engine.Step();
 				}
 				break;
@@ -111,16 +114,41 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The active object of that name or path.
+	/// The Nth active object of that name or path, or the end of a path ("NAME N", counted from 1 in hierarchy order; the first without N).
 	/// </summary>
-	static Transform Find(string name, TextWriter output)
+	static Transform Find(string text, TextWriter output)
 	{
-		var found = Engine.FindAll<Component>().Select(c => c.transform).FirstOrDefault(t => t.name == name || PathOf(t) == name);
+		var words = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		var nth = 1;
+		var name = words.Length > 1 && int.TryParse(words[words.Length - 1], out nth) ? string.Join(" ", words.Take(words.Length - 1)) : text;
+		var found = Engine.Roots.SelectMany(r => Tree(r.transform))
+			.Where(t => t.gameObject.activeInHierarchy && ("/" + PathOf(t)).EndsWith("/" + name))
+			.Skip(Math.Max(nth, 1) - 1).FirstOrDefault();
 		if (found == null)
 		{
-			output.WriteLine("no active " + name);
+			output.WriteLine("no active " + text);
 		}
 		return found;
+	}
+
+	static IEnumerable<Transform> Tree(Transform t)
+	{
+		return new[] { t }.Concat(t.Cast<Transform>().SelectMany(Tree));
+	}
+
+	/// <summary>
+	/// As in the engine, a handler that throws under a tap is logged and play goes on.
+	/// </summary>
+	static void Tap(Action tap, TextWriter output)
+	{
+		try
+		{
+			tap();
+		}
+		catch (Exception e)
+		{
+			output.WriteLine("Exception: " + e);
+		}
 	}
 
 	static object Convert(string text, Type type)

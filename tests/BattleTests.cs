@@ -56,7 +56,7 @@ public class BattleTests
 		Assert.Contains("体力不足", Play.Show());
 		Assert.Equal(4, GamePlayerData.GetStamina());
 		Assert.Equal(new[] { "DemoUI" }, Play.AskedScenes);
-		Play.Call("HomePlayManage.BossMode");
+		Play.Click("BossButton");
 		Engine.Step();
 		Assert.Equal(new[] { "DemoUI", "Boss" }, Play.AskedScenes);
 	}
@@ -224,7 +224,7 @@ public class BattleTests
 		Assert.Equal("EndlessRoad", Play.AskedScenes.Last());
 		Play.Wait(0.6f);
 		// Leaving the second stage for home: the next start begins at the first stage again.
-		Play.Call("PlayerInput.OnMenuButton");
+		Play.Click("MenuButton");
 		Play.Call("PauseView.ExitClick");
 		Engine.Step();
 		SceneManager.LoadScene("EndlessRoad");

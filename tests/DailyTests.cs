@@ -15,9 +15,9 @@ public class DailyTests
 	}
 
 	// A home-screen start: the SDK's reward video is cached a few frames after its init.
-	static void StartWithVideo()
+	static void StartWithVideo(string scene = null)
 	{
-		Play.Start(null);
+		Play.Start(scene);
 		RewardVideoAd.Init();
 		Play.Wait(0.1f);
 	}
@@ -193,8 +193,10 @@ public class DailyTests
 	[Fact]
 	public void DiamondsBuyTheVipAmountOfStaminaUpToTheCapAndAVideoAddsIt()
 	{
-		StartWithVideo();
-		var view = Open<StaminaGetView>();
+		StartWithVideo("DemoUI");
+		Play.Click("StaminaLabel");
+		Play.Wait(0.5f);
+		var view = Play.Find<StaminaGetView>();
 		Assert.Equal("+15", view.currentAddStaminaLabel.text);
 		Press("StaminaGetView.OnDiamondExchangeStaminaClick");
 		Assert.Contains("钻石不足", Play.Show());
@@ -215,8 +217,9 @@ public class DailyTests
 	[Fact]
 	public void FreeCoinsAndDiamondsPayAfterTheVideoAndCountIt()
 	{
-		StartWithVideo();
-		Open<MoneyGetView>();
+		StartWithVideo("DemoUI");
+		Play.Click("CoinLabel");
+		Play.Wait(0.5f);
 		Press("MoneyGetView.AddMoneyClick");
 		Assert.Equal(300, GamePlayerData.GetMoney());
 		Play.Wait(0.5f);
@@ -226,7 +229,8 @@ public class DailyTests
 		Assert.Equal(1, data.achievementVideo.proceedCount);
 		Assert.Equal(1, VipData.GetVipLocalityData().videoCount);
 		Play.Wait(30);
-		Open<DiamondGetView>();
+		Play.Click("DiamondLabel");
+		Play.Wait(0.5f);
 		Play.Call("DiamondGetView.AddDiamondClick");
 		Assert.Contains("视频准备中。。。", Play.Show());
 		Play.Wait(0.5f);

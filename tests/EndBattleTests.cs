@@ -28,23 +28,23 @@ public class EndBattleTests
 	public void MenuButtonPausesWithItsViewUntilPressedAgainOrRecoverAndExitGoesHome()
 	{
 		Battle();
-		Play.Call("PlayerInput.OnMenuButton");
+		Play.Click("MenuButton");
 		Assert.True(GameManager.IsGamePaused());
 		Assert.True(Play.Find<PauseView>());
 		var still = Moving();
 		Play.Wait(1);
 		Assert.Equal(still, Moving());
-		Play.Call("PlayerInput.OnMenuButton");
+		Play.Click("MenuButton");
 		Assert.Null(Play.Find<PauseView>());
 		Play.Wait(0.5f);
 		Assert.NotEqual(still, Moving());
-		Play.Call("PlayerInput.OnMenuButton");
+		Play.Click("MenuButton");
 		Press("Recover");
 		Engine.Step();
 		Assert.True(GameManager.IsGamePlaying());
 		Assert.Equal(1, Time.timeScale);
 		Assert.Null(Play.Find<PauseView>());
-		Play.Call("PlayerInput.OnMenuButton");
+		Play.Click("MenuButton");
 		Press("Exit");
 		Engine.Step();
 		Assert.Equal("DemoUI", Play.AskedScenes.Last());
@@ -78,7 +78,7 @@ public class EndBattleTests
 		GameManager.GainGold(30);
 		player.Destroyed();
 		Play.Wait(1.6f);
-		Play.Call("PlayerInput.OnMenuButton");
+		Play.Click("MenuButton");
 		Assert.Null(Play.Find<PauseView>());
 		Play.Wait(5.5f);
 		Assert.Null(Play.Find<ResurgenceView>());

@@ -68,6 +68,16 @@ static class Play
 
 	public static void Wait(float seconds) => Engine.Run(seconds);
 
+	/// <summary>
+	/// Taps the Nth active object of that name or path, as the host's click does.
+	/// </summary>
+	public static void Click(string name)
+	{
+		var output = new StringWriter();
+		Commands.Run("click " + name, output);
+		Assert.Equal("", output.ToString());
+	}
+
 	public static void Call(string method)
 	{
 		Commands.Run("call " + method, TextWriter.Null);

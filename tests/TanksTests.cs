@@ -213,7 +213,7 @@ public class TanksTests
 		Assert.False(chip.unlockButton.interactable);
 
 		Tap("Canvas/HomeChipManager/Close");
-		Play.Call("HomePlayManage.OpenChipView");
+		Play.Click("ChipViewButton");
 		var first = Play.Find<ChipView>().itemRoot.transform.GetChild(0).GetComponent<HomeChipItem>();
 		Assert.Equal(("冷酷", "LV.2"), (first.labelName.text, first.levelLabel.text));
 	}

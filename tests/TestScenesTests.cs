@@ -147,8 +147,8 @@ public class TestScenesTests
 	[Fact]
 	public void MorePatternViewHighlightsTheModeAndLoadsItsScenes()
 	{
-		Play.Start(null);
-		DialogManager.OpenDialog(Resources.Load<GameObject>("Prefabs/MorePatternView"), new DialogManager.Option { showPopupAnim = true, hideBlackMask = false });
+		Play.Start("DemoUI");
+		Play.Click("MorePatternButton");
 		Play.Wait(0.5f);
 		var modes = Play.Find<CombatModeView>();
 		Assert.Equal(new[] { false, true }, modes.selectImages.Select(i => i.enabled));
@@ -156,7 +156,7 @@ public class TestScenesTests
 		Assert.Equal(new[] { true, false }, modes.selectImages.Select(i => i.enabled));
 		Click("StartChicken");
 		Engine.Step();
-		Assert.Equal(new[] { "MatchingScene" }, Play.AskedScenes);
+		Assert.Equal(new[] { "DemoUI", "MatchingScene" }, Play.AskedScenes);
 	}
 
 	[Fact]

@@ -89,6 +89,9 @@ namespace UnityEngine
 				if (c is T t && !c.destroyed && (includeInactive || c.go.activeInHierarchy)) yield return t;
 		}
 
+		// The scene's root objects, in hierarchy order.
+		public static GameObject[] Roots => roots.ToArray();
+
 		public static void RunStartupMethods(params Assembly[] asms)
 		{
 			foreach (var a in asms)
