@@ -46,7 +46,7 @@ public class MatchingScene : MonoBehaviour
         chickDataList.Add(data);
         chickDataList.Add(data2);
         
-        DialogManager.OpenDialogWithData(chickenGameObject, chickDataList, dialogBase => { }, new DialogManager.Option()
+        DialogManager.OpenDialogWithData(chickenGameObject, chickDataList, dialogBase => { StartCoroutine(LoadScene()); }, new DialogManager.Option()
         {
             showPopupAnim = false,
             hideBlackMask = false
@@ -56,7 +56,7 @@ public class MatchingScene : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        if (mAsyncOperation != null) UpdateSlider();
     }
 
     /// <summary>

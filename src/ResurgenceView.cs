@@ -49,9 +49,9 @@ public class ResurgenceView : DialogBase
             yield return new WaitForSeconds(1);
             _time--;
             countDownLabel.text = _time.ToString();
-            // At 0 the fail callback runs and the view closes. _startCountDown is never cleared,
-            // so the loop keeps going only while the object is alive.
-            if (_time == 0)
+            // At 0 the fail callback runs and the view closes. A revive clears _startCountDown,
+            // which stops the countdown.
+            if (_time == 0 && _startCountDown)
             {
                 _resurgenceData.failCallback();
                 CloseView();
@@ -62,6 +62,7 @@ public class ResurgenceView : DialogBase
     public void onResurgenceClick()
     {
         VideoManger.OpenVideo(() => {
+            _startCountDown = false;
             _resurgenceData.successCallback();
             CloseView();
         });

@@ -66,11 +66,16 @@ public class BattleTests
 	{
 		Play.Start("Waves");
 		Engine.Step();
-		Assert.NotNull(Play.Find<CommonMatchingView>());
+		var matching = Play.Find<CommonMatchingView>();
 		Assert.Matches("map[12]", Play.Find<TileWorldCreator>().name);
+		Play.Wait(0.2f);
+		Assert.Equal("匹配中", matching.matchingLabel.text);
+		Assert.NotEqual("0%", matching.progressLabel.text);
+		Assert.False(GameManager.IsGamePlaying());
+		while (!GameManager.IsGamePlaying()) Engine.Step();
+		Assert.Equal(("匹配成功", "100%"), (matching.matchingLabel.text, matching.progressLabel.text));
 		Assert.NotEmpty(GameObject.Find("ground_layer").GetComponentsInChildren<NavMeshSourceTag>());
 		Assert.True(Play.Find<PlayerInput>().gameObject.activeSelf);
-		Assert.True(GameManager.IsGamePlaying());
 		Play.Wait(0.5f);
 		Assert.Null(Play.Find<CommonMatchingView>());
 		Assert.Equal(0, DialogManager.OpeningDialogCount);
@@ -169,7 +174,7 @@ public class BattleTests
 		var won = GameOvers();
 		Player.multiply = 1000;
 		Play.Find<CollectibleSpawner>().spawnItemList[0].chance = 1;
-		Play.Wait(0.5f);
+		Play.Wait(1);
 		Assert.Contains("Count: 剩余敌人：9/9", Play.Show());
 		Assert.Contains("Wave: 第1波", Play.Show());
 		while (UnitSpawnerTracker.GetAllSpawnerList()[0].GetKillCount() == 0) Engine.Step();

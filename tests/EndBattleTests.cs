@@ -32,11 +32,12 @@ public class EndBattleTests
 		Assert.True(GameManager.IsGamePaused());
 		Assert.True(Play.Find<PauseView>());
 		var still = Moving();
+		Play.Click("FireButton");
 		Play.Wait(1);
 		Assert.Equal(still, Moving());
 		Play.Click("MenuButton");
 		Assert.Null(Play.Find<PauseView>());
-		Play.Wait(0.5f);
+		Play.Click("FireButton");
 		Assert.NotEqual(still, Moving());
 		Play.Click("MenuButton");
 		Press("Recover");
@@ -59,6 +60,9 @@ public class EndBattleTests
 		player.Destroyed();
 		Play.Wait(1.6f);
 		Assert.Equal("5", Play.Find<ResurgenceView>().countDownLabel.text);
+		// Tapped in the countdown's last moment: the revive stops it, so no lost settlement follows.
+		Play.Wait(4.9f);
+		Assert.Equal("1", Play.Find<ResurgenceView>().countDownLabel.text);
 		Press("Resurgence");
 		Play.Wait(0.2f);
 		var revived = GameManager.GetMainPlayer();
@@ -106,6 +110,10 @@ public class EndBattleTests
 		Assert.True(view.winRoot.activeSelf);
 		Assert.True(LevelPassDataClass.isPass);
 		Assert.Equal(new[] { "30", "5", "1", "1" }, view.awardItemList.Select(i => i.awardAmountLabel.text));
+		// With the settlement open, the ULT and fire buttons fire nothing.
+		Play.Click("ULTButton");
+		Play.Click("FireButton");
+		Assert.Empty(Engine.FindAll<ShootObjectBase>());
 		Press("TripleGet");
 		Play.Wait(3);
 		Assert.Equal(90, GamePlayerData.GetMoney());
@@ -119,7 +127,7 @@ public class EndBattleTests
 	}
 
 	[Fact]
-	public void WoSceneShowsItsTestAwardsAsALossPaysThemOnceAndGoesToMatching()
+	public void WoSceneShowsItsTestAwardsAsALossPaysThemOnceAndGoesToMatchingWhichLoadsTheNextScene()
 	{
 		Play.Start("wo");
 		Play.Wait(1);
@@ -134,5 +142,13 @@ public class EndBattleTests
 		Assert.Equal(1, Fragments());
 		Assert.Equal("TestUI", SelfSceneManage.goScene);
 		Assert.Equal("MatchingScene", Play.AskedScenes.Last());
+		// Once matching has ended the view closes and the load of the next scene fills the bar to 100%.
+		var loading = Play.Find<MatchingScene>();
+		while (loading.percentText.text == "" && Time.time < 10) Engine.Step();
+		Assert.Null(Play.Find<ChickenMatchingView>());
+		Assert.Equal("90%", loading.percentText.text);
+		Play.Wait(0.2f);
+		Assert.Equal(("100%", 1f), (loading.percentText.text, loading.slider.value));
+		Assert.Equal("TestUI", Play.AskedScenes.Last());
 	}
 }

@@ -22,6 +22,8 @@ static class Play
 	public static void Start(string scene = Scenes.First, Action beforeScene = null)
 	{
 		Engine.Reset(Path.Combine(Path.GetTempPath(), "tankgame-tests", Guid.NewGuid().ToString("N")));
+		// Tests keep a fixed random sequence; each start of the host seeds anew.
+		UnityEngine.Random.InitState(0);
 		ResetStatics(typeof(LoadingSceneBegin).Assembly);
 		beforeScene?.Invoke();
 		Scenes.Install();

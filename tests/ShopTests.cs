@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -59,6 +60,17 @@ public class ShopTests
 		Reopen();
 		Assert.NotEqual(tanks, Tanks());
 		Assert.Equal(4, Tanks().Distinct().Count());
+
+		// Each start of the host seeds the random numbers anew: two new players are offered different things.
+		var saves = Application.persistentDataPath;
+		var offers = new string[2][];
+		for (var player = 0; player < 2; player++)
+		{
+			Program.Start("DemoUI", Path.Combine(saves, "player" + player));
+			Play.Call("HomeViewH.ShopPageClick");
+			offers[player] = Tanks().Concat(Chips()).ToArray();
+		}
+		Assert.NotEqual(offers[0], offers[1]);
 	}
 
 	[Fact]

@@ -110,7 +110,7 @@ namespace TDSTK
 		public void FireToNearestUnit()
 		{
 			UnitWeaponGroup group = GetCurrentGroup();
-			if (group == null || IsDestroyed()) return;
+			if (group == null || IsDestroyed() || !GameManager.IsGamePlaying()) return;
 			Unit target = UnitTracker.GetNearestHostileUnit(transform.position, group.GetRange());
 			if (target) TurnTurret(target.cachedTransform.position);
 			group.FireWeapon(target);
@@ -166,7 +166,7 @@ namespace TDSTK
 
 		public void FireULT(Vector3 pos)
 		{
-			if (IsDestroyed() || CanULTFire() != FireState.CanFire) return;
+			if (IsDestroyed() || !GameManager.IsGamePlaying() || CanULTFire() != FireState.CanFire) return;
 			TurnTurret(pos);
 			ultWeaponGroup.FireWeapon(pos);
 		}
@@ -174,7 +174,7 @@ namespace TDSTK
 		// With no hostile in range the ultimate goes straight ahead.
 		public void FireULTToNearestUnit()
 		{
-			if (IsDestroyed() || CanULTFire() != FireState.CanFire) return;
+			if (IsDestroyed() || !GameManager.IsGamePlaying() || CanULTFire() != FireState.CanFire) return;
 			Unit target = UnitTracker.GetNearestHostileUnit(transform.position, ultWeaponGroup.GetRange());
 			if (target) TurnTurret(target.cachedTransform.position);
 			ultWeaponGroup.FireWeapon(target);

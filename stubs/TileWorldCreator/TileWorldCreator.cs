@@ -1,5 +1,6 @@
 // Stand-in for TileWorldCreator 3's TWC.TileWorldCreator (a small random grid per layer, built as "<layer>_layer" objects).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,8 +41,11 @@ namespace TWC
 			OnBlueprintLayersComplete?.Invoke(this);
 		}
 
-		// Each filled cell becomes a blank tile carrying a MeshFilter.
-		public void ExecuteAllBuildLayers(bool forceCompleteRebuild)
+		// Each filled cell becomes a blank tile carrying a MeshFilter. As the real builder, it spreads the
+		// work over later frames (a row of tiles a frame) and reports when all layers stand.
+		public void ExecuteAllBuildLayers(bool forceCompleteRebuild) => StartCoroutine(BuildLayers());
+
+		IEnumerator BuildLayers()
 		{
 			for (int i = 0; i < _maps.Count; i++)
 			{
@@ -49,6 +53,7 @@ namespace TWC
 				layer.transform.SetParent(transform, false);
 				for (int x = 0; x < width; x++)
 				{
+					yield return null;
 					for (int y = 0; y < height; y++)
 					{
 						if (_maps[i][x, y])

@@ -34,7 +34,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Resources.cache.Clear();
-			Random.rng = new System.Random(0);
+			Random.rng = new System.Random();
 			Application.persistentDataPath = persistentDataPath;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Directory.CreateDirectory(persistentDataPath);

@@ -26,7 +26,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		internal static System.Random rng = new System.Random(0);
+		// Seeded anew at each start, as the engine does; InitState fixes the sequence.
+		internal static System.Random rng = new System.Random();
+		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static float value => rng.Next(16777217) / 16777216f;
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
