@@ -5,11 +5,11 @@ using UnityEngine;
 
 public partial class MapController
 {
-	private void AddArrow(TileWorldCreator twc)
-	{
-		GameObject map = FindMapObject(arrowMap);
-		if (!addArrow || map == null) return;
-		Transform tile = map.transform.GetChild(arrowMapIndex);
-		Instantiate(arrowPrefab, tile.position, tile.rotation, map.transform);
-	}
+    private void AddArrow(TileWorldCreator twc)
+    {
+        GameObject map = FindMapObject(arrowMap);
+        if (!addArrow || map == null) return;
+        Transform tile = map.transform.GetChild(arrowMapIndex);
+        Instantiate(arrowPrefab, tile.position, tile.rotation, map.transform);
+    }
 }

@@ -1,7 +1,7 @@
 // Kind of a day's sign-in reward.
 public enum SignAwardType
 {
-	Money,
-	Diamond,
-	Box
+    Money,
+    Diamond,
+    Box
 }

@@ -4,6 +4,6 @@ using System;
 [Serializable]
 public class StageItem
 {
-	public int stageLevel;
-	public StagePlayerData playerData;
+    public int stageLevel;
+    public StagePlayerData playerData;
 }

@@ -1,8 +1,8 @@
 // Tank quality (普通/勇者/史诗/传说); stored as an int in TankConfigAsset.
 public enum TankTrait
 {
-	Common,
-	Brave,
-	Epic,
-	Legend
+    Common,
+    Brave,
+    Epic,
+    Legend
 }

@@ -1,27 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection.Emit;
 using BridaRa.Dialog;
 using UnityEngine;
 using Xunit;
 
 public class ChestTests
 {
-	// Play.Start nulls the game's statics, and on .NET 10 a type initializer invoked by reflection
-	// does not run again: each one is called through IL before the home scene is built.
-	static void Home(Action before = null) => Play.Start("DemoUI", () =>
-	{
-		foreach (var t in typeof(LoadingSceneBegin).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-		{
-			var m = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
-			var il = m.GetILGenerator();
-			il.Emit(OpCodes.Call, t.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			m.Invoke(null, null);
-		}
-		before?.Invoke();
-	});
+	static void Home(Action before = null) => Play.Start("DemoUI", before);
 
 	static void Slots(params (ChestType type, bool counting, int begin)[] slots) =>
 		HomeViewChestListLocality.SetHomeViewChestListLocality(slots.Select((s, i) => new ChestListLocalItem

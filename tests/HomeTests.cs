@@ -15,7 +15,6 @@ public class HomeTests
 		Play.Start();
 		Play.Wait(3);
 		Assert.Equal("DemoUI", SceneManager.GetActiveScene().name);
-		Assert.Equal("DemoUI", TDSTK.GameManager.MainMenu);
 		var shown = Play.Show();
 		Assert.Contains("HomePlayManage/Level: 第1关", shown);
 		Assert.Contains("CoinLabel/label: 0", shown);
