@@ -66,7 +66,7 @@ public class ChestTests
 	public void ChestOfferShowsTheNormalChestAndSellsForItsPrice()
 	{
 		Home();
-		Play.Call("HomePlayManage.OpenGetChestView");
+		Play.Click("GetChestButton");
 		Play.Wait(0.5f);
 		var shown = Play.Show();
 		Assert.Contains("GetChestView(Clone)/Money: 50~100", shown);
@@ -89,7 +89,7 @@ public class ChestTests
 			slots[0].existBox = false;
 			HomeViewChestListLocality.SetHomeViewChestListLocality(slots);
 		});
-		Play.Call("HomePlayManage.OpenGetChestView");
+		Play.Click("GetChestButton");
 		Play.Wait(0.5f);
 		Assert.False(Play.Find<GetChestView>().videoButtonRoot.activeSelf);
 		Play.Call("GetChestView.OnGetClick");
@@ -104,7 +104,7 @@ public class ChestTests
 	public void WithFourSlotsFullTheOfferOpensTheChestAtOnce()
 	{
 		Home(() => Slots((ChestType.HIGHER, false, 0), (ChestType.HIGHER, false, 0), (ChestType.HIGHER, false, 0), (ChestType.HIGHER, false, 0)));
-		Play.Call("HomePlayManage.OpenGetChestView");
+		Play.Click("GetChestButton");
 		Play.Wait(0.5f);
 		Assert.False(Play.Find<GetChestView>().getButtonRoot.activeSelf);
 		Play.Call("GetChestView.OnVideoOpenClick");

@@ -116,11 +116,11 @@ public class TestScenesTests
 		Play.Wait(1);
 		var tanks = Play.Find<UnitPlayerManager>().unitPlayersList;
 		Assert.Equal(tanks[0].name + "(Clone)", GameManager.GetMainPlayer().name);
-		Play.Call("UnitPlayerManager.ChangeToNext");
+		Play.Click("Next");
 		Play.Wait(0.1f);
 		Assert.Equal(1 % tanks.Count, PlayerPrefs.GetInt("currentTank"));
-		Play.Call("UnitPlayerManager.ChangeToPrev");
-		Play.Call("UnitPlayerManager.ChangeToPrev");
+		Play.Click("Prev");
+		Play.Click("Prev");
 		Play.Wait(0.1f);
 		Assert.Equal(tanks.Count - 1, PlayerPrefs.GetInt("currentTank"));
 		Assert.Equal(tanks[^1].name + "(Clone)", Assert.Single(Engine.FindAll<UnitPlayer>()).name);
@@ -137,11 +137,14 @@ public class TestScenesTests
 		var enemies = UnitAIDB.Load();
 		var point = GameObject.Find("SpawnPoint").transform;
 		Assert.Equal(enemies[0].name + "(Clone)", Assert.Single(Engine.FindAll<UnitAI>()).name);
-		Play.Call("UnitAIManager.ChangeToPrev");
+		Play.Click("Prev");
 		Play.Wait(0.1f);
 		var shown = Assert.Single(Engine.FindAll<UnitAI>());
 		Assert.Equal(enemies[^1].name + "(Clone)", shown.name);
 		Assert.Equal(point.position, shown.transform.position);
+		Play.Click("Next");
+		Play.Wait(0.1f);
+		Assert.Equal(enemies[0].name + "(Clone)", Assert.Single(Engine.FindAll<UnitAI>()).name);
 	}
 
 	[Fact]
