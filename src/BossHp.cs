@@ -80,9 +80,10 @@ public class BossHP : MonoBehaviour
 
 	private float GetHPValue(float hitPoint)
 	{
-		// Fill of the current bar: 250 HP gives 0.5. An exact multiple such as 200 gives 0, an
-		// empty current bar.
-		return (hitPoint % hpPerBar) / hpPerBar;
+		// Fill of the current bar: 250 HP gives 0.5. An exact multiple such as 200 gives a full
+		// current bar, as the count above still holds it; 0 HP gives an empty one.
+		float rest = hitPoint % hpPerBar;
+		return (rest == 0 && hitPoint > 0 ? hpPerBar : rest) / hpPerBar;
 	}
 
 	private bool isHpChange(UnitAI boss)

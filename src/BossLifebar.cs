@@ -62,7 +62,7 @@ public class BossLifebar : MonoBehaviour
     public void RefreshProgressBar(float progress, int residue)
     {
         // While the layer stays the same only the outer fill moves; a change of layer swaps the
-        // sprites but leaves the value as it was.
+        // sprites and sets the fill of the new layer.
         if (residueLifeBar == residue)
         {
             // 如果剩余的血条层级是相同的 那么外面的就直接调整即可了
@@ -72,6 +72,7 @@ public class BossLifebar : MonoBehaviour
         {
             residueLifeBar = residue;
             ChangeHpBarSprite();
+            outsideSlider.value = progress;
         }
     }
 

@@ -391,6 +391,8 @@ public class PlayerInput : MonoBehaviour, IManualAimTouchModeHandler
 		{
 			player.FireULTToNearestUnit();
 		}
+		// Cleared once used, so a later release without a drag does not reuse this one's direction.
+		_lastUltJoystickDirection = Vector2.zero;
 	}
 	
 	public void OnULTJoystickDrag(PointerEventData eventData)

@@ -49,10 +49,11 @@ public class ResurgenceView : DialogBase
             yield return new WaitForSeconds(1);
             _time--;
             countDownLabel.text = _time.ToString();
-            // At 0 the fail callback runs and the view closes. A revive clears _startCountDown,
-            // which stops the countdown.
+            // At 0 the fail callback runs and the view closes. Whichever comes first, the revive or
+            // the end of the countdown, clears _startCountDown, so the other one does nothing.
             if (_time == 0 && _startCountDown)
             {
+                _startCountDown = false;
                 _resurgenceData.failCallback();
                 CloseView();
             }
@@ -62,6 +63,10 @@ public class ResurgenceView : DialogBase
     public void onResurgenceClick()
     {
         VideoManger.OpenVideo(() => {
+            if (!_startCountDown)
+            {
+                return;
+            }
             _startCountDown = false;
             _resurgenceData.successCallback();
             CloseView();

@@ -143,13 +143,17 @@ public class SettlementView : DialogBase
     public void TripleGetClick()
     {
         // The guard stops rewards from being paid twice. The flag is set only once GetAward runs,
-        // so a video still in progress does not block the plain claim.
+        // so a video still in progress does not block the plain claim, and the video's reward is
+        // dropped if a claim came first.
         if (_isGetAward)
         {
             return;
         }
         VideoManger.OpenVideo(() => {
-            GetAward(true);
+            if (!_isGetAward)
+            {
+                GetAward(true);
+            }
         });
     }
 
@@ -178,9 +182,6 @@ public class SettlementView : DialogBase
             {
                 eventKey = GameUIEvent.CoinFlyEffect;
                 GamePlayerData.AddMoney((int)dataItem.amount * multiple);
-                // Coins broadcast the fly effect here and again after the branch, so the coin
-                // effect fires twice.
-                BridaRa.EventManager.Broadcast(eventKey, item.transform.position, screenFrom);
             }
             else if (dataItem.type == AwardType.DIAMOND)
             {

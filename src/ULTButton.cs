@@ -22,8 +22,9 @@ public class ULTButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     private bool _lastFrameCanFire = true;
     public void OnPointerDown(PointerEventData eventData)
     {
-        // _player is only set in Update, so a press before the first Update finds it null.
-        if (_player.CanULTFire() != FireState.CanFire) return;
+        // _player is only set in Update, so a press before the first Update, or with no main
+        // player, finds it null and plays nothing.
+        if (_player == null || _player.CanULTFire() != FireState.CanFire) return;
         if (OnPointDownFeedback)
         {
             OnPointDownFeedback.PlayFeedbacks();
@@ -32,7 +33,7 @@ public class ULTButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (_player.CanULTFire() != FireState.CanFire) return;
+        if (_player == null || _player.CanULTFire() != FireState.CanFire) return;
         if (OnPointUpFeedback)
         {
             OnPointUpFeedback.PlayFeedbacks();

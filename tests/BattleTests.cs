@@ -73,6 +73,8 @@ public class BattleTests
 		Assert.NotEqual("0%", matching.progressLabel.text);
 		Assert.False(GameManager.IsGamePlaying());
 		while (!GameManager.IsGamePlaying()) Engine.Step();
+		// A tap on the ULT button as the controls show, before the button has found the player, does nothing.
+		Play.Click("ULTButton");
 		Assert.Equal(("匹配成功", "100%"), (matching.matchingLabel.text, matching.progressLabel.text));
 		Assert.NotEmpty(GameObject.Find("ground_layer").GetComponentsInChildren<NavMeshSourceTag>());
 		Assert.True(Play.Find<PlayerInput>().gameObject.activeSelf);
@@ -153,6 +155,34 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void UltDraggedFiresWhereAimedAndALaterTapWithoutDragFiresAtTheNearestEnemy()
+	{
+		Battle("Boss");
+		var boss = WaitForEnemy();
+		GameManager.SetEnableAutoFire(false);
+		Player.multiply = 0;
+		var move = Play.Find<PlayerInput>().moveJoystick;
+		move.SetInput(new Vector2(1, 0));
+		Play.Wait(1);
+		move.SetInput(Vector2.zero);
+		var ult = GameObject.Find("ULTButton");
+		var stick = ult.GetComponent<Joystick>();
+		var turret = Player.turretObject;
+		Vector3 ToBoss() { var d = boss.transform.position - turret.position; d.y = 0; return d.normalized; }
+		// Dragged and let go, the ULT fires off the boss, and the stick springs back; a later tap without a drag fires at the boss.
+		stick.SetInput(new Vector2(-1, 0));
+		EventSystem.Press(ult, Vector2.zero);
+		EventSystem.Drag(Vector2.zero);
+		EventSystem.Release(Vector2.zero);
+		stick.SetInput(Vector2.zero);
+		Assert.True(Vector3.Dot(turret.forward, ToBoss()) < 0.9f);
+		while (Player.CanULTFire() != FireState.CanFire) Engine.Step();
+		Engine.Step();
+		EventSystem.Click(ult);
+		Assert.True(Vector3.Dot(turret.forward, ToBoss()) > 0.99f);
+	}
+
+	[Fact]
 	public void WingmenSpawnAtTheirSlotsAndFollowTheTank()
 	{
 		Battle("Waves", () => TankUnlockData.SetTankUnlockData(new TankUnlockData { leftAssistantOfficerTankName = "tank3", rightAssistantOfficerTankName = "tank3" }));
@@ -199,9 +229,16 @@ public class BattleTests
 	public void BossHpShowsOnTheBarsAndTheBossDeathWinsAndAdvancesTheBossLevel()
 	{
 		Battle("Boss");
+		// Hits that do no harm leave the boss at its full 1000: ten bars, the current one full.
+		float multiply = Player.multiply;
+		Player.multiply = 0;
 		var boss = WaitForEnemy();
-		Play.Wait(1);
 		var bar = Play.Find<BossProgress>();
+		Play.Wait(1);
+		Assert.Contains("Level: X10", Play.Show());
+		Assert.Equal(1, bar.progressSlider.value);
+		Player.multiply = multiply;
+		Play.Wait(1);
 		Assert.Contains("Level: X" + Mathf.CeilToInt(boss.hitPoint / 100), Play.Show());
 		Assert.Equal(boss.hitPoint % 100 / 100, bar.progressSlider.value, 3);
 		var won = GameOvers();

@@ -89,6 +89,8 @@ public class EndBattleTests
 		var view = Play.Find<SettlementView>();
 		Assert.True(view.loseRoot.activeSelf);
 		Assert.Equal(new[] { "30" }, view.awardItemList.Select(i => i.awardAmountLabel.text));
+		// The plain claim while the triple's video plays: the video's end pays nothing more.
+		Press("TripleGet");
 		Press("CommonGet");
 		Press("TripleGet");
 		Play.Wait(2);

@@ -95,6 +95,9 @@ public class TestScenesTests
 		Assert.Same(bar.greedLifeBar, bar.interiorImage.sprite);
 		Play.Wait(0.5f);
 		Assert.InRange(bar.outsideSlider.value, 0.6f, 0.9f);
+		// The refresh that crosses into the next layer shows that layer all but full.
+		while (bar.levelLabel.text == "X9") Engine.Step();
+		Assert.InRange(bar.outsideSlider.value, 0.95f, 1f);
 		Play.Wait(18);
 		Assert.Equal("X1", bar.levelLabel.text);
 		Assert.Same(bar.redLifeBar, bar.outsideImage.sprite);
