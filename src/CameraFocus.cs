@@ -63,8 +63,11 @@ public class CameraFocus : MonoBehaviour
     private void DoRemoveTransform(Transform currentTransform)
     {
         int targetIndex = targetGroup.FindMember(currentTransform);
-        // FindMember returns -1 for a transform not in the group, and indexing with it would
-        // throw.
+        // FindMember returns -1 for a transform not in the group, which has nothing to remove.
+        if (targetIndex == -1)
+        {
+            return;
+        }
         float tmpWeight = targetGroup.m_Targets[targetIndex].weight;
         targetGroup.RemoveMember(currentTransform);
         GameObject temp = new GameObject();
@@ -83,8 +86,9 @@ public class CameraFocus : MonoBehaviour
     private IEnumerator SmoothTransform(Transform currentTransform, float targetWeight, RemoveCallback call = null)
     {
         // The start weight is read once, so t runs from 0 at the current weight to 1 at the
-        // target.
-        float startWeight = targetGroup.m_Targets[targetGroup.FindMember(currentTransform)].weight;
+        // target; a member already removed has none, and the loop below stops at once.
+        int startIndex = targetGroup.FindMember(currentTransform);
+        float startWeight = startIndex == -1 ? 0 : targetGroup.m_Targets[startIndex].weight;
         float t = 0;
         float TOLERANCE = 0.1f;
         while (true)

@@ -54,10 +54,8 @@ public class SpawnPlayer : MonoBehaviour
 				player.OverrideHitPoint(TankManage.GetTankBlood(tankCombatId), OverrideMode.Replace);
 			if(overridePlayerAttack)
 				player.multiply = TankManage.GetTankAttack(tankCombatId);
-			// The move-speed override writes multiply from the attack value, the same field and
-			// source as the attack override.
 			if (overridePlayerMoveSpeed)
-				player.multiply = TankManage.GetTankAttack(tankCombatId);
+				player.moveSpeed = TankManage.GetTankMoveSpeed(tankCombatId);
 		}
 		if (player != null)
 		{

@@ -141,6 +141,8 @@ public class BattleCoreTests
 		TDS.OnPlayerDestroyed += p => playerDestroyed++;
 		Play.Wait(0.1f);
 		Assert.Equal(1, UnitTracker.GetUnitCount());
+		// Found by a layer mask, as the AI finds the player, with the line of sight clear up to it.
+		Assert.Same(enemy, UnitTracker.GetNearestHostileUnit(player.transform.position, 20, 1 << TDS.GetLayerAIUnit()));
 
 		// Auto fire kills it; the shots still in flight find it dead.
 		Play.Wait(3);

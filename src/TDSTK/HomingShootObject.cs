@@ -24,6 +24,9 @@ namespace TDSTK
 			{
 				SetupTarget(aimInfo, attackRange);
 			}
+			// The arc is scaled to the distance of the target just set, as the other projectiles do.
+			CalculateParabolaPercent();
+			SetupForParabola();
 			
 			// Velocity here is distance per frame, not per second, matching the per-frame Lerp in
 			// Update.

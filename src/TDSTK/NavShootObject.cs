@@ -149,9 +149,8 @@ namespace TDSTK
 				_currentVelocity.y += v;
 
 				_newPos = curPos;
-				// Height is reset to zero rather than the launch height before adding the vertical
-				// offset.
-				_newPos.y = 0;
+				// Height is rebuilt from the launch height before adding the vertical offset.
+				_newPos.y = _initialPos.y;
 				_newPos += _currentVelocity;
 			}
 			else

@@ -66,11 +66,12 @@ namespace TDSTK{
 		}
 		/// <summary>
 		/// Clearing split state on return to the pool lets the next Shoot start a fresh split chain
-		/// from item 0.
+		/// from item 0, with the split flag a parent may have set put back to the view's own.
 		/// </summary>
 		private void OnDisable() {
 			_currentSplitSettings = null;
 			_currentSplitItemIndex = -1;
+			splitSettings.enable = _splitEnable;
 		}
 		
 		private const int MaxOverlapTestColliders = 200;
@@ -84,6 +85,7 @@ namespace TDSTK{
 
 		private int _currentSplitItemIndex = -1;
 		private SplitSettings _currentSplitSettings;
+		private bool _splitEnable;
 		
 		//initiate the projectile
 		protected virtual void Init() {
@@ -94,6 +96,7 @@ namespace TDSTK{
 			cachedGameObject = gameObject;
 
 			cachedGameObject.layer = TDS.GetLayerShootObject();
+			_splitEnable = splitSettings.enable;
 			
 			if(hitFeedbacks) hitFeedbacks.Initialization();
 			if(shootFeedbacks) shootFeedbacks.Initialization();
@@ -350,9 +353,9 @@ namespace TDSTK{
 				shootObjectBase.effectiveRange = splitSetting.range;
 				AimInfo aimInfo=null;
 				if (target) aimInfo=new AimInfo(target);
-				// Shoot sets effectiveRange from the range argument, so the split range assigned
-				// just above does not survive it.
-				shootObjectBase.Shoot(_srcLayer, this.effectiveRange, cachedTransform, attInstance, aimInfo);
+				// Shoot sets effectiveRange from the range argument, so the split range is passed
+				// to it as well.
+				shootObjectBase.Shoot(_srcLayer, splitSetting.range, cachedTransform, attInstance, aimInfo);
 
 				// Each child moves one item deeper, and splits again only while items remain at
 				// that depth.

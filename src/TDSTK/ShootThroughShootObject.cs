@@ -23,14 +23,12 @@ namespace TDSTK{
 			_isReflected = false;
 
             if (reflectSetting.enable){
-                // The existing copy is kept so bounce counts set on a reflected object by its
-                // parent are not reset here.
-                if (_currentReflectSetting == null){
-					_currentReflectSetting = new ReflectSetting();
-					_currentReflectSetting.enable = reflectSetting.enable;
-					_currentReflectSetting.times = reflectSetting.times;
-					_currentReflectSetting.prefab = reflectSetting.prefab;
-				}
+                // A fresh copy each shot, so a pooled bounce fired anew has all its bounces; a
+                // parent writes its reflected object's counts after this Shoot.
+				_currentReflectSetting = new ReflectSetting();
+				_currentReflectSetting.enable = reflectSetting.enable;
+				_currentReflectSetting.times = reflectSetting.times;
+				_currentReflectSetting.prefab = reflectSetting.prefab;
 			} else{
 				_currentReflectSetting = null;
 			}
@@ -75,10 +73,11 @@ namespace TDSTK{
 			reflectShootObject.IgnoreCollider(col);
 			reflectShootObject.IgnoreCollider(attInstance.GetSourceUnitCollider());
 			
-			// Shoot runs before the bounce settings are written, because Shoot creates the child's
-			// settings object when it is missing.
+			// Shoot runs before the bounce settings are written, because Shoot resets the child's
+			// settings, and leaves none when the child's own reflect setting is off.
 			reflectShootObject.Shoot(_srcLayer, this.effectiveRange, null, attInstance);
 
+			reflectShootObject._currentReflectSetting = new ReflectSetting();
 			reflectShootObject._currentReflectSetting.enable = true;
 			reflectShootObject._currentReflectSetting.prefab = _currentReflectSetting.prefab;
 			// Each bounce passes on one fewer remaining bounce, so a chain ends after times

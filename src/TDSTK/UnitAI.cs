@@ -34,7 +34,7 @@ namespace TDSTK
 			if (IsDestroyed() || !GameManager.IsGamePlaying() || IsStunned()) return;
 			UnitWeaponGroup group = GetCurrentGroup();
 			float range = group != null ? group.GetRange() : 0;
-			Unit target = UnitTracker.GetNearestHostileUnit(transform.position, range, TDS.GetLayerPlayer());
+			Unit target = UnitTracker.GetNearestHostileUnit(transform.position, range, 1 << TDS.GetLayerPlayer());
 			Unit chase = target ? target : GameManager.GetMainPlayer();
 			if (!chase) return;
 

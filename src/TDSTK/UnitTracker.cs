@@ -101,7 +101,7 @@ namespace TDSTK {
 		// return units within the distance
 		private static List<Unit> GetHostileUnitsByDistance(Vector3 pos, float maxDistance, int hostileLayer){
 			List<Unit> list=new List<Unit>();
-			int combinedLayer=(1 << hostileLayer);
+			int combinedLayer=hostileLayer;
 			
 			// Trigger colliders are ignored.
 			int numColliders=Physics.OverlapSphereNonAlloc(pos, maxDistance, OverlapTestColliders, combinedLayer, QueryTriggerInteraction.Ignore);
@@ -135,9 +135,9 @@ namespace TDSTK {
 			RaycastHit hit;
 			// The ray runs 0.1 past the target position.
 			if ( Physics.Raycast(srcPos, direction.normalized, out hit, distance+0.1f, blockSightMask) && hit.collider){
-				// A hit on the hostile layer counts as a clear line of sight. Any other first hit
+				// A hit on a hostile layer counts as a clear line of sight. Any other first hit
 				// is returned as the blocker.
-				if(hit.collider.gameObject.layer==hostileLayer) return null;
+				if(((1 << hit.collider.gameObject.layer) & hostileLayer) != 0) return null;
 				return hit.collider.gameObject;
 			}
 			return null;
