@@ -31,7 +31,7 @@ public class TestDialogScene : MonoBehaviour
 
     public void TestOpenDialogWithoutAnimAndBlackMask()
     {
-        DialogManager.OpenDialog(stringDataDialogPrefab, new DialogManager.Option() { showPopupAnim = true, hideBlackMask = true });
+        DialogManager.OpenDialog(stringDataDialogPrefab, new DialogManager.Option() { showPopupAnim = false, hideBlackMask = true });
     }
 
     public void TestOpenDialogWithCallback()

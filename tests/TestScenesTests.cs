@@ -55,9 +55,24 @@ public class TestScenesTests
 		Play.Wait(0.5f);
 		var last = Engine.FindAll<DialogManager>().Last();
 		EventSystem.Click(last.transform.Find("BlackMark").gameObject);
+		Play.Wait(0.1f);
+		EventSystem.Click(last.transform.Find("BlackMark").gameObject); // a second tap while it closes
 		Play.Wait(0.5f);
 		Assert.False(last);
 		Assert.Equal(2, DialogManager.OpeningDialogCount);
+	}
+
+	[Fact]
+	public void ADialogCanvasWithoutAnAnimationOpensAndClosesAtOnce()
+	{
+		Play.Start("TestDialog");
+		UnityEngine.Object.Destroy(Resources.Load<GameObject>("Prefabs/DialogManagerCanvas").transform.Find("Content").GetComponent<Animation>());
+		Engine.Step();
+		Play.Click("TestOpenDialog");
+		Assert.Equal(1, DialogManager.OpeningDialogCount);
+		Play.Click("ValueTypeDataTestDialog(Clone)/Close");
+		Assert.Equal(0, DialogManager.OpeningDialogCount);
+		Assert.Null(Play.Find<DialogManager>());
 	}
 
 	[Fact]
@@ -74,6 +89,13 @@ public class TestScenesTests
 		Assert.Contains("Message: 这是短信息", Play.Show());
 		Play.Wait(1.5f);
 		Assert.DoesNotContain("这是短信息", Play.Show());
+		Play.Call("TestToastAndWaitingScene.ShowToastShortMessage");
+		Play.Wait(0.5f);
+		Click("HideToastWithFade");
+		Click("ShowToastShortMessageWithoutFade"); // shown while the hide still fades
+		Play.Wait(0.5f);
+		Assert.Contains("Message: 没有淡入淡出的信息", Play.Show());
+		Assert.Equal(1f, Play.Find<Toast>().toastCanvasGroup.alpha);
 		Play.Call("TestToastAndWaitingScene.ShowWaiting");
 		Play.Wait(1.9f);
 		Assert.True(Waiting.IsShowing);

@@ -94,14 +94,13 @@ namespace BridaRa {
 				toastCanvasGroup.alpha = 1f;
 			}
 
-			// A stay duration of 0 keeps the toast up until Hide is called; no callback is stored
-			// then.
+			// A stay duration of 0 keeps the toast up until Hide is called, which runs the callback.
+			_onHideCallback = onHideCallback;
 			if ( stayDuration != 0 ) {
 				_sequence.AppendInterval( stayDuration );
 				if ( fadeDuration != 0 ) {
 					_sequence.Append( toastCanvasGroup.DOFade( 0f, fadeDuration ) );
 				}
-				_onHideCallback = onHideCallback;
 				_sequence.AppendCallback( DoOnHideCallback );
 			}
 			_isShowing	= true;
@@ -110,8 +109,8 @@ namespace BridaRa {
 		private	void	HideToast( float fadeDuration = DefaultFadeDuration ) {
 			KillSequence();
 			if ( fadeDuration != 0 ) {
-				// The canvas is disabled in the callback, after the fade ends.
-				toastCanvasGroup.DOFade( 0f, fadeDuration ).OnComplete( DoOnHideCallback );
+				// The canvas is disabled in the callback, after the fade ends; a new Show kills the fade.
+				_sequence	= DOTween.Sequence().Append( toastCanvasGroup.DOFade( 0f, fadeDuration ).OnComplete( DoOnHideCallback ) );
 			}
 			else {
 				toastCanvasGroup.alpha = 0f;

@@ -110,6 +110,7 @@ namespace BridaRa.Dialog {
 		private	Animation _contentAnimation;
 		private AnimationState _state;
 		private	CanvasGroup			_blackMarkCanvasGroup;
+		private	bool				_isClosing;
 
 		private void Awake() {
 			_contentAnimation	=	content.GetComponent<Animation>();
@@ -127,6 +128,11 @@ namespace BridaRa.Dialog {
 		}
 
 		public	void CloseView() {
+			// Closes once: a second call during the closing animation does nothing.
+			if ( _isClosing ) {
+				return;
+			}
+			_isClosing	=	true;
 			PlayDefaultAnim( true, () =>
 			{
 				// Destroy takes effect at end of frame, so the count and callback below still run.
@@ -137,7 +143,7 @@ namespace BridaRa.Dialog {
 		}
 
 		private	void PlayDefaultAnim( bool isReversePlay, UnityEngine.Events.UnityAction action) {
-			if ( _option.showPopupAnim ) {
+			if ( _option.showPopupAnim && _contentAnimation ) {
 				if ( _contentAnimation ) {
 					_contentAnimation.Stop();
 					if ( isReversePlay ) {
