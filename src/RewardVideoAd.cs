@@ -7,8 +7,7 @@ public class RewardVideoAd{
     static readonly string RewordVideoAdId = "YOUR_REWARD_VIDEO_AD_ID";
     static readonly float RewordVideoAdInterval = 30;
     /// <summary>
-    /// lastLoadTime is never assigned here, so the interval check in ReloadAd compares against time
-    /// zero.
+    /// Time of the last load request, for the interval check in ReloadAd.
     /// </summary>
     static float lastLoadTime = 0;
     private static LGAbsRewardVideoAd _rewardVideoAd;
@@ -93,6 +92,7 @@ public class RewardVideoAd{
             requestParams.videoPlayOrientation =
                 LGBaseAdRequestParams.VideoPlayOrientation.IMPL_FULL_SCREEN_LANDSCAPE;
             _rewardVideoAd.LoadRewardAd(requestParams);
+            lastLoadTime = Time.time;
         }
         else
         {

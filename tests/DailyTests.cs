@@ -261,6 +261,12 @@ public class DailyTests
 		ad.ShowAd();
 		Play.Wait(0.1f);
 		Assert.Equal(new[] { "loaded", "cached", "show", "complete", "verify True", "close" }, seen);
+		// The shown ad is used up: the next show loads another, which then plays.
+		ad.ShowAd();
+		Play.Wait(0.1f);
+		ad.ShowAd();
+		Play.Wait(0.1f);
+		Assert.Equal(2, seen.Count(s => s == "verify True"));
 	}
 
 	[Fact]

@@ -51,8 +51,8 @@ namespace LightGameSDK.Ad
             _rewardVideoAd = LGSDKAd.MediationAdService.CreateRewardVideoAd();
             _rewardVideoAd.OnAdVideoDidSkip = () => { onSkippedVideo?.Invoke(); };
             _rewardVideoAd.OnRewardAdLoaded = () => { onRewardAdLoaded?.Invoke(); };
-            _rewardVideoAd.OnRewardAdCached = () => { onRewardAdCached?.Invoke(); };
-            _rewardVideoAd.OnLoadError = (i, s) => { onLoadError?.Invoke(i, s); };
+            _rewardVideoAd.OnRewardAdCached = () => { _isLoaded = false; onRewardAdCached?.Invoke(); };
+            _rewardVideoAd.OnLoadError = (i, s) => { _isLoaded = false; onLoadError?.Invoke(i, s); };
             _rewardVideoAd.OnAdShow_Interaction = () => { onAdShow?.Invoke(); };
             _rewardVideoAd.OnAdClose_Interaction = () => { onAdClose?.Invoke(); };
             _rewardVideoAd.OnRewardAdVerify_Interaction = (b, f, arg3) => { onRewardAdVerify?.Invoke(b, f, arg3); };
@@ -94,6 +94,7 @@ namespace LightGameSDK.Ad
                 param.rewardAmount = rewardAmount;
                 param.mediaExtra = mediaExtra;
                 _rewardVideoAd.LoadRewardAd(param);
+                _isLoaded = true;
             }
             else
             {
@@ -116,6 +117,8 @@ namespace LightGameSDK.Ad
             if (IsReady())
             {
                 _rewardVideoAd.ShowRewardAd(param);
+                // A shown ad is used up: the next show loads a new one.
+                _isReady = false;
             }
             else
             {
@@ -128,6 +131,7 @@ namespace LightGameSDK.Ad
             if (IsReady())
             {
                 _rewardVideoAd.ShowRewardAd();
+                _isReady = false;
             }
             else
             {
