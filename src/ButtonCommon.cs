@@ -30,7 +30,7 @@ public class ButtonCommon : MonoBehaviour
     {
         Button btn = GetComponent<Button>();
         // Needs an EventTrigger on the same object. Without one no press effect is wired up.
-        EventTrigger eventTrigger = btn.gameObject.GetComponent<EventTrigger>();
+        EventTrigger eventTrigger = GetComponent<EventTrigger>();
         EventTrigger.Entry downEntry=new EventTrigger.Entry();
         EventTrigger.Entry upEntry=new EventTrigger.Entry();
         if (!btn||!eventTrigger)

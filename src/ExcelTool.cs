@@ -16,7 +16,7 @@ public class ExcelTool
     /// <param name="rowNum">行数</param>
     public static DataRowCollection ReadExcel(string filePath, ref int columnNum, ref int rowNum)
     {
-        FileStream steam = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+        using FileStream steam = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
         //IExcelDataReader :  ExcelReaderFactory.CreateOpenXmlReader(steam) 读取Excel表格 ,
         DataSet dataSet = ExcelReaderFactory.CreateOpenXmlReader(steam).AsDataSet();
         columnNum = dataSet.Tables[0].Columns.Count;
