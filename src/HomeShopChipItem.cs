@@ -40,11 +40,16 @@ public class HomeShopChipItem : MonoBehaviour
         // A balance equal to the price is enough. On a shortfall nothing is saved, spent or added.
         if (GamePlayerData.GetDiamond() >= price)
         {
-            EventManager.Broadcast(GameUIEvent.ChipDebrisFlyEffect, debrisPrototype.transform.position, debrisPrototype);
             //计算是否已经购买,同时保存数据
             HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
             int sign = homeShopEveryDayData.shopChipDebrisList.IndexOf(chipName);
             soldGameObject.SetActive(homeShopEveryDayData.shopChipDebrisBuyList[sign]);
+            // An offer sold today takes nothing and gives nothing again.
+            if (homeShopEveryDayData.shopChipDebrisBuyList[sign])
+            {
+                return;
+            }
+            EventManager.Broadcast(GameUIEvent.ChipDebrisFlyEffect, debrisPrototype.transform.position, debrisPrototype);
             //已经购买
             homeShopEveryDayData.shopChipDebrisBuyList[sign] = true;
             HomeShopEveryDayData.SetHomeShopEveryDayData(homeShopEveryDayData);

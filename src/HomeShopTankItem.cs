@@ -55,9 +55,14 @@ public class HomeShopTankItem : MonoBehaviour
         if (GamePlayerData.GetDiamond() >= price)
         {
 
-            EventManager.Broadcast(GameUIEvent.TankDebrisFlyEffect, debrisPrototype.transform.position, debrisPrototype);
             HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
             int sign = homeShopEveryDayData.shopTankDebrisList.IndexOf(tankName);
+            // An offer sold today takes nothing and gives nothing again.
+            if (homeShopEveryDayData.shopTankDebrisBuyList[sign])
+            {
+                return;
+            }
+            EventManager.Broadcast(GameUIEvent.TankDebrisFlyEffect, debrisPrototype.transform.position, debrisPrototype);
             //已经购买
             homeShopEveryDayData.shopTankDebrisBuyList[sign] = true;
             HomeShopEveryDayData.SetHomeShopEveryDayData(homeShopEveryDayData);

@@ -87,6 +87,9 @@ public class ShopTests
 		Assert.Equal(new[] { true, false, false, false }, Day().shopTankDebrisBuyList);
 		// The sold cover lies over the offer, so the offer takes no more taps today, also after reopening.
 		Assert.True(item.soldGameObject.activeSelf);
+		GamePlayerData.AddDiamond(price);
+		Press(item, "Buy");
+		Assert.Equal((price, 1), (GamePlayerData.GetDiamond(), TankLocalityData.GetLocalityData(item.tankKey).debrisAmount));
 		Reopen();
 		Assert.Equal(new[] { true, false, false, false }, Engine.FindAll<HomeShopTankItem>().Select(i => i.soldGameObject.activeSelf));
 	}
@@ -119,6 +122,10 @@ public class ShopTests
 		Assert.Equal(1, ChipLocalityData.GetLocalityData(item.chipKey).debrisAmount);
 		Assert.Contains("购买成功", Play.Show());
 		Assert.Equal(new[] { false, false, false, true }, Day().shopChipDebrisBuyList);
+		// A sold offer takes no diamonds and gives no fragment again today.
+		GamePlayerData.AddDiamond(item.price);
+		Press(item, "Buy");
+		Assert.Equal((item.price, 1), (GamePlayerData.GetDiamond(), ChipLocalityData.GetLocalityData(item.chipKey).debrisAmount));
 		Reopen();
 		Assert.True(Engine.FindAll<HomeShopChipItem>().Last().soldGameObject.activeSelf);
 	}
