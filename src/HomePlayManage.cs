@@ -450,7 +450,7 @@ public class HomePlayManage : PanelInstance
                     {
                         isLeft = false;
                         moveChangeDotX = endPosition.x;
-                        initialAngle = showMainPreviewRoot.transform.localEulerAngles.y;
+                        initialAngle = slideTankTransform.localEulerAngles.y;
                     }
 
                     // Yaw = start yaw + (anchor x − current x) × rotateStandard. With

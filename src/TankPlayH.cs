@@ -163,7 +163,7 @@ public class TankPlayH : MonoBehaviour
                     {
                         isLeft = false;
                         moveChangeDotX = touchPos.x;
-                        initialAngle = showMainPreviewRoot.transform.eulerAngles.y;
+                        initialAngle = slideTankTransform.eulerAngles.y;
                     }
 
                     float changeValue = (moveChangeDotX - touchPos.x) * rotateStandard;

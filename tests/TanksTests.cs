@@ -68,6 +68,17 @@ public class TanksTests
 		home = Play.Find<HomePlayManage>();
 		Assert.All(new[] { home.showLeftPreviewRoot, home.showMainPreviewRoot, home.showRightPreviewRoot }, r => Assert.Equal(1, r.transform.childCount));
 		Assert.Equal("飞弹战车", home.mainTankIntroduceData.tankName.text);
+		// A side tank dragged left and then back right turns on from its own angle.
+		Input.SetMouse(new Vector3(-300, 0, 0), true);
+		Engine.Step();
+		yaw = home.showLeftPreviewRoot.transform.localEulerAngles.y;
+		Input.SetMouse(new Vector3(-340, 0, 0), true);
+		Play.Wait(0.1f);
+		Input.SetMouse(new Vector3(-290, 0, 0), true);
+		Play.Wait(0.5f);
+		Assert.Equal((yaw + 30) % 360, home.showLeftPreviewRoot.transform.localEulerAngles.y, 2);
+		Input.SetMouse(new Vector3(-290, 0, 0), false);
+		Engine.Step();
 		Play.Call("HomeViewH.TankPageClick");
 		var play = Play.Find<TankPlayH>();
 		Assert.Equal(new[] { "扫射战车", "飞弹战车", "环射战车" }, new[] { play.leftLabel.text, play.mainLabel.text, play.rightLabel.text });
