@@ -180,16 +180,20 @@ public class HomeTankItem : MonoBehaviour
         RefreshIntroduceDataPos();
     }
 
+    private Vector3? _introducePos;
+
     void RefreshIntroduceDataPos()
     {
+        // The intro's own place, kept from the first call; the badge offset is always taken from
+        // it, so repeated refreshes do not move the intro further and a card without the badge
+        // puts it back.
+        Transform introTransform = tankIntroduceData.gameObject.transform;
+        _introducePos ??= introTransform.localPosition;
+        introTransform.localPosition = _introducePos.Value;
         //说明要刷新左移
         if (officerRoot.activeSelf )
         {
-            Transform introTransform = tankIntroduceData.gameObject.transform;
             Vector3 localPosition = introTransform.localPosition;
-            // The offset is added to the current position, so every call made while the badge is
-            // active moves the intro another 14 units right, including repeated calls from
-            // SetTankItemData and SetTankPlayed.
             introTransform.localPosition = localPosition + new Vector3(14, 0, 0);
         }
     }

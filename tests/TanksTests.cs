@@ -117,6 +117,8 @@ public class TanksTests
 		Home(() => Lineup("tank3", "", "", "tank3", "tank1"));
 		DragListTank("tank1", new Vector2(300, 200));
 		Assert.Equal(("tank3", "tank1"), (Saved.mainOfficerTankName, Saved.rightAssistantOfficerTankName));
+		// Each card with a badge has its intro 14 units right of its place, however often it is refreshed.
+		Assert.All(Engine.FindAll<HomeTankItem>().Where(i => i.officerRoot.activeSelf), i => Assert.Equal(14, i.tankIntroduceData.transform.localPosition.x));
 		Assert.Equal("飞弹战车", Play.Find<TankPlayH>().rightLabel.text);
 		Assert.Equal(1, Play.Find<TankPlayH>().showRightPreviewRoot.transform.childCount);
 	}
