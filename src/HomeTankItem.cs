@@ -55,7 +55,7 @@ public class HomeTankItem : MonoBehaviour
     public void SetTankItemData(TankConfigItem tankConfigItem)
     {
         selfTankName = tankConfigItem.name;
-        TankLocalityData dataRes = TankLocalityData.GetLocalityData(tankConfigItem.name);
+        TankLocalityData dataRes = TankLocalityData.GetLocalityData(tankConfigItem.tankKey);
         int debrisAmount = dataRes.debrisAmount;
         int demand = TankManage.GetUpgradeDemand(dataRes.level);
         // Fill is collected debris over the demand for the current level, e.g. 3 of 10 gives 0.3.

@@ -111,7 +111,7 @@ public class TankExplainView : DialogBase
         //坦克基本信息
         TankConfigItem data = TankConfig.GetTankConfig(previewTankName);
         previewNameLabel.text = data.shopName;
-        TankLocalityData tankLocalityData = TankLocalityData.GetLocalityData(previewTankName);
+        TankLocalityData tankLocalityData = TankLocalityData.GetLocalityData(data.tankKey);
         _tankLocalityData = tankLocalityData;
         // The fragment demand depends on the current level and is cached here; UnlockClick
         // compares against this cached value, so it must be refreshed after every level change.

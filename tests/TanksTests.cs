@@ -208,6 +208,22 @@ public class TanksTests
 	}
 
 	[Fact]
+	public void ATankSavedUnderAKeyOtherThanItsNameShowsAndSpendsThatRecord()
+	{
+		Home(() =>
+		{
+			TankConfig.GetTankConfig("tank1").tankKey = "missile";
+			TankLocalityData.SetLocalityData("missile", new TankLocalityData { debrisAmount = 11 });
+		});
+		var view = OpenDetail("tank1");
+		Assert.Equal("11/5", view.proLabel.text);
+		view.UnlockClick();
+		Play.Wait(0.5f);
+		Assert.Equal((true, 6), (TankLocalityData.GetLocalityData("missile").isUnlock, TankLocalityData.GetLocalityData("missile").debrisAmount));
+		Assert.Equal("6/5", view.proLabel.text);
+	}
+
+	[Fact]
 	public void ChipsUnlockAndUpgradeForFiveFragments()
 	{
 		Home(() => ChipLocalityData.SetLocalityData("chip2", new ChipLocalityData { debrisAmount = 10 }));
