@@ -32,6 +32,17 @@ public class TankItemH : MonoBehaviour
         moveTransform.localPosition = Vector3.zero;
     }
 
+    /// <summary>
+    /// A drag cut short by hiding or destroying the item gives the list its scrolling back.
+    /// </summary>
+    private void OnDisable()
+    {
+        if (_isTouchMove)
+        {
+            scrollRect.vertical = true;
+        }
+    }
+
     // Start is called before the first frame update
     void Start()
     {

@@ -124,6 +124,23 @@ public class TanksTests
 	}
 
 	[Fact]
+	public void TheListScrollsAgainWhenThePageClosesDuringADrag()
+	{
+		Home(() => Lineup("tank3", "", "", "tank3", "tank1"));
+		Play.Call("HomeViewH.TankPageClick");
+		var scroll = Play.Find<HomeTankManage>().scrollRect;
+		EventSystem.Press(Engine.FindAll<TankItemH>().First(i => i.isUnlock).gameObject, Vector2.zero);
+		Engine.Step();
+		Assert.False(scroll.vertical);
+		Play.Call("HomeViewH.CloseTankPageClick");
+		Play.Wait(1);
+		EventSystem.Release(Vector2.zero);
+		Play.Call("HomeViewH.TankPageClick");
+		Play.Wait(0.5f);
+		Assert.True(scroll.vertical);
+	}
+
+	[Fact]
 	public void TheMainSlotNeverEmpties()
 	{
 		Home(() => Lineup("tank3", "", "", "tank3", "tank1"));
