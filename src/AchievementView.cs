@@ -174,8 +174,9 @@ public class AchievementView : DialogBase
 
     public void ActiveGetClick()
     {
-        // Reloaded so a claim stored since the panel opened is seen, and the daily reset can run.
-        _achievementData = AchievementData.GetAchievementLocalityData();
+        // Reloaded with the rows, so a claim stored since the panel opened is seen, the daily reset
+        // can run, and the rows go on sharing the panel's task objects.
+        RefreshItem();
         RefreshActive();
 
 

@@ -127,7 +127,10 @@ public class DailyTests
 		var diamonds = GamePlayerData.GetDiamond();
 		Play.Call("AchievementView.ActiveGetClick");
 		Assert.Equal(diamonds, GamePlayerData.GetDiamond());
-		rows[5].GetClick();
+		// A row claimed after a refused bonus tap still counts in the panel.
+		Play.Wait(0.5f);
+		Row(rows[5].describeText.text).GetClick();
+		Assert.Equal(("6/6", "领取"), (view.proText.text, view.buttonText.text));
 		diamonds = GamePlayerData.GetDiamond();
 		Play.Call("AchievementView.ActiveGetClick");
 		Assert.Equal(diamonds + 100, GamePlayerData.GetDiamond());
