@@ -119,6 +119,7 @@ public class GetChestView : DialogBase
 
     public void OnSellClick()
     {
+        BridaRa.EventManager.Broadcast(GameUIEvent.OpenHomeTankShow);
         GamePlayerData.AddMoney(_sellPrice);
         BridaRa.EventManager.Broadcast(GameUIEvent.CoinFlyEffect, moneyPrototype.transform.position, moneyPrototype);
         CloseView();

@@ -72,9 +72,11 @@ public class ChestTests
 		Assert.Contains("GetChestView(Clone)/Money: 50~100", shown);
 		Assert.Contains("GetChestView(Clone)/Debris: X1", shown);
 		Assert.Contains("GetChestView(Clone)/Sell/Price: 500", shown);
-		Play.Call("GetChestView.OnSellClick");
+		Assert.False(Play.Find<HomePlayManage>().showMainPreviewRoot.activeSelf);
+		Play.Click("GetChestView(Clone)/Sell");
 		Play.Wait(0.5f);
 		Assert.Equal(500, GamePlayerData.GetMoney());
+		Assert.True(Play.Find<HomePlayManage>().showMainPreviewRoot.activeSelf);
 		Assert.Null(Play.Find<GetChestView>());
 		Assert.Empty(Saved);
 	}
