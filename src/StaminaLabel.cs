@@ -83,7 +83,7 @@ public class StaminaLabel : MonoBehaviour
                 // whether that countdown also ran out while away.
                 int residueStamina = GamePlayerData.GetResidueStaminaRecoverTime() - _countDownTime;
                 // Negative means the saved countdown ended offline, so one more point is due and
-                // the overshoot becomes the new countdown.
+                // the next one comes a full period after it, less the overshoot.
                 if (residueStamina < 0)
                 {
                     residueStamina *= -1;
@@ -91,7 +91,7 @@ public class StaminaLabel : MonoBehaviour
                     {
                         GamePlayerData.AddStamina(1);
                     }
-                    _countDownTime = residueStamina;
+                    _countDownTime = StaminaMange.recoverTime - residueStamina;
                 }
                 else if (residueStamina == 0)
                 {

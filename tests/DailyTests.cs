@@ -312,5 +312,15 @@ public class DailyTests
 		GamePlayerData.SetExitTime(GamePlayerData.GetExitTime() - 1000);
 		Program.Start("DemoUI", path);
 		Assert.Equal("24", Play.Find<StaminaLabel>().label.text);
+
+		// Away 150 s with 100 s left on the countdown: one point, and the next 250 s later.
+		Engine.Quit();
+		Engine.Reset(path);
+		GamePlayerData.SetResidueStaminaRecoverTime(100);
+		GamePlayerData.SetExitTime(TimeManager.NowTime() - 150);
+		Program.Start("DemoUI", path);
+		Play.Wait(1);
+		Assert.Equal("25", Play.Find<StaminaLabel>().label.text);
+		Assert.StartsWith("4:", Play.Find<StaminaLabel>().timeText.text);
 	}
 }
