@@ -56,8 +56,8 @@ public class GetAwardView : DialogBase
 
                     TankLocalityData tankLocalityData = TankLocalityData.GetLocalityData(tankName);
 
-                    // Adds one fragment per entry whatever its amount is.
-                    tankLocalityData.debrisAmount += 1;
+                    // Adds the entry's amount, the number its row shows.
+                    tankLocalityData.debrisAmount += item.amount;
 
                     TankLocalityData.SetLocalityData(tankName, tankLocalityData);
 

@@ -178,6 +178,7 @@ public class ChestTests
 		var skins = Resources.Load<RandomSkinIdForFragment>("ChestSkinDebrisConfig").itemList.Select(i => i.skinId).ToList();
 		var fragments = awards.Where(a => a.type == AwardType.FRAGMENT).ToList();
 		Assert.All(fragments, a => Assert.Contains(a.skinId, skins));
+		fragments[0].amount = 2;
 		DialogManager.OpenDialogWithData(Resources.Load<GameObject>("Prefabs/GetAwardView"), awards, null, null);
 		Play.Wait(1);
 		Play.Call("GetAwardView.OnGetAwardClick");
@@ -188,7 +189,7 @@ public class ChestTests
 		Assert.Equal(awards.Where(a => a.type == AwardType.DIAMOND).Sum(a => a.amount), GamePlayerData.GetDiamond());
 		foreach (var tank in fragments.GroupBy(a => TankConfig.GetTankConfig(a.skinId).tankKey))
 		{
-			Assert.Equal(tank.Count(), TankLocalityData.GetLocalityData(tank.Key).debrisAmount);
+			Assert.Equal(tank.Sum(a => a.amount), TankLocalityData.GetLocalityData(tank.Key).debrisAmount);
 		}
 	}
 
