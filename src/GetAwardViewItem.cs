@@ -28,8 +28,11 @@ public class GetAwardViewItem : MonoBehaviour
 
     public void SetAwardData(AwardViewItemData awardViewItemData)
     {
-        // Hidden first, so only fragment rows show the tank part.
+        // The tank part hidden and the icon area shown first, so only fragment rows show the tank
+        // part, also on a reused row.
         tankRoot.SetActive(false);
+        tankDebris.SetActive(false);
+        commonRoot.SetActive(true);
 
         AwardType awardType = awardViewItemData.type;
         int amount = awardViewItemData.amount;
@@ -53,8 +56,7 @@ public class GetAwardViewItem : MonoBehaviour
                 awardImage.sprite = debris;
                 Debug.Log("获取坦克碎片名字:" + awardViewItemData.skinId);
                 MakePreview(awardViewItemData.skinId);
-                // The regular icon area is turned off for fragments; the other cases never turn it
-                // back on.
+                // The regular icon area is turned off for fragments.
                 commonRoot.SetActive(false);
                 tankRoot.SetActive(true);
                 tankDebris.SetActive(true);
