@@ -36,8 +36,8 @@ public class EffectManager : MonoBehaviour
     /// <param name="num">飞行数量</param>
     public void ShowAwardEffect(Vector3 startPos, Vector3 targetPos, Transform parent,string prefabName,int siblingIndex = -1,int num = 10,System.Action onFinish = null)
     {
-        var _mainCam = GameObject.Find("UICamera").GetComponent<Camera>();
-        Canvas _flyCanvas = GameObject.Find("Canvas").GetComponent<Canvas>();
+        var _mainCam = GameObject.Find("UICamera")?.GetComponent<Camera>();
+        Canvas _flyCanvas = GameObject.Find("Canvas")?.GetComponent<Canvas>();
         if (_mainCam == null || _flyCanvas == null)
         {
             return;
@@ -55,7 +55,7 @@ public class EffectManager : MonoBehaviour
             }
             float dTime = UnityEngine.Random.Range(0.4f, 0.6f);
             prefab.transform.position = startPos;
-            squence.Insert(0,prefab.transform.DOMove(startPos + UnityEngine.Random.insideUnitSphere, dTime)).SetEase(Ease.OutSine);
+            squence.Insert(0,prefab.transform.DOMove(startPos + UnityEngine.Random.insideUnitSphere, dTime).SetEase(Ease.OutSine));
             squence.Insert(dTime,prefab.transform.DOMove(targetPos, UnityEngine.Random.Range(0.8f, 1.2f)).SetEase(Ease.InOutSine).OnComplete(() => GameObject.Destroy(prefab)));
         }
         // Ignores Time.timeScale, so the effect still plays while the game is paused.
@@ -98,7 +98,7 @@ public class EffectManager : MonoBehaviour
             Vector3 pos = new Vector3(x, y, startPos.z);
             // Every icon spends _oneAnimTime spreading out, and the flight to the target starts at
             // that same offset.
-            squence.Insert(0,prefab.transform.DOMove(pos, _oneAnimTime)).SetEase(Ease.OutSine);
+            squence.Insert(0,prefab.transform.DOMove(pos, _oneAnimTime).SetEase(Ease.OutSine));
             squence.Insert(_oneAnimTime,prefab.transform.DOMove(targetPos, UnityEngine.Random.Range(0.8f, 1.2f)).SetEase(Ease.InOutSine).OnComplete(() => GameObject.Destroy(prefab)));
         }
         squence.SetUpdate(true);
@@ -136,7 +136,7 @@ public class EffectManager : MonoBehaviour
         prefab.transform.position = startPos;
         float animTime = 0.5f;
         Sequence squence = DOTween.Sequence();
-        squence.Insert(0, prefab.transform.DOScale(new Vector3(1, 1, 1), animTime)).SetEase(Ease.OutSine);
+        squence.Insert(0, prefab.transform.DOScale(new Vector3(1, 1, 1), animTime).SetEase(Ease.OutSine));
         // The real object stays hidden until the flying copy lands, then it is shown and the copy
         // removed.
         squence.Insert(0,prefab.transform.DOMove(targetPos, animTime).SetEase(Ease.InOutSine).OnComplete(() => {
