@@ -67,8 +67,8 @@ public class ChangeTankViewItem : MonoBehaviour
             return;
         }
 
-        generalAttackImage.sprite = tankConfigItem.ultAttackIcon;
-        ultimateSkill.sprite = tankConfigItem.generalAttackIcon1;
+        generalAttackImage.sprite = tankConfigItem.generalAttackIcon1;
+        ultimateSkill.sprite = tankConfigItem.ultAttackIcon;
         tankName.text = tankConfigItem.shopName;
 
         _tankName = tankConfigItem.name;

@@ -99,8 +99,8 @@ public class ChestListPageItem : MonoBehaviour
                     hour = b + "小时";
 
                     int min = aCd - b * 60;
-                    // A remainder of exactly one minute is dropped, so 61 min shows only "1小时".
-                    if (min > 1)
+                    // A whole number of hours shows no minutes, so 60 min shows only "1小时".
+                    if (min > 0)
                     {
                         minute = min + "分钟";
                     }

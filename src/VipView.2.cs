@@ -35,8 +35,8 @@ public class VipView : DialogBase
     public TextMeshProUGUI addition2;
     public TextMeshProUGUI addition3;
 
-    public Color vipUnlock = new Color(255, 255, 255, 255);
-    public Color vipNotUnlock = new Color(125, 125, 125, 255);
+    public Color vipUnlock = new Color(1, 1, 1, 1);
+    public Color vipNotUnlock = new Color(125 / 255f, 125 / 255f, 125 / 255f, 1);
     GameObject _vipText1Parent;
     GameObject _vipText2Parent;
     GameObject _vipText3Parent;
