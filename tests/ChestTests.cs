@@ -72,9 +72,11 @@ public class ChestTests
 		Assert.Contains("GetChestView(Clone)/Money: 50~100", shown);
 		Assert.Contains("GetChestView(Clone)/Debris: X1", shown);
 		Assert.Contains("GetChestView(Clone)/Sell/Price: 500", shown);
-		Play.Call("GetChestView.OnSellClick");
+		Assert.False(Play.Find<HomePlayManage>().showMainPreviewRoot.activeSelf);
+		Play.Click("GetChestView(Clone)/Sell");
 		Play.Wait(0.5f);
 		Assert.Equal(500, GamePlayerData.GetMoney());
+		Assert.True(Play.Find<HomePlayManage>().showMainPreviewRoot.activeSelf);
 		Assert.Null(Play.Find<GetChestView>());
 		Assert.Empty(Saved);
 	}
@@ -176,6 +178,7 @@ public class ChestTests
 		var skins = Resources.Load<RandomSkinIdForFragment>("ChestSkinDebrisConfig").itemList.Select(i => i.skinId).ToList();
 		var fragments = awards.Where(a => a.type == AwardType.FRAGMENT).ToList();
 		Assert.All(fragments, a => Assert.Contains(a.skinId, skins));
+		fragments[0].amount = 2;
 		DialogManager.OpenDialogWithData(Resources.Load<GameObject>("Prefabs/GetAwardView"), awards, null, null);
 		Play.Wait(1);
 		Play.Call("GetAwardView.OnGetAwardClick");
@@ -186,7 +189,7 @@ public class ChestTests
 		Assert.Equal(awards.Where(a => a.type == AwardType.DIAMOND).Sum(a => a.amount), GamePlayerData.GetDiamond());
 		foreach (var tank in fragments.GroupBy(a => TankConfig.GetTankConfig(a.skinId).tankKey))
 		{
-			Assert.Equal(tank.Count(), TankLocalityData.GetLocalityData(tank.Key).debrisAmount);
+			Assert.Equal(tank.Sum(a => a.amount), TankLocalityData.GetLocalityData(tank.Key).debrisAmount);
 		}
 	}
 

@@ -127,7 +127,10 @@ public class DailyTests
 		var diamonds = GamePlayerData.GetDiamond();
 		Play.Call("AchievementView.ActiveGetClick");
 		Assert.Equal(diamonds, GamePlayerData.GetDiamond());
-		rows[5].GetClick();
+		// A row claimed after a refused bonus tap still counts in the panel.
+		Play.Wait(0.5f);
+		Row(rows[5].describeText.text).GetClick();
+		Assert.Equal(("6/6", "领取"), (view.proText.text, view.buttonText.text));
 		diamonds = GamePlayerData.GetDiamond();
 		Play.Call("AchievementView.ActiveGetClick");
 		Assert.Equal(diamonds + 100, GamePlayerData.GetDiamond());
@@ -315,5 +318,15 @@ public class DailyTests
 		GamePlayerData.SetExitTime(GamePlayerData.GetExitTime() - 1000);
 		Program.Start("DemoUI", path);
 		Assert.Equal("24", Play.Find<StaminaLabel>().label.text);
+
+		// Away 150 s with 100 s left on the countdown: one point, and the next 250 s later.
+		Engine.Quit();
+		Engine.Reset(path);
+		GamePlayerData.SetResidueStaminaRecoverTime(100);
+		GamePlayerData.SetExitTime(TimeManager.NowTime() - 150);
+		Program.Start("DemoUI", path);
+		Play.Wait(1);
+		Assert.Equal("25", Play.Find<StaminaLabel>().label.text);
+		Assert.StartsWith("4:", Play.Find<StaminaLabel>().timeText.text);
 	}
 }

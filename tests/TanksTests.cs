@@ -68,6 +68,17 @@ public class TanksTests
 		home = Play.Find<HomePlayManage>();
 		Assert.All(new[] { home.showLeftPreviewRoot, home.showMainPreviewRoot, home.showRightPreviewRoot }, r => Assert.Equal(1, r.transform.childCount));
 		Assert.Equal("飞弹战车", home.mainTankIntroduceData.tankName.text);
+		// A side tank dragged left and then back right turns on from its own angle.
+		Input.SetMouse(new Vector3(-300, 0, 0), true);
+		Engine.Step();
+		yaw = home.showLeftPreviewRoot.transform.localEulerAngles.y;
+		Input.SetMouse(new Vector3(-340, 0, 0), true);
+		Play.Wait(0.1f);
+		Input.SetMouse(new Vector3(-290, 0, 0), true);
+		Play.Wait(0.5f);
+		Assert.Equal((yaw + 30) % 360, home.showLeftPreviewRoot.transform.localEulerAngles.y, 2);
+		Input.SetMouse(new Vector3(-290, 0, 0), false);
+		Engine.Step();
 		Play.Call("HomeViewH.TankPageClick");
 		var play = Play.Find<TankPlayH>();
 		Assert.Equal(new[] { "扫射战车", "飞弹战车", "环射战车" }, new[] { play.leftLabel.text, play.mainLabel.text, play.rightLabel.text });
@@ -106,8 +117,27 @@ public class TanksTests
 		Home(() => Lineup("tank3", "", "", "tank3", "tank1"));
 		DragListTank("tank1", new Vector2(300, 200));
 		Assert.Equal(("tank3", "tank1"), (Saved.mainOfficerTankName, Saved.rightAssistantOfficerTankName));
+		// Each card with a badge has its intro 14 units right of its place, however often it is refreshed.
+		Assert.All(Engine.FindAll<HomeTankItem>().Where(i => i.officerRoot.activeSelf), i => Assert.Equal(14, i.tankIntroduceData.transform.localPosition.x));
 		Assert.Equal("飞弹战车", Play.Find<TankPlayH>().rightLabel.text);
 		Assert.Equal(1, Play.Find<TankPlayH>().showRightPreviewRoot.transform.childCount);
+	}
+
+	[Fact]
+	public void TheListScrollsAgainWhenThePageClosesDuringADrag()
+	{
+		Home(() => Lineup("tank3", "", "", "tank3", "tank1"));
+		Play.Call("HomeViewH.TankPageClick");
+		var scroll = Play.Find<HomeTankManage>().scrollRect;
+		EventSystem.Press(Engine.FindAll<TankItemH>().First(i => i.isUnlock).gameObject, Vector2.zero);
+		Engine.Step();
+		Assert.False(scroll.vertical);
+		Play.Call("HomeViewH.CloseTankPageClick");
+		Play.Wait(1);
+		EventSystem.Release(Vector2.zero);
+		Play.Call("HomeViewH.TankPageClick");
+		Play.Wait(0.5f);
+		Assert.True(scroll.vertical);
 	}
 
 	[Fact]
@@ -192,6 +222,22 @@ public class TanksTests
 		Assert.Equal((false, 4), (TankLocalityData.GetLocalityData("tank1").isUnlock, TankLocalityData.GetLocalityData("tank1").debrisAmount));
 		Assert.DoesNotContain("tank1", Saved.tankUnlockList);
 		Assert.False(view.tankUpgradeView.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ATankSavedUnderAKeyOtherThanItsNameShowsAndSpendsThatRecord()
+	{
+		Home(() =>
+		{
+			TankConfig.GetTankConfig("tank1").tankKey = "missile";
+			TankLocalityData.SetLocalityData("missile", new TankLocalityData { debrisAmount = 11 });
+		});
+		var view = OpenDetail("tank1");
+		Assert.Equal("11/5", view.proLabel.text);
+		view.UnlockClick();
+		Play.Wait(0.5f);
+		Assert.Equal((true, 6), (TankLocalityData.GetLocalityData("missile").isUnlock, TankLocalityData.GetLocalityData("missile").debrisAmount));
+		Assert.Equal("6/5", view.proLabel.text);
 	}
 
 	[Fact]
