@@ -105,7 +105,7 @@ public class BattleTests
 		Assert.Equal(7.5f, Player.transform.position.x, 2);
 	}
 
-	// Issue 11: the battle settings' toggles start from the settings and switch touch input and auto-fire.
+	// The battle settings' toggles start from the settings and switch touch input and auto-fire.
 	[Fact]
 	public void WithAutoFireOffOnlyTheFireButtonShootsTheNearestEnemy()
 	{
