@@ -49,7 +49,7 @@ public class TestBossLifebar : MonoBehaviour
             var bloodRatio = _sumBlood / _everyBlood;
             // For example 250 blood gives a ratio of 2.5, so two full layers lie below and
             // progress is 0.5.
-            _bloodNumber = (int)Mathf.FloorToInt(bloodRatio);
+            _bloodNumber = Mathf.FloorToInt(bloodRatio);
             var progress = bloodRatio - _bloodNumber;
             if (_bloodNumber <= 0)
             {

@@ -214,7 +214,7 @@ public class TestScenesTests
 	public void TestMenuButtonsLoadTheirScenes(string button, string scene)
 	{
 		Play.Start("TestUI");
-		Click("" + button);
+		Click(button);
 		Engine.Step();
 		Assert.Equal(new[] { "TestUI", scene }, Play.AskedScenes);
 	}
