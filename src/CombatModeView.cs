@@ -26,7 +26,7 @@ public class CombatModeView : DialogBase
         {
             // modeNumber is 1-based; exactly one image is on, and none if the number is out of
             // range.
-            selectImages[i].enabled = ((i == modeNumber - 1));
+            selectImages[i].enabled = (i == modeNumber - 1);
         }
     }
 }
