@@ -13,9 +13,9 @@ internal class HideLoadingPage : MonoBehaviour
     {
         // Runs before the first scene loads. DontDestroyOnLoad keeps the object alive across later
         // scene loads.
-        GameObject gameEvents = new GameObject("HideLoadingPage");
-        gameEvents.AddComponent<CheckFrame>();
-        GameObject.DontDestroyOnLoad(gameEvents);
+        GameObject hideLoadingPage = new GameObject("HideLoadingPage");
+        hideLoadingPage.AddComponent<CheckFrame>();
+        GameObject.DontDestroyOnLoad(hideLoadingPage);
     }
 }
 
