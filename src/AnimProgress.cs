@@ -93,7 +93,7 @@ public class AnimProgress : MonoBehaviour
                 if (_animDt > speed)
                 {
                     //播放完成
-                    _animDt = (float)speed;
+                    _animDt = speed;
                     _inAnim = false;
                 }
                 // With speed 0.2, after 0.1 s the bar sits halfway between from and to.

@@ -26,7 +26,7 @@ namespace BridaRa {
 				return;
 			}
 			// Mean of the per-frame rates, e.g. 50 frames of 50 give "50.00FPS".
-			float fps = _accum / ( float )_frames;
+			float fps = _accum / _frames;
 			string format = System.String.Format( "{0:F2}FPS", fps );
 			_uiText.text = format;
 
