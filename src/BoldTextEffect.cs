@@ -53,8 +53,7 @@ public class BoldTextEffect : BaseMeshEffect
             pos.x += x;
             pos.y += y;
             v.position = pos;
-            Color32 prevColor = color;
-            v.color = prevColor;
+            v.color = color;
             verts[i] = v;
         }
     }

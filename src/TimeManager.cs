@@ -13,13 +13,11 @@ public class TimeManager
 
     public static int DateTimeToStamp(DateTime time)
     {
-        int intResult = 0;
         string localId = TimeZoneInfo.Local.Id;
         // The epoch is shifted by the current UTC offset, so stamps move when that offset changes,
         // for example across a daylight-saving switch.
         System.DateTime startTime = TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1) + TimeZoneInfo.Local.GetUtcOffset(DateTime.Now), TimeZoneInfo.FindSystemTimeZoneById(localId));
-        intResult = (int)((time - startTime).TotalSeconds);
-        return intResult;
+        return (int)((time - startTime).TotalSeconds);
     }
 
     /// <summary>

@@ -27,8 +27,7 @@ namespace BridaRa {
 			}
 			// Mean of the per-frame rates, e.g. 50 frames of 50 give "50.00FPS".
 			float fps = _accum / _frames;
-			string format = System.String.Format( "{0:F2}FPS", fps );
-			_uiText.text = format;
+			_uiText.text = System.String.Format( "{0:F2}FPS", fps );
 
 			_timeLeft = UpdateInterval;
 			_accum	  = 0.0F;
