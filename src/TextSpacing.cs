@@ -20,12 +20,12 @@ public class TextSpacing : BaseMeshEffect
 
         List<UIVertex> list = new List<UIVertex>();
         vh.GetUIVertexStream(list);
-        int charCount = vh.currentIndexCount;
+        int indexCount = vh.currentIndexCount;
 
         // The stream holds 6 vertices per character quad. Starting at 6 leaves the first character
         // in place. Character k moves by _textSpacing * k, so with a spacing of 1 the third
         // character moves 2 units.
-        for (int i = 6; i < charCount; i++)
+        for (int i = 6; i < indexCount; i++)
         {
             var vert = list[i];
             vert.position += new Vector3(_textSpacing * (i / 6), 0, 0);

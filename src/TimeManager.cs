@@ -26,13 +26,13 @@ public class TimeManager
     public static DateTime ToDateTime(long stamp, bool Millisecond = true)
     {
         string localId = TimeZoneInfo.Local.Id;
-        System.DateTime _Date = TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1) + TimeZoneInfo.Local.GetUtcOffset(DateTime.Now), TimeZoneInfo.FindSystemTimeZoneById(localId));
+        System.DateTime startTime = TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1) + TimeZoneInfo.Local.GetUtcOffset(DateTime.Now), TimeZoneInfo.FindSystemTimeZoneById(localId));
         DateTime date;
         if (Millisecond == false)
             //转化为秒
-            date = _Date.AddSeconds(stamp);
+            date = startTime.AddSeconds(stamp);
         else //转化为毫秒
-            date = _Date.AddMilliseconds(stamp);
+            date = startTime.AddMilliseconds(stamp);
         Console.WriteLine(date.ToString("yyyy/MM/dd HH:mm:ss:fff"));
         return date;
     }
