@@ -181,12 +181,12 @@ public class SettlementView : DialogBase
             if (dataItem.type == AwardType.COIN)
             {
                 eventKey = GameUIEvent.CoinFlyEffect;
-                GamePlayerData.AddMoney((int)dataItem.amount * multiple);
+                GamePlayerData.AddMoney(dataItem.amount * multiple);
             }
             else if (dataItem.type == AwardType.DIAMOND)
             {
                 eventKey = GameUIEvent.DiamondFlyEffect;
-                GamePlayerData.AddDiamond((int)dataItem.amount * multiple);
+                GamePlayerData.AddDiamond(dataItem.amount * multiple);
             }
             else if (dataItem.type == AwardType.FRAGMENT)
             {

@@ -292,7 +292,7 @@ namespace TDSTK {
 		
 		private void _SpawnMainPlayer (UnitPlayer newPlayer, Vector3 spawnPos, Quaternion spawnRot, float delayShow=0, bool overrideRespawnPoint=false){
 			if(_mainPlayer) Destroy(_mainPlayer.gameObject);
-			GameObject tmp = (GameObject)Instantiate(newPlayer.gameObject, spawnPos, spawnRot);
+			GameObject tmp = Instantiate(newPlayer.gameObject, spawnPos, spawnRot);
 			_mainPlayer = tmp.GetComponent<UnitPlayer>();
 			
 			_mainPlayer.hitPoint=_mainPlayer.GetFullHitPoint();
@@ -480,7 +480,7 @@ namespace TDSTK {
 
 			// The portal appears 8 units along +Z from the player.
 			Vector3 pos = GetMainPlayer().transform.position + new Vector3(0, 0, 8);
-			GameObject tmp1 = (GameObject)Instantiate(_instance.portal);
+			GameObject tmp1 = Instantiate(_instance.portal);
 			tmp1.transform.position = pos;
 		}
 	}

@@ -119,7 +119,7 @@ namespace TDSTK {
 			float dx = a.x - b.x;
 			float dy = a.y - b.y;
 			float dz = a.z - b.z;
-			return (float)(dx*dx + dy*dy + dz*dz);
+			return dx*dx + dy*dy + dz*dz;
 		}
 		
 		//return an object that blocks line of sight

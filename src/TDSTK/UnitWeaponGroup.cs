@@ -52,7 +52,7 @@ namespace TDSTK{
 				for(int i=0; i<weaponItems.Count; i++){
 					UnitWeaponGroupItem item=weaponItems[i];
 
-					Weapon weap=MountWeapon((GameObject)GameObject.Instantiate(item.weapon.gameObject));
+					Weapon weap=MountWeapon(GameObject.Instantiate(item.weapon.gameObject));
 					// From here on item.weapon is the mounted instance, not the prefab.
 					item.weapon=weap; //re-assign it to item
 
@@ -84,7 +84,7 @@ namespace TDSTK{
 		}
 
 		public void AddWeapon(Weapon prefab, bool replaceWeapon=false, bool temporary=false, float temporaryTimer=30){
-			Weapon weap=MountWeapon((GameObject)GameObject.Instantiate(prefab.gameObject));
+			Weapon weap=MountWeapon(GameObject.Instantiate(prefab.gameObject));
 
 			if(replaceWeapon){
 				foreach(UnitWeaponGroupItem item in weaponItems) GameObject.Destroy(item.weapon.gameObject);
@@ -268,13 +268,13 @@ namespace TDSTK{
 
 		public void BeginContinuousFire(){
 			foreach(UnitWeaponGroupItem item in weaponItems){
-				Weapon weapon=(Weapon)item.weapon;
+				Weapon weapon=item.weapon;
 				if(weapon.continuousFire) weapon.OnBeginContinuousFire();
 			}
 		}
 		public void EndContinuousFire(){
 			foreach(UnitWeaponGroupItem item in weaponItems){
-				Weapon weapon=(Weapon)item.weapon;
+				Weapon weapon=item.weapon;
 				if(weapon.continuousFire) weapon.OnEndContinuousFire();
 			}
 		}
@@ -285,7 +285,7 @@ namespace TDSTK{
 
 		public void FireAlt(UnitAbilityManager abilityManager){
 			foreach(UnitWeaponGroupItem item in weaponItems){
-				Weapon weapon=(Weapon)item.weapon;
+				Weapon weapon=item.weapon;
 				if(weapon.continuousFire) weapon.FireAlt(abilityManager);
 			}
 		}
@@ -308,7 +308,7 @@ namespace TDSTK{
 			TDS.Reloading(_owner);
 
 			foreach(UnitWeaponGroupItem item in weaponItems){
-				Weapon weapon=(Weapon)item.weapon;
+				Weapon weapon=item.weapon;
 				if(weapon.continuousFire) weapon.Reload();
 			}
 
@@ -334,7 +334,7 @@ namespace TDSTK{
 		public float GetRange(){
 			float range=0;
 			foreach(UnitWeaponGroupItem item in weaponItems){
-				Weapon weapon=(Weapon)item.weapon;
+				Weapon weapon=item.weapon;
 				range=Mathf.Max(range, weapon.GetRange());
 			}
 			return range;
