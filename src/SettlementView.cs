@@ -261,18 +261,17 @@ public class SettlementView : DialogBase
         tankKeyList.Add("tank15");
         tankKeyList.Add("tank14");
         tankKeyList.Add("tank11");
-        List<string> unlockTanks = tankKeyList;
 
         // The count check assumes the unlock list holds only keys from this list. Otherwise
-        // unlockTanks could be empty when element 0 is read.
-        if (unlockList.Count < unlockTanks.Count)
+        // tankKeyList could be empty when element 0 is read.
+        if (unlockList.Count < tankKeyList.Count)
         {
             foreach (string tankId in unlockList)
             {
-                unlockTanks.Remove(tankId);
+                tankKeyList.Remove(tankId);
             }
 
-            string unlockTankKey = unlockTanks[0];
+            string unlockTankKey = tankKeyList[0];
             TankUnlockData tankUnlockData = TankUnlockData.GetTankUnlockData();
             TankUnlockData.AddUnlockTank(tankUnlockData.tankUnlockList, unlockTankKey);
             TankUnlockData.SetTankUnlockData(tankUnlockData);

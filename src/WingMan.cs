@@ -86,8 +86,7 @@ public class WingMan : MonoBehaviour
         
         float eulerY = _player.gameObject.transform.eulerAngles.y;
         // wingIndex must be below GetPositionCount, or this index throws.
-        var _defultPos = defultPoses[wingIndex];
-        Vector3 pos = new Vector3(_defultPos.x, _defultPos.y, _defultPos.z);
+        Vector3 pos = defultPoses[wingIndex];
 
         // Rotates the offset by the player's heading only, so the formation turns with the player
         // but stays level.

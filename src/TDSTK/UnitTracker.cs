@@ -101,10 +101,9 @@ namespace TDSTK {
 		// return units within the distance
 		private static List<Unit> GetHostileUnitsByDistance(Vector3 pos, float maxDistance, int hostileLayer){
 			List<Unit> list=new List<Unit>();
-			int combinedLayer=hostileLayer;
 			
 			// Trigger colliders are ignored.
-			int numColliders=Physics.OverlapSphereNonAlloc(pos, maxDistance, OverlapTestColliders, combinedLayer, QueryTriggerInteraction.Ignore);
+			int numColliders=Physics.OverlapSphereNonAlloc(pos, maxDistance, OverlapTestColliders, hostileLayer, QueryTriggerInteraction.Ignore);
 			for(int i=0; i<numColliders; i++){
 				Collider col=OverlapTestColliders[i];
 				if(col==null) continue;
