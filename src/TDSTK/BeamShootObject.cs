@@ -165,14 +165,14 @@ namespace TDSTK
 				{
 					_lastHitTime = Time.time;
 
-					int n = Physics.SphereCastNonAlloc(cachedTransform.position, hitRadius, cachedTransform.forward, RaycastTestHits, useDist, _hitMask);
-					bool flag = false;
-					for (int i = 0; i < n; i++)
+					int hitCount = Physics.SphereCastNonAlloc(cachedTransform.position, hitRadius, cachedTransform.forward, RaycastTestHits, useDist, _hitMask);
+					bool hitSomething = false;
+					for (int i = 0; i < hitCount; i++)
 					{
-						RaycastHit hit2 = RaycastTestHits[i];
-						if(hit2.collider != null)
+						RaycastHit castHit = RaycastTestHits[i];
+						if(castHit.collider != null)
 						{
-							Collider col = hit2.collider;
+							Collider col = castHit.collider;
 							// The caster's own collider lies on the cast path at the origin, so it
 							// is skipped.
 							if (col == attInstance.GetSourceUnitCollider())
@@ -181,14 +181,14 @@ namespace TDSTK
 							}
 							state = State.Shot;
 
-							flag |= OnHitSomething(col); //only show one hit effect, if at least one has hit something
+							hitSomething |= OnHitSomething(col); //only show one hit effect, if at least one has hit something
 
 							if (continuousEffect) state = State.Shot;  //prevent self-destruct on hit (can't rely on base handling of self-destroy after hit since it will stop the beam)
 
 						}
 					}
 					// The hit effect plays once per interval even when several colliders were hit.
-					if (n > 0 && flag)
+					if (hitCount > 0 && hitSomething)
 					{
 						ShowHitEffect();
                     }

@@ -87,8 +87,8 @@ namespace TDSTK
 			if (state != State.Shot) return;
 
 			UpdateCurrentSpeed();
-			float speed = GetTravelDistancePerFrame();
-			_travelledDistance += speed;
+			float travelDistance = GetTravelDistancePerFrame();
+			_travelledDistance += travelDistance;
 
 			UpdateTargetPos();
 
@@ -97,7 +97,7 @@ namespace TDSTK
 			Vector3 targetDirWorld = _targetPos - curPos;
 			targetDirWorld.Normalize();
 
-			Vector3 targetVelocityWorld = targetDirWorld * speed;
+			Vector3 targetVelocityWorld = targetDirWorld * travelDistance;
 
 			if (useVerticalOffsetCurve)
 			{
@@ -128,11 +128,11 @@ namespace TDSTK
 			float distToTargetPos = Vector3.Distance(_targetPos, _newPos); 
 			// Arrival radius is at least 1 unit even for tiny hit radii, so a fast missile does
 			// not circle a point forever.
-			float verySmallNumber = Math.Max(hitRadius, 1f);
+			float arrivalRadius = Math.Max(hitRadius, 1f);
 
 			// Reaching the target point or exceeding maxLifeTime detonates it even with no
 			// collider hit.
-			if (distToTargetPos < verySmallNumber || (Time.time - _shootTime > maxLifeTime))
+			if (distToTargetPos < arrivalRadius || (Time.time - _shootTime > maxLifeTime))
 			{
 				//not really needed either, except, to ensure it is destroyed even when the unit is out of the collider...
 				if (OnHitSomething(null))

@@ -132,13 +132,13 @@ namespace TDSTK
 
 		private void UpdateBeforeTracking()
 		{
-			float speed = GetTravelDistancePerFrame();
-			_travelledDistance += speed;
+			float travelDistance = GetTravelDistancePerFrame();
+			_travelledDistance += travelDistance;
 
 			Vector3 fwd = cachedTransform.forward;
 			fwd.y = 0;
 			fwd.Normalize();
-			_currentVelocity = fwd * speed;
+			_currentVelocity = fwd * travelDistance;
 
 			Vector3 curPos = cachedTransform.position;
 
@@ -169,21 +169,21 @@ namespace TDSTK
 			{
 				// The cast length equals hitRadius, so only colliders right around the object are
 				// tested.
-				int n = Physics.SphereCastNonAlloc(cachedTransform.position, hitRadius, cachedTransform.forward, RaycastTestHits, hitRadius, _hitMask);
-				bool flag = false;
-				for (int i = 0; i < n; i++)
+				int hitCount = Physics.SphereCastNonAlloc(cachedTransform.position, hitRadius, cachedTransform.forward, RaycastTestHits, hitRadius, _hitMask);
+				bool hitSomething = false;
+				for (int i = 0; i < hitCount; i++)
 				{
-					RaycastHit hit2 = RaycastTestHits[i];
-					if (hit2.collider != null)
+					RaycastHit castHit = RaycastTestHits[i];
+					if (castHit.collider != null)
 					{
-						Collider col = hit2.collider;
+						Collider col = castHit.collider;
 						if (col == attInstance.GetSourceUnitCollider())
 						{
 							continue;
 						}
 						state = State.Shot;
 
-						flag |= OnHitSomething(col); //only show one hit effect, if at least one has hit something
+						hitSomething |= OnHitSomething(col); //only show one hit effect, if at least one has hit something
 
 						if (continuousEffect) state = State.Shot;  //prevent self-destruct on hit (can't rely on base handling of self-destroy after hit since it will stop the beam)
 
@@ -194,7 +194,7 @@ namespace TDSTK
 						break;
 					}
 				}
-				if (n > 0 && flag)
+				if (hitCount > 0 && hitSomething)
 				{
 					ShowHitEffect();
 				}

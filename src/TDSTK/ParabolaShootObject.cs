@@ -83,25 +83,25 @@ namespace TDSTK
         /// </summary>
         protected void UpdateSphereCastMask(bool ignoreFriendly, bool ignoreShootObject, bool ignoreCollectible)
         {
-            int n = 0;
-            n |= 1 << TDS.GetLayerTrigger();
+            int ignoreMask = 0;
+            ignoreMask |= 1 << TDS.GetLayerTrigger();
 
             if (ignoreFriendly)
             {
-                n |= 1 << _srcLayer;
+                ignoreMask |= 1 << _srcLayer;
             }
 
             if (ignoreShootObject)
             {
-                n |= 1 << TDS.GetLayerShootObject();
+                ignoreMask |= 1 << TDS.GetLayerShootObject();
             }
 
             if (ignoreCollectible)
             {
-                n |= 1 << TDS.GetLayerCollectible();
+                ignoreMask |= 1 << TDS.GetLayerCollectible();
             }
 
-            _hitMask = ~n;
+            _hitMask = ~ignoreMask;
         }
 
         public override bool IsRequireAiming()
@@ -139,25 +139,25 @@ namespace TDSTK
             }
             else if (_newPos.y - _targetPos.y < 0)
             {
-                int n = Physics.SphereCastNonAlloc(cachedTransform.position, hitRadius, cachedTransform.forward, RaycastTestHits, hitRadius, _hitMask);
-                if (n > 0)
+                int hitCount = Physics.SphereCastNonAlloc(cachedTransform.position, hitRadius, cachedTransform.forward, RaycastTestHits, hitRadius, _hitMask);
+                if (hitCount > 0)
                 {
-                    bool flag = false;
-                    for (int i = 0; i < n; i++)
+                    bool hitSomething = false;
+                    for (int i = 0; i < hitCount; i++)
                     {
-                        RaycastHit hit2 = RaycastTestHits[i];
-                        if (hit2.collider != null)
+                        RaycastHit castHit = RaycastTestHits[i];
+                        if (castHit.collider != null)
                         {
-                            Collider col = hit2.collider;
+                            Collider col = castHit.collider;
                             if (col == attInstance.GetSourceUnitCollider())
                             {
                                 continue;
                             }
                             state = State.Shot;
-                            flag |= OnHitSomething(col); //only show one hit effect, if at least one has hit something
+                            hitSomething |= OnHitSomething(col); //only show one hit effect, if at least one has hit something
                         }
                     }
-                    if (n > 0 && flag)
+                    if (hitCount > 0 && hitSomething)
                     {
                         ShowHitEffect();
                     }

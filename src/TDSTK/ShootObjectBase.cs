@@ -345,8 +345,8 @@ namespace TDSTK{
 		}
 
         protected void FireSplitShootObject(Quaternion shootRot, SplitSettingItem splitSetting, UnitAI target = null){
-            GameObject goHitEffectClone = ObjectPoolManager.Spawn(splitSetting.prefab ? splitSetting.prefab : cachedGameObject, GetSplitShootObjectPosition(), shootRot);
-            ShootObjectBase shootObjectBase = goHitEffectClone.GetComponent<ShootObjectBase>();
+            GameObject splitObject = ObjectPoolManager.Spawn(splitSetting.prefab ? splitSetting.prefab : cachedGameObject, GetSplitShootObjectPosition(), shootRot);
+            ShootObjectBase shootObjectBase = splitObject.GetComponent<ShootObjectBase>();
 			if(shootObjectBase){
 				shootObjectBase.DisableCollider(0.5f);
 				shootObjectBase.IgnoreCollider(attInstance.GetSourceUnitCollider());
