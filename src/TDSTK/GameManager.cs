@@ -292,15 +292,15 @@ namespace TDSTK {
 		
 		private void _SpawnMainPlayer (UnitPlayer newPlayer, Vector3 spawnPos, Quaternion spawnRot, float delayShow=0, bool overrideRespawnPoint=false){
 			if(_mainPlayer) Destroy(_mainPlayer.gameObject);
-			GameObject tmp = Instantiate(newPlayer.gameObject, spawnPos, spawnRot);
-			_mainPlayer = tmp.GetComponent<UnitPlayer>();
+			GameObject playerObject = Instantiate(newPlayer.gameObject, spawnPos, spawnRot);
+			_mainPlayer = playerObject.GetComponent<UnitPlayer>();
 			
 			_mainPlayer.hitPoint=_mainPlayer.GetFullHitPoint();
 			_mainPlayer.ClearAllEffect();
 			
 			// The new player stays inactive until ActivateRespawnPlayer reaches the end of its
 			// delay.
-			tmp.SetActive(false);
+			playerObject.SetActive(false);
 			
 			if(overrideRespawnPoint) _respawnPoint=spawnPos;
 			
@@ -480,8 +480,8 @@ namespace TDSTK {
 
 			// The portal appears 8 units along +Z from the player.
 			Vector3 pos = GetMainPlayer().transform.position + new Vector3(0, 0, 8);
-			GameObject tmp1 = Instantiate(_instance.portal);
-			tmp1.transform.position = pos;
+			GameObject portalObject = Instantiate(_instance.portal);
+			portalObject.transform.position = pos;
 		}
 	}
 }

@@ -342,21 +342,21 @@ namespace TDSTK{
 
 		public void ChangeWeaponEffect(int effectID){
 			int index=EffectDB.GetEffectIndex(effectID);
-			foreach(UnitWeaponGroupItem weapon in weaponItems) weapon.weapon.ChangeEffect(effectID, index);
+			foreach(UnitWeaponGroupItem item in weaponItems) item.weapon.ChangeEffect(effectID, index);
 		}
 		public void ChangeWeaponAbility(int abilityID){
-			foreach(UnitWeaponGroupItem weapon in weaponItems) weapon.weapon.ChangeAbility(abilityID);
+			foreach(UnitWeaponGroupItem item in weaponItems) item.weapon.ChangeAbility(abilityID);
 		}
 
 		public bool GetAllowMove(){
-			foreach(UnitWeaponGroupItem weapon in weaponItems){
-				if(!weapon.weapon.GetAllowMove()) return false;
+			foreach(UnitWeaponGroupItem item in weaponItems){
+				if(!item.weapon.GetAllowMove()) return false;
 			}
 			return true;
 		}
 		public bool IsFiring(){
-			foreach(UnitWeaponGroupItem weapon in weaponItems){
-				if(weapon.weapon.IsFiring()) return true;
+			foreach(UnitWeaponGroupItem item in weaponItems){
+				if(item.weapon.IsFiring()) return true;
 			}
 			return false;
 		}
