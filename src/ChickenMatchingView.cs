@@ -21,7 +21,7 @@ public class ChickenMatchingView : DialogBase
     public float matchIntervalMin = 0.1f;
     public float matchIntervalMax = 0.25f;
     private float _fillDt;
-    private List<int> _filledFlags = new List<int>();
+    private List<int> _emptySlots = new List<int>();
 
     void Start()
     {
@@ -62,8 +62,8 @@ public class ChickenMatchingView : DialogBase
             {
                 root = itemRoot2;
             }
-            // _filledFlags holds the slot indices still empty. Slot i shows data entry i.
-            _filledFlags.Add(i);
+            // _emptySlots holds the indices of the slots not yet filled. Slot i shows data entry i.
+            _emptySlots.Add(i);
 
             GameObject item = Instantiate(itemPrefab, Vector3.zero, this.transform.rotation, root.transform);
             _matchingItemList.Add(item.GetComponent<MatchingItem>());
@@ -73,16 +73,16 @@ public class ChickenMatchingView : DialogBase
     void FillItem()
     {
         // Picks a random empty slot. Remove by value works because every index appears only once.
-        int index = Random.Range(0, _filledFlags.Count);
-        int itemIndex = _filledFlags[index];
+        int index = Random.Range(0, _emptySlots.Count);
+        int itemIndex = _emptySlots[index];
         MatchingItem matchingItem = _matchingItemList[itemIndex];
-        _filledFlags.Remove(itemIndex);
+        _emptySlots.Remove(itemIndex);
         string tankName = _chickMatchingList[itemIndex].tankName;
         string nickName = _chickMatchingList[itemIndex].nickname;
 
         matchingItem.SetData(tankName, nickName);
 
-        if (_filledFlags.Count > 0)
+        if (_emptySlots.Count > 0)
         {
             NextItem();
         } else
@@ -126,7 +126,7 @@ public class ChickenMatchingView : DialogBase
 
     void Update()
     {
-        if (_filledFlags.Count > 0)
+        if (_emptySlots.Count > 0)
         {
             // _fillDt starts at 0, so the first slot fills on the first frame.
             _fillDt = _fillDt - Time.deltaTime;

@@ -101,8 +101,8 @@ public partial class MapController : MonoBehaviour
                 {
                     // Each mesh under the layer is tagged as a navmesh source, so layers must be
                     // built before this runs.
-                    foreach (MeshFilter childTransform in map.GetComponentsInChildren<MeshFilter>()) {
-                        childTransform.gameObject.AddComponent<NavMeshSourceTag>();
+                    foreach (MeshFilter meshFilter in map.GetComponentsInChildren<MeshFilter>()) {
+                        meshFilter.gameObject.AddComponent<NavMeshSourceTag>();
                     };
                 }
             });

@@ -83,12 +83,12 @@ namespace DefaultNamespace
                 _current.Destroyed(null);
             }
 
-            var currentPlayer =
+            var unitObject =
                 Instantiate(unit.gameObject, spawnPoint, false);
             // With worldPositionStays false the prefab keeps its local offset, so it is zeroed to
             // sit exactly on the spawn point.
-            currentPlayer.transform.localPosition = Vector3.zero;
-            _current = currentPlayer.GetComponent<UnitAI>();
+            unitObject.transform.localPosition = Vector3.zero;
+            _current = unitObject.GetComponent<UnitAI>();
         }
     }
 }

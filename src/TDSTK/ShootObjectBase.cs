@@ -181,8 +181,8 @@ namespace TDSTK{
             else if (attInstance != null && col != null){
                 float aoeRadius = attInstance.aStats.aoeRadius;
 				if (aoeRadius > 0){
-					int num = Physics.OverlapSphereNonAlloc(cachedTransform.position, aoeRadius, OverlapTestColliders);
-					for (int i = 0; i < num; i++){
+					int numColliders = Physics.OverlapSphereNonAlloc(cachedTransform.position, aoeRadius, OverlapTestColliders);
+					for (int i = 0; i < numColliders; i++){
 						// The directly hit collider takes full damage without the AOE flag or
 						// distance.
 						if (OverlapTestColliders[i] == col){
@@ -298,13 +298,13 @@ namespace TDSTK{
         protected virtual void SplitAim(Collider col, SplitSettingItem splitSetting){
 			var shootObjectPos = GetSplitShootObjectPosition();
 			
-            int num = Physics.OverlapSphereNonAlloc(shootObjectPos, splitSetting.range, OverlapTestColliders, 1 << TDS.GetLayerAIUnit());
+            int numColliders = Physics.OverlapSphereNonAlloc(shootObjectPos, splitSetting.range, OverlapTestColliders, 1 << TDS.GetLayerAIUnit());
 			
-			if(num == 0) return;
+			if(numColliders == 0) return;
 
 			// The directly hit collider is excluded so split shots go to other AI units.
 			List<Collider> allColliders = new List<Collider>();
-			for(var i = 0; i < num; i++){
+			for(var i = 0; i < numColliders; i++){
 				allColliders.Add(OverlapTestColliders[i]);
 			}
 			for(var i = 0; i < allColliders.Count; i++){
