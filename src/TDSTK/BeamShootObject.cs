@@ -82,7 +82,7 @@ namespace TDSTK
 			{
 				// A blockingMask of every layer skips the cast entirely, leaving the full
 				// attackRange.
-				if (blockingMask != ~(LayerMask)0)
+				if (blockingMask != DefaultBlockingMask)
 				{
 					LayerMask mask = blockingMask;
 					if (Physics.SphereCast(cachedTransform.position, hitRadius, cachedTransform.forward, out hit, attackRange, mask))
@@ -128,7 +128,7 @@ namespace TDSTK
 					useDist = Vector3.Distance(cachedTransform.position, hit.point);
 				}
 			}
-			else if (blockingMask != ~(LayerMask)0)
+			else if (blockingMask != DefaultBlockingMask)
 			{
 				LayerMask mask = blockingMask;
 				hasBlock = Physics.SphereCast(cachedTransform.position, hitRadius, cachedTransform.forward, out hit, useDist, mask);

@@ -7,7 +7,7 @@ namespace TDSTK{
 		
 		//setup what this projectile blocked by, which layer it interacted with
 		[SerializeField]
-		public LayerMask blockingMask= -1;
+		public LayerMask blockingMask= DefaultBlockingMask;
 		/// <summary>
 		/// -1 means every layer blocks, so CanBlocking skips the layer test.
 		/// </summary>
