@@ -101,10 +101,9 @@ namespace TDSTK {
 		// return units within the distance
 		private static List<Unit> GetHostileUnitsByDistance(Vector3 pos, float maxDistance, int hostileLayer){
 			List<Unit> list=new List<Unit>();
-			int combinedLayer=hostileLayer;
 			
 			// Trigger colliders are ignored.
-			int numColliders=Physics.OverlapSphereNonAlloc(pos, maxDistance, OverlapTestColliders, combinedLayer, QueryTriggerInteraction.Ignore);
+			int numColliders=Physics.OverlapSphereNonAlloc(pos, maxDistance, OverlapTestColliders, hostileLayer, QueryTriggerInteraction.Ignore);
 			for(int i=0; i<numColliders; i++){
 				Collider col=OverlapTestColliders[i];
 				if(col==null) continue;
@@ -119,7 +118,7 @@ namespace TDSTK {
 			float dx = a.x - b.x;
 			float dy = a.y - b.y;
 			float dz = a.z - b.z;
-			return (float)(dx*dx + dy*dy + dz*dz);
+			return dx*dx + dy*dy + dz*dz;
 		}
 		
 		//return an object that blocks line of sight
