@@ -1,118 +1,189 @@
-using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
-using BridaRa;
+using BridaRa.Dialog;
 
-class VipConfig
+/// <summary>
+/// Dialog that derives the VIP level from login days, task activity and videos watched, and lets
+/// the player page through levels and their rewards.
+/// </summary>
+public class VipView : DialogBase
 {
     /// <summary>
-    /// Perk counts per VIP level: shop video gold, shop video diamonds and stamina exchange.
+    /// Levels are 1-based: level 1 needs no thresholds, and level N+1 needs entry N of each VipData
+    /// list.
     /// </summary>
-    public static string oneFunctionDescribe = "1.商店视频领取金币次数:";
-    private static VipConfig Vip1 = new VipConfig(10,10,15);
-    private static VipConfig Vip2 = new VipConfig(11,11,20);
-    private static VipConfig Vip3 = new VipConfig(12,12,25);
-    private static VipConfig Vip4 = new VipConfig(13,13,30);
-    private static VipConfig Vip5 = new VipConfig(14,14,35);
-    private static VipConfig Vip6 = new VipConfig(15,15,40);
-    private static VipConfig Vip7 = new VipConfig(16,16,45);
+    private int _previewVipLevel = 1;
+    VipUpgradeData _vipUpgradeData = new VipUpgradeData();
+    public Scrollbar dayPro;
+    public TextMeshProUGUI dayProText;
+    public Scrollbar taskPro;
+    public TextMeshProUGUI taskProText;
+    public Scrollbar videoPro;
+    public TextMeshProUGUI videoProText;
     
-    public int shopVideoAddMoneyNumber;
-    public int shopVideoAddDiamondNumber;
-    public int staminaExchangeCount;
+    public TextMeshProUGUI currentVipText; // 当前等级文字
+    public TextMeshProUGUI bigVipText; // 等级大文字
+    public TextMeshProUGUI vipText1;
+    public TextMeshProUGUI vipText2;
+    public TextMeshProUGUI vipText4;
+    public TextMeshProUGUI vipText5;
 
-    public string twoFunctionDescribe = "2.商店视频领取钻石次数:";
-    public string threeFunctionDescribe = "3.体力兑换数量";
+    public TextMeshProUGUI vipAwardLabel; // 奖励页面V1奖励
+    public TextMeshProUGUI addition1;
+    public TextMeshProUGUI addition2;
+    public TextMeshProUGUI addition3;
 
-    public VipConfig(int functionNumber1, int functionNumber2, int functionNumber3)
+    public Color vipUnlock = new Color(1, 1, 1, 1);
+    public Color vipNotUnlock = new Color(125 / 255f, 125 / 255f, 125 / 255f, 1);
+    GameObject _vipText1Parent;
+    GameObject _vipText2Parent;
+    GameObject _vipText3Parent;
+    GameObject _vipText4Parent;
+    GameObject _vipText5Parent;
+    int _unlockVipLevel;
+    private void Start()
     {
-        shopVideoAddMoneyNumber = functionNumber1;
-        shopVideoAddDiamondNumber = functionNumber2;
-        staminaExchangeCount = functionNumber3;
+        GetTextParent();
+        RefreshVip();
     }
 
-    public static VipConfig GetVipLevelData(int level)
+    private void GetTextParent()
     {
-        // Levels outside 1 to 7, including 0, fall back to the level 1 values.
-        VipConfig vipConfig = Vip1;
-        switch (level)
+        _vipText1Parent = vipText1.transform.parent.gameObject;
+        _vipText2Parent = vipText2.transform.parent.gameObject;
+        _vipText3Parent = currentVipText.transform.parent.gameObject;
+        _vipText4Parent = vipText4.transform.parent.gameObject;
+        _vipText5Parent = vipText5.transform.parent.gameObject;
+    }
+    private void RefreshVip()
+    {
+        VipUpgradeData vipLocalityData = VipData.GetVipLocalityData();
+        _vipUpgradeData = vipLocalityData;
+        List<int> vipLoginDis = VipData.loginDays;
+        List<int> vipTaskActives = VipData.taskActives;
+        List<int>  vipVideoCounts = VipData.videoCounts;
+        int unlockVipLevel = 0;
+        // Levels unlock in order: the first entry whose login, task or video threshold is not met
+        // stops the scan, even if later entries are met.
+        for (int i = 0; i < vipLoginDis.Count; i++)
         {
-            case 1:
-                vipConfig = Vip1;
+            if (vipLocalityData.loginDay >= vipLoginDis[i] && vipLocalityData.taskActive >= vipTaskActives[i] &&
+                vipLocalityData.videoCount >= vipVideoCounts[i])
+            {
+                unlockVipLevel = i + 1;
+            }
+            else
+            {
                 break;
-            case 2:
-                vipConfig = Vip2;
-                break;            
-            case 3:
-                vipConfig = Vip3;
-                break;            
-            case 4:
-                vipConfig = Vip4;
-                break;            
-            case 5:
-                vipConfig = Vip5;
-                break;            
-            case 6:
-                vipConfig = Vip6;
-                break;
-            case 7:
-                vipConfig = Vip7;
-                break;
+            }
         }
 
-        return vipConfig;
+        // With thresholds 0 and 1 met but not 2, unlockVipLevel is 2, so the starting level is 1 +
+        // 2 = 3.
+        _previewVipLevel += unlockVipLevel;
+        // Keeps the player's real level apart from _previewVipLevel, which the arrow buttons
+        // change.
+        if (_unlockVipLevel == 0)
+        {
+            _unlockVipLevel = _previewVipLevel;
+        }
+
+        RefreshVipUpgrade();
     }
-}
-
-public class VipUpgradeData
-{
-    public int loginDay;
-    public int taskActive;
-    public int videoCount;
-    public int time;
-}
-
-public class VipData
-{
-    public static string dataKey = "VipLocalityData";
 
     /// <summary>
-    /// Thresholds indexed by VIP step; all three lists hold six entries.
+    /// Redraws the page for _previewVipLevel; bars show progress toward the next level's
+    /// thresholds.
     /// </summary>
-    public static List<int> loginDays =  new List<int>()
+    private void RefreshVipUpgrade()
     {
-        1, 3, 5, 7, 10, 15
-    };
-    public static List<int> taskActives = new List<int>()
-    {
-        1, 5, 10, 15, 25, 36
-    };
-    public static List<int> videoCounts = new List<int>()
-    {
-        3, 7, 15, 25, 37, 50
-    };
-
-    public static VipUpgradeData GetVipLocalityData()
-    {
-        VipUpgradeData vipUpgradeData = ES3.Load(dataKey, defaultValue: new VipUpgradeData());
-        int now = TimeManager.DateTimeToStamp(DateTime.Now.Date);
-        // Counts at most one login per calendar day: the saved time is compared with the stamp of
-        // today's midnight.
-        if (vipUpgradeData.time == 0 || vipUpgradeData.time < now)
+        int index = _previewVipLevel;
+        // At the top level (list count + 1) there is no next level, so index is lowered to keep
+        // index-1 inside the lists.
+        if (_previewVipLevel >= VipData.loginDays.Count + 1)
         {
-            vipUpgradeData.time = TimeManager.NowTime();
-            vipUpgradeData.loginDay += 1;
-            SetVipLocalityData(vipUpgradeData);
-        }
-        return vipUpgradeData;
-    }
+            currentVipText.text = _previewVipLevel.ToString();
+            bigVipText.text = "V" + _previewVipLevel;
+            index--;
 
-    public static void SetVipLocalityData(VipUpgradeData vipUpgradeData)
+        }
+        else
+        {
+            currentVipText.text = _previewVipLevel.ToString();
+            bigVipText.text = "V" + (_previewVipLevel+1);
+        }
+
+        vipAwardLabel.text = "V" + _previewVipLevel + "奖励"; // V1奖励
+
+        // Bonuses grow with level: at level 3 this shows 6%, +25 and 12.
+        addition1.text = ((_previewVipLevel - 1)*3).ToString() + "%";
+        addition2.text = "+" + (15 + 5 * (_previewVipLevel - 1)); // 收益加速金币
+        addition3.text = (10 + (_previewVipLevel - 1)).ToString(); // 探索芯片
+
+        int text1 = _previewVipLevel - 2;
+        int text2 = _previewVipLevel - 1;
+        int text4 = _previewVipLevel + 1;
+        int text5 = _previewVipLevel + 2;
+        // Neighbour levels outside 1..maxLevel are hidden.
+        int maxLevel = VipData.loginDays.Count + 1;
+        _vipText1Parent.SetActive(text1 >=1 && text1 <= maxLevel);
+        _vipText2Parent.SetActive(text2 >= 1 && text2 <= maxLevel);
+        _vipText4Parent.SetActive(text4 >= 1 && text4 <= maxLevel);
+        _vipText5Parent.SetActive(text5 >= 1 && text5<= maxLevel);
+        
+        vipText1.text = text1.ToString();
+        vipText2.text = text2.ToString();
+        vipText4.text = text4.ToString();
+        vipText5.text = text5.ToString();
+        // Levels up to the real unlocked level are tinted vipUnlock; higher ones vipNotUnlock.
+        currentVipText.color = _previewVipLevel <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        _vipText3Parent.GetComponent<UnityEngine.UI.Image>().color = currentVipText.color;
+        
+        Color color1 = text1 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color2 = text2 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color4 = text4 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color5 = text5 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        vipText1.color = color1;
+        vipText2.color = color2;
+        vipText4.color = color4;
+        vipText5.color = color5;
+        _vipText1Parent.GetComponent<UnityEngine.UI.Image>().color = color1;
+        _vipText2Parent.GetComponent<UnityEngine.UI.Image>().color = color2;
+        _vipText4Parent.GetComponent<UnityEngine.UI.Image>().color = color4;
+        _vipText5Parent.GetComponent<UnityEngine.UI.Image>().color = color5;
+        int dayMaxPro = VipData.loginDays[index-1];
+        int taskMaxPro = VipData.taskActives[index-1];
+        int videoMaxPro = VipData.videoCounts[index-1];
+        dayPro.size = _vipUpgradeData.loginDay * 1.0f / dayMaxPro;
+        dayProText.text = _vipUpgradeData.loginDay + "/" + dayMaxPro;
+
+        taskPro.size = _vipUpgradeData.taskActive * 1.0f / taskMaxPro;
+        taskProText.text = _vipUpgradeData.taskActive + "/" + taskMaxPro;
+
+        videoPro.size = _vipUpgradeData.videoCount * 1.0f / videoMaxPro;
+        videoProText.text = _vipUpgradeData.videoCount + "/" + videoMaxPro;
+    }
+    public void LeftButtonClick()
     {
-        ES3.Save(dataKey, vipUpgradeData);
+        // Level 1 is the lowest.
+        if (_previewVipLevel == 1)
+        {
+            return;
+        }
+
+        _previewVipLevel--;
+        RefreshVipUpgrade();
+    }
+    public void RightButtonClick()
+    {
+        // Stops at the top level, list count + 1.
+        if (_previewVipLevel >= VipData.loginDays.Count + 1)
+        {
+            return;
+        }
+        _previewVipLevel++;
+        RefreshVipUpgrade();
     }
 }
