@@ -61,15 +61,15 @@ public class VipView : DialogBase
     {
         VipUpgradeData vipLocalityData = VipData.GetVipLocalityData();
         _vipUpgradeData = vipLocalityData;
-        List<int> vipLoginDis = VipData.loginDays;
+        List<int> vipLoginDays = VipData.loginDays;
         List<int> vipTaskActives = VipData.taskActives;
         List<int>  vipVideoCounts = VipData.videoCounts;
         int unlockVipLevel = 0;
         // Levels unlock in order: the first entry whose login, task or video threshold is not met
         // stops the scan, even if later entries are met.
-        for (int i = 0; i < vipLoginDis.Count; i++)
+        for (int i = 0; i < vipLoginDays.Count; i++)
         {
-            if (vipLocalityData.loginDay >= vipLoginDis[i] && vipLocalityData.taskActive >= vipTaskActives[i] &&
+            if (vipLocalityData.loginDay >= vipLoginDays[i] && vipLocalityData.taskActive >= vipTaskActives[i] &&
                 vipLocalityData.videoCount >= vipVideoCounts[i])
             {
                 unlockVipLevel = i + 1;
@@ -122,29 +122,29 @@ public class VipView : DialogBase
         addition2.text = "+" + (15 + 5 * (_previewVipLevel - 1)); // 收益加速金币
         addition3.text = (10 + (_previewVipLevel - 1)).ToString(); // 探索芯片
 
-        int text1 = _previewVipLevel - 2;
-        int text2 = _previewVipLevel - 1;
-        int text4 = _previewVipLevel + 1;
-        int text5 = _previewVipLevel + 2;
+        int vipLevel1 = _previewVipLevel - 2;
+        int vipLevel2 = _previewVipLevel - 1;
+        int vipLevel4 = _previewVipLevel + 1;
+        int vipLevel5 = _previewVipLevel + 2;
         // Neighbour levels outside 1..maxLevel are hidden.
         int maxLevel = VipData.loginDays.Count + 1;
-        _vipText1Parent.SetActive(text1 >=1 && text1 <= maxLevel);
-        _vipText2Parent.SetActive(text2 >= 1 && text2 <= maxLevel);
-        _vipText4Parent.SetActive(text4 >= 1 && text4 <= maxLevel);
-        _vipText5Parent.SetActive(text5 >= 1 && text5<= maxLevel);
+        _vipText1Parent.SetActive(vipLevel1 >=1 && vipLevel1 <= maxLevel);
+        _vipText2Parent.SetActive(vipLevel2 >= 1 && vipLevel2 <= maxLevel);
+        _vipText4Parent.SetActive(vipLevel4 >= 1 && vipLevel4 <= maxLevel);
+        _vipText5Parent.SetActive(vipLevel5 >= 1 && vipLevel5<= maxLevel);
         
-        vipText1.text = text1.ToString();
-        vipText2.text = text2.ToString();
-        vipText4.text = text4.ToString();
-        vipText5.text = text5.ToString();
+        vipText1.text = vipLevel1.ToString();
+        vipText2.text = vipLevel2.ToString();
+        vipText4.text = vipLevel4.ToString();
+        vipText5.text = vipLevel5.ToString();
         // Levels up to the real unlocked level are tinted vipUnlock; higher ones vipNotUnlock.
         currentVipText.color = _previewVipLevel <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
         _vipText3Parent.GetComponent<UnityEngine.UI.Image>().color = currentVipText.color;
         
-        Color color1 = text1 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
-        Color color2 = text2 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
-        Color color4 = text4 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
-        Color color5 = text5 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color1 = vipLevel1 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color2 = vipLevel2 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color4 = vipLevel4 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
+        Color color5 = vipLevel5 <= _unlockVipLevel ? vipUnlock : vipNotUnlock;
         vipText1.color = color1;
         vipText2.color = color2;
         vipText4.color = color4;
