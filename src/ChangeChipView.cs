@@ -10,7 +10,7 @@ public class ChangeChipView : BridaRa.Dialog.DialogBase
     {
         // Dialog data is the boxed slot index 0..3 passed by TankExplainChipItem; the cast fails
         // on any other type.
-        var serialum = GetData<object>();
+        var slotIndex = GetData<object>();
         var data = ChipUnlockData.GetChipUnlockData();
         var chipUnlockList = data.chipUnlockList;
 
@@ -20,7 +20,7 @@ public class ChangeChipView : BridaRa.Dialog.DialogBase
         {
             var item = Instantiate(itemPrefab.gameObject, Vector3.zero, gameObject.transform.rotation, itemRoot.transform);
             var changeChipViewItem = item.GetComponent<ChangeChipViewItem>();
-            changeChipViewItem.SetSelfData(chipUnlockList[i], (int)serialum);
+            changeChipViewItem.SetSelfData(chipUnlockList[i], (int)slotIndex);
         }
     }
 

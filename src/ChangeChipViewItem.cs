@@ -12,11 +12,11 @@ public class ChangeChipViewItem : MonoBehaviour
     private int chipSerial;
 
     /// <summary>
-    /// count is the target slot index 0..3, not a quantity.
+    /// slotIndex is the target slot, 0..3.
     /// </summary>
-    public void SetSelfData(string chipName, int count)
+    public void SetSelfData(string chipName, int slotIndex)
     {
-        chipSerial = count;
+        chipSerial = slotIndex;
         var config = ChipConfig.GetChipConfig(chipName);
         icon.sprite = config.chipSprite;
         selfName = chipName;

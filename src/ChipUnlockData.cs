@@ -15,9 +15,9 @@ public class ChipUnlockData
         return ES3.Load(key, new ChipUnlockData());
     }
     
-    public static void SetChipUnlockData(ChipUnlockData tankUnlockData)
+    public static void SetChipUnlockData(ChipUnlockData chipUnlockData)
     {
         // Overwrites the whole list. Callers must load, modify, then save, or they lose entries.
-        ES3.Save(key, tankUnlockData);
+        ES3.Save(key, chipUnlockData);
     }
 }
