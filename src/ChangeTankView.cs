@@ -81,13 +81,13 @@ public class ChangeTankView : DialogBase
         {
 
 
-            string string1 = tankUnlockData.leftAssistantOfficerTankName;
+            string oldTankName = tankUnlockData.leftAssistantOfficerTankName;
 
             // When the chosen tank already sits in another slot, the two slots swap so that one
             // tank never fills two slots.
             if (tankName == tankUnlockData.rightAssistantOfficerTankName)
             {
-                tankUnlockData.rightAssistantOfficerTankName = string1;
+                tankUnlockData.rightAssistantOfficerTankName = oldTankName;
 
             }
             else if (tankName == tankUnlockData.mainOfficerTankName)
@@ -95,9 +95,9 @@ public class ChangeTankView : DialogBase
 
                 // The main slot must not be left empty, so the swap is refused when the left slot
                 // has no tank.
-                if (string1 != "")
+                if (oldTankName != "")
                 {
-                    tankUnlockData.mainOfficerTankName = string1;
+                    tankUnlockData.mainOfficerTankName = oldTankName;
 
                 }
                 else
@@ -130,11 +130,11 @@ public class ChangeTankView : DialogBase
         }
         else if (changeOfficerNumber == 3)
         {
-            string string1 = tankUnlockData.rightAssistantOfficerTankName;
+            string oldTankName = tankUnlockData.rightAssistantOfficerTankName;
 
             if (tankName == tankUnlockData.leftAssistantOfficerTankName)
             {
-                tankUnlockData.leftAssistantOfficerTankName = string1;
+                tankUnlockData.leftAssistantOfficerTankName = oldTankName;
 
             }
             else if (tankName == tankUnlockData.mainOfficerTankName)
@@ -142,9 +142,9 @@ public class ChangeTankView : DialogBase
 
                 
                 // Refused when the right slot is empty, so the main slot never ends up blank.
-                if (string1 != "")
+                if (oldTankName != "")
                 {
-                    tankUnlockData.mainOfficerTankName = string1;
+                    tankUnlockData.mainOfficerTankName = oldTankName;
 
                 }
                 else
@@ -175,7 +175,7 @@ public class ChangeTankView : DialogBase
 
         TankUnlockData tankUnlockData = TankUnlockData.GetTankUnlockData();
 
-        List<string> lockList = tankUnlockData.tankUnlockList;
+        List<string> unlockList = tankUnlockData.tankUnlockList;
 
         string currentTankKey = "";
 
@@ -202,24 +202,24 @@ public class ChangeTankView : DialogBase
         if (currentTankKey != "")
         {
 
-            lockList.Remove(currentTankKey);
+            unlockList.Remove(currentTankKey);
 
-            lockList.Insert(0, currentTankKey);
+            unlockList.Insert(0, currentTankKey);
         }
 
-        for (int i = 0; i < lockList.Count; i++)
+        for (int i = 0; i < unlockList.Count; i++)
         {
             GameObject item = GameObject.Instantiate(tankItem, Vector3.zero,
                 transform.rotation, itemRoot.transform);
 
             ChangeTankViewItem changeTankViewItem = item.GetComponent<ChangeTankViewItem>();
 
-            changeTankViewItem.SetData(TankConfig.GetTankConfig(lockList[i]), currentTankKey, false);
+            changeTankViewItem.SetData(TankConfig.GetTankConfig(unlockList[i]), currentTankKey, false);
 
             // While filling an empty side slot, the row for the main tank is hidden.
             if (changeOfficerNumber != 2)
             {
-                if (tankUnlockData.mainOfficerTankName == lockList[i])
+                if (tankUnlockData.mainOfficerTankName == unlockList[i])
                 {
                     if (currentTankKey == "")
                     {
@@ -232,9 +232,9 @@ public class ChangeTankView : DialogBase
 
         }
 
-        // A blank placeholder row is added when there are 4 or fewer tanks. It reads lockList[0],
+        // A blank placeholder row is added when there are 4 or fewer tanks. It reads unlockList[0],
         // so the list must not be empty.
-        if (lockList.Count <= 4)
+        if (unlockList.Count <= 4)
         {
 
             GameObject item = GameObject.Instantiate(tankItem, Vector3.zero,
@@ -242,7 +242,7 @@ public class ChangeTankView : DialogBase
 
             ChangeTankViewItem changeTankViewItem = item.GetComponent<ChangeTankViewItem>();
 
-            changeTankViewItem.SetData(TankConfig.GetTankConfig(lockList[0]), currentTankKey, true);
+            changeTankViewItem.SetData(TankConfig.GetTankConfig(unlockList[0]), currentTankKey, true);
 
         }
 

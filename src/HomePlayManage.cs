@@ -379,8 +379,8 @@ public class HomePlayManage : PanelInstance
         for (int i = 0; i < allTankName.Count; i++)
         {
             string tankName = allTankName[i];
-            bool b = CommonFunction.ListContainString(tankUnlockList, tankName);
-            if (!b)
+            bool isUnlocked = CommonFunction.ListContainString(tankUnlockList, tankName);
+            if (!isUnlocked)
             {
                 tankUnlockList.Add(tankName);
                 string tankKey = TankConfig.GetTankConfig(tankName).tankKey;
@@ -455,9 +455,9 @@ public class HomePlayManage : PanelInstance
 
                     // Yaw = start yaw + (anchor x − current x) × rotateStandard. With
                     // rotateStandard 1, moving 40 px right of the anchor changes yaw by −40°.
-                    var temp = (moveChangeDotX - endPosition.x) * rotateStandard;
-                    temp += initialAngle;
-                    slideTankTransform.localEulerAngles = new Vector3(originalTankPos.x, temp, originalTankPos.z);
+                    var yaw = (moveChangeDotX - endPosition.x) * rotateStandard;
+                    yaw += initialAngle;
+                    slideTankTransform.localEulerAngles = new Vector3(originalTankPos.x, yaw, originalTankPos.z);
                 }
                 else if (mouseX < moveChangeDotX)
                 {
@@ -467,10 +467,10 @@ public class HomePlayManage : PanelInstance
                         moveChangeDotX = endPosition.x;
                     }
 
-                    var temp = (moveChangeDotX - endPosition.x) * rotateStandard;
-                    temp += initialAngle;
+                    var yaw = (moveChangeDotX - endPosition.x) * rotateStandard;
+                    yaw += initialAngle;
 
-                    slideTankTransform.localEulerAngles = new Vector3(originalTankPos.x, temp, originalTankPos.z);
+                    slideTankTransform.localEulerAngles = new Vector3(originalTankPos.x, yaw, originalTankPos.z);
                 }
             }
         }

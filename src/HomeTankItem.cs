@@ -55,14 +55,14 @@ public class HomeTankItem : MonoBehaviour
     public void SetTankItemData(TankConfigItem tankConfigItem)
     {
         selfTankName = tankConfigItem.name;
-        TankLocalityData dataRes = TankLocalityData.GetLocalityData(tankConfigItem.tankKey);
-        int debrisAmount = dataRes.debrisAmount;
-        int demand = TankManage.GetUpgradeDemand(dataRes.level);
+        TankLocalityData tankLocalityData = TankLocalityData.GetLocalityData(tankConfigItem.tankKey);
+        int debrisAmount = tankLocalityData.debrisAmount;
+        int demand = TankManage.GetUpgradeDemand(tankLocalityData.level);
         // Fill is collected debris over the demand for the current level, e.g. 3 of 10 gives 0.3.
         pro.size = (float)debrisAmount / (float)demand;
         proLabel.text = debrisAmount.ToString() + "/" + demand.ToString();
         // Progress and level are shown even when the tank is locked; only the frame differs.
-        if (dataRes.isUnlock)//是解锁了
+        if (tankLocalityData.isUnlock)//是解锁了
         {
             switch (tankConfigItem.tankTrait)//根据品质设置图片
             {
@@ -87,7 +87,7 @@ public class HomeTankItem : MonoBehaviour
         {
             traitImage.sprite = notUnlockSprite;
         }
-        levelLabel.text = dataRes.level.ToString();
+        levelLabel.text = tankLocalityData.level.ToString();
         TankUnlockData tankUnlockData = TankUnlockData.GetTankUnlockData();
         // The deployed check comes first, so a name that also matches an assistant slot shows as
         // deployed.
@@ -115,11 +115,11 @@ public class HomeTankItem : MonoBehaviour
 
         Sprite attackSprite = null;
         // Level 10 and above uses icon 3, levels 5 to 9 use icon 2, and below 5 uses icon 1.
-        if (dataRes.level >= 10)
+        if (tankLocalityData.level >= 10)
         {
             attackSprite = tankConfigItem.generalAttackIcon3;
         }
-        else if (dataRes.level >= 5)
+        else if (tankLocalityData.level >= 5)
         {
             attackSprite = tankConfigItem.generalAttackIcon2;
         }

@@ -117,10 +117,10 @@ public class TankExplainView : DialogBase
         // compares against this cached value, so it must be refreshed after every level change.
         _upgradeExpend = TankManage.GetUpgradeDemand(tankLocalityData.level);
         previewLevelLabel.text = "LV." + tankLocalityData.level;
-        int barNumber = tankLocalityData.debrisAmount;
+        int debrisAmount = tankLocalityData.debrisAmount;
         // Fraction of fragments toward the next step, e.g. 30 of 50 gives a bar size of 0.6.
-        pro.size = ((float)barNumber / (float)_upgradeExpend);  
-        proLabel.text = barNumber +"/" + _upgradeExpend;
+        pro.size = ((float)debrisAmount / (float)_upgradeExpend);  
+        proLabel.text = debrisAmount +"/" + _upgradeExpend;
       
         //按钮信息
         if (tankLocalityData.isUnlock)
@@ -187,8 +187,8 @@ public class TankExplainView : DialogBase
         //基础属性
         RefreshTankBaseData(previewTankName);
 
-        string tankName = TankConfig.GetTankConfig(previewTankName).shopName;
-        previewTankIntroduceData.SetData(TankManage.GetTankLevel(previewTankName).ToString(), tankName);
+        string shopName = TankConfig.GetTankConfig(previewTankName).shopName;
+        previewTankIntroduceData.SetData(TankManage.GetTankLevel(previewTankName).ToString(), shopName);
         _tankSkillDescribe = TankSkillDescribeConfig.GetTankSkillDescribe(previewTankName);
     }
 

@@ -8,9 +8,9 @@ public class TankIntroduceData : MonoBehaviour
     /// <summary>
     /// Fills the tank level and name labels as passed, with no formatting.
     /// </summary>
-    public void SetData(string level, string call)
+    public void SetData(string level, string shopName)
     {
         tankLevel.text = level;
-        tankName.text = call;
+        tankName.text = shopName;
     }
 }

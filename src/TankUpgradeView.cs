@@ -100,8 +100,8 @@ public class TankUpgradeView : MonoBehaviour
             addAttackLabel.text = "+" + addAttackData;
             addBloodLabel.text = "+" + addBloodData;
             // Rounds the speed gain to two decimals, e.g. 0.456 becomes 0.46.
-            float temp = Mathf.RoundToInt(addSpeedData * 100.0f) / 100.0f;
-            addSpeedLabel.text = "+" + temp;
+            float speedGain = Mathf.RoundToInt(addSpeedData * 100.0f) / 100.0f;
+            addSpeedLabel.text = "+" + speedGain;
         }
         else
         {
@@ -184,16 +184,16 @@ public class TankUpgradeView : MonoBehaviour
         TankUnlockData tankUnlockData = TankUnlockData.GetTankUnlockData();
         if (_tankName != "")
         {
-            string temp = tankUnlockData.mainOfficerTankName;
+            string oldMainTankName = tankUnlockData.mainOfficerTankName;
             // The old main tank moves into the first empty assistant slot; with both slots full it
             // is dropped.
             if (tankUnlockData.leftAssistantOfficerTankName == "")
             {
-                tankUnlockData.leftAssistantOfficerTankName = temp;
+                tankUnlockData.leftAssistantOfficerTankName = oldMainTankName;
             }
             else if (tankUnlockData.rightAssistantOfficerTankName == "")
             {
-                tankUnlockData.rightAssistantOfficerTankName = temp;
+                tankUnlockData.rightAssistantOfficerTankName = oldMainTankName;
             }
             tankUnlockData.mainOfficerTankName = _tankName;
             TankUnlockData.SetTankUnlockData(tankUnlockData);
