@@ -143,34 +143,34 @@ public class TankManage : MonoBehaviour
     public static void SpawnSkinPreview(GameObject previewRoot, string tankId, float scale = 100)
     {
         var configData = TankConfig.GetTankConfig(tankId);
-        var spawnEffect = configData.previewTankGameObject;
-        if (!spawnEffect)
+        var previewPrefab = configData.previewTankGameObject;
+        if (!previewPrefab)
         {
             return;
         }
 
-        var effect = Instantiate(spawnEffect);
-        var effectTransform = effect.transform;
+        var preview = Instantiate(previewPrefab);
+        var previewTransform = preview.transform;
         //找到尾烟 将它隐藏
-        var tailTimeTransform = effectTransform.Find("尾烟");
-        if (tailTimeTransform)
+        var tailSmokeTransform = previewTransform.Find("尾烟");
+        if (tailSmokeTransform)
         {
-            tailTimeTransform.gameObject.SetActive(false);
+            tailSmokeTransform.gameObject.SetActive(false);
         }
 
-        UnitPlayer unitPlayer = effect.GetComponent<UnitPlayer>();
+        UnitPlayer unitPlayer = preview.GetComponent<UnitPlayer>();
         unitPlayer.Init();
         Destroy(unitPlayer);
-        Destroy(effect.GetComponent<CapsuleCollider>());
-        Destroy(effect.GetComponent<NavMeshAgent>());
-        Destroy(effect.GetComponent<Rigidbody>());
+        Destroy(preview.GetComponent<CapsuleCollider>());
+        Destroy(preview.GetComponent<NavMeshAgent>());
+        Destroy(preview.GetComponent<Rigidbody>());
 
         // The parent is set first, so the following local values are relative to previewRoot;
         // scale defaults to 100 to suit UI-sized roots.
-        effectTransform.parent = previewRoot.transform;
-        effectTransform.localPosition = Vector3.zero; //归零
-        effectTransform.localScale = new Vector3(scale, scale, scale); //可适当放大坦克模型
-        effectTransform.localEulerAngles = Vector3.zero;
+        previewTransform.parent = previewRoot.transform;
+        previewTransform.localPosition = Vector3.zero; //归零
+        previewTransform.localScale = new Vector3(scale, scale, scale); //可适当放大坦克模型
+        previewTransform.localEulerAngles = Vector3.zero;
     }
 
     public static int GetTankLevel(string tankName)
