@@ -90,15 +90,15 @@ public class ChestListPageItem : MonoBehaviour
             string minute = "";
             // Whole minutes, rounded down. For example, cd 5430 s gives 90 min, shown as
             // "1小时30分钟".
-            int aCd = Mathf.FloorToInt(chestAwardsConfig.cd / 60f);
-            if (aCd >= 60)
+            int cdMinutes = Mathf.FloorToInt(chestAwardsConfig.cd / 60f);
+            if (cdMinutes >= 60)
             {
-                int b = Mathf.FloorToInt(aCd / 60f);
-                if (b > 0)
+                int cdHours = Mathf.FloorToInt(cdMinutes / 60f);
+                if (cdHours > 0)
                 {
-                    hour = b + "小时";
+                    hour = cdHours + "小时";
 
-                    int min = aCd - b * 60;
+                    int min = cdMinutes - cdHours * 60;
                     // A whole number of hours shows no minutes, so 60 min shows only "1小时".
                     if (min > 0)
                     {
@@ -107,9 +107,9 @@ public class ChestListPageItem : MonoBehaviour
                 }
             }
             
-            else if (aCd > 0)
+            else if (cdMinutes > 0)
             {
-                minute = aCd + "分钟";
+                minute = cdMinutes + "分钟";
                 
             }
             

@@ -44,25 +44,25 @@ public class GetChestView : DialogBase
         listChestListLocalItem = HomeViewChestListLocality.GetHomeViewChestListLocality();
         // The video-open button shows only when the home chest list has at least 4 entries and
         // every entry holds a box. Otherwise the get button shows instead.
-        bool flag = true;
+        bool chestListFull = true;
         if (listChestListLocalItem.Count < 4)
         {
-            flag = false;
+            chestListFull = false;
         } else
         {
             for (int i = 0; i < listChestListLocalItem.Count; i++)
             {
                 if (!listChestListLocalItem[i].existBox)
                 {
-                    flag = false;
+                    chestListFull = false;
                     break;
                 }
             }
         }
 
-        videoButtonRoot.SetActive(flag);
-        getButtonRoot.SetActive(!flag);
-        int num = 0;
+        videoButtonRoot.SetActive(chestListFull);
+        getButtonRoot.SetActive(!chestListFull);
+        int fragmentCount = 0;
         ChestType chestType = chestAwardsConfig.type;
         List<ChestAwardSettingItem> awardSettingItems = chestAwardsConfig.awardSettingItems;
         // Only the last MONEY entry sets the range label. Each FRAGMENT entry counts as one,
@@ -79,11 +79,11 @@ public class GetChestView : DialogBase
             }
             else if (awardType == AwardType.FRAGMENT)
             {
-                num += 1;
+                fragmentCount += 1;
             }
         }
 
-        debrisAmountLabel.text = "X" + num;
+        debrisAmountLabel.text = "X" + fragmentCount;
 
         // Any other chest type leaves the label text from the prefab.
         switch (chestType)

@@ -31,8 +31,8 @@ public class HomeShopChipItem : MonoBehaviour
         HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
         // chipName must be in today's chip list. IndexOf takes the first match, so each name must
         // appear once for its bought flag to be its own.
-        int sign = homeShopEveryDayData.shopChipDebrisList.IndexOf(chipName);
-        soldGameObject.SetActive(homeShopEveryDayData.shopChipDebrisBuyList[sign]);
+        int index = homeShopEveryDayData.shopChipDebrisList.IndexOf(chipName);
+        soldGameObject.SetActive(homeShopEveryDayData.shopChipDebrisBuyList[index]);
 
     }
     public void OnBuyClick()
@@ -42,16 +42,16 @@ public class HomeShopChipItem : MonoBehaviour
         {
             //计算是否已经购买,同时保存数据
             HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
-            int sign = homeShopEveryDayData.shopChipDebrisList.IndexOf(chipName);
-            soldGameObject.SetActive(homeShopEveryDayData.shopChipDebrisBuyList[sign]);
+            int index = homeShopEveryDayData.shopChipDebrisList.IndexOf(chipName);
+            soldGameObject.SetActive(homeShopEveryDayData.shopChipDebrisBuyList[index]);
             // An offer sold today takes nothing and gives nothing again.
-            if (homeShopEveryDayData.shopChipDebrisBuyList[sign])
+            if (homeShopEveryDayData.shopChipDebrisBuyList[index])
             {
                 return;
             }
             EventManager.Broadcast(GameUIEvent.ChipDebrisFlyEffect, debrisPrototype.transform.position, debrisPrototype);
             //已经购买
-            homeShopEveryDayData.shopChipDebrisBuyList[sign] = true;
+            homeShopEveryDayData.shopChipDebrisBuyList[index] = true;
             HomeShopEveryDayData.SetHomeShopEveryDayData(homeShopEveryDayData);
 
             GamePlayerData.AddDiamond(-price);

@@ -63,7 +63,7 @@ public class HomeShopManage : PanelInstance
         diamondVipLabel.text = "V" + (vipLevel + 1);
 
         // Next tier's allowances, shown as what the player would get on upgrading.
-        VipConfig vipConfig2 = VipConfig.GetVipLevelData(vipLevel + 1);
+        VipConfig nextVipConfig = VipConfig.GetVipLevelData(vipLevel + 1);
         //当天数据
         HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
         //坦克碎片购买
@@ -96,13 +96,13 @@ public class HomeShopManage : PanelInstance
         // 5 with 2 used shows "3/5".
         int residueMoneyTimes = todayGetMoneySum - todayGetMoneyNumber;
         residueMoneyLabel.text = "剩余次数:" + residueMoneyTimes + "/" + todayGetMoneySum;
-        moneyVipNextLabel.text = vipConfig2.shopVideoAddMoneyNumber + "次";
+        moneyVipNextLabel.text = nextVipConfig.shopVideoAddMoneyNumber + "次";
         //获取每日钻石可免费获取次数
         int todayGetDiamondNumber = homeShopEveryDayData.shopAddDiamondGetNumber;
         int todayGetDiamondSum = vipConfig.shopVideoAddDiamondNumber;
         int residueDiamondTimes = todayGetDiamondSum - todayGetDiamondNumber;
         residueDiamondLabel.text = "剩余次数:" + residueDiamondTimes + "/" + todayGetDiamondSum;
-        diamondVipNextLabel.text = vipConfig2.shopVideoAddDiamondNumber + "次";
+        diamondVipNextLabel.text = nextVipConfig.shopVideoAddDiamondNumber + "次";
         //坦克碎片购买可刷新次数
         int todayRefreshTankDebrisNumber = homeShopEveryDayData.shopTankRefresh;
         // For example, 3 rerolls allowed with 1 used shows "(2/3)".

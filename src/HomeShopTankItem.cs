@@ -33,8 +33,8 @@ public class HomeShopTankItem : MonoBehaviour
         HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
         // tankName must be in today's tank list. The flag at the same index is this offer's sold
         // state.
-        int sign = homeShopEveryDayData.shopTankDebrisList.IndexOf(tankName);
-        soldGameObject.SetActive(homeShopEveryDayData.shopTankDebrisBuyList[sign]);
+        int index = homeShopEveryDayData.shopTankDebrisList.IndexOf(tankName);
+        soldGameObject.SetActive(homeShopEveryDayData.shopTankDebrisBuyList[index]);
         //售完使其跟随在对应物品位置
         soldGameObject.GetComponent<SyncPosition>().target = gameObject;
         //实例坦克预览 
@@ -56,15 +56,15 @@ public class HomeShopTankItem : MonoBehaviour
         {
 
             HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
-            int sign = homeShopEveryDayData.shopTankDebrisList.IndexOf(tankName);
+            int index = homeShopEveryDayData.shopTankDebrisList.IndexOf(tankName);
             // An offer sold today takes nothing and gives nothing again.
-            if (homeShopEveryDayData.shopTankDebrisBuyList[sign])
+            if (homeShopEveryDayData.shopTankDebrisBuyList[index])
             {
                 return;
             }
             EventManager.Broadcast(GameUIEvent.TankDebrisFlyEffect, debrisPrototype.transform.position, debrisPrototype);
             //已经购买
-            homeShopEveryDayData.shopTankDebrisBuyList[sign] = true;
+            homeShopEveryDayData.shopTankDebrisBuyList[index] = true;
             HomeShopEveryDayData.SetHomeShopEveryDayData(homeShopEveryDayData);
 
 

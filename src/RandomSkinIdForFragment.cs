@@ -43,10 +43,10 @@ public class RandomSkinIdForFragment : ScriptableObject
             float randomNumber = UnityEngine.Random.Range(0f, 1f) * (float)totlWeight;
             for (int i = 0; i < RandomSkinIdForFragment.staticItemList.Count; i++)
             {
-                ChestSkinDebrisConfigItm chestSkinDebrisConfigItm2 = RandomSkinIdForFragment.staticItemList[i];
-                if (randomNumber > (float)chestSkinDebrisConfigItm2.weight)
+                ChestSkinDebrisConfigItm chestSkinDebrisConfigItm = RandomSkinIdForFragment.staticItemList[i];
+                if (randomNumber > (float)chestSkinDebrisConfigItm.weight)
                 {
-                    randomNumber -= (float)chestSkinDebrisConfigItm2.weight;
+                    randomNumber -= (float)chestSkinDebrisConfigItm.weight;
                 }
                 else
                 {
