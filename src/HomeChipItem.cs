@@ -80,8 +80,8 @@ public class HomeChipItem : MonoBehaviour
 
         // Level 1 shows the base value. Each further level adds upgradeProperty, e.g. base 10,
         // step 2, level 3 gives 14, next 16.
-        int currentPassName = addBaseAmount + upgradeAmount * (currentUpgradeAmount - 1);
-        int nextPassName = addBaseAmount + upgradeAmount * (currentUpgradeAmount);
+        int currentPropertyValue = addBaseAmount + upgradeAmount * (currentUpgradeAmount - 1);
+        int nextPropertyValue = addBaseAmount + upgradeAmount * (currentUpgradeAmount);
 
         string label = chipConfigItem.addPropertyLabel;
         // Percent suffix is chosen by shop name here, but by upgradeProperty == 1 in
@@ -89,8 +89,8 @@ public class HomeChipItem : MonoBehaviour
         string endString = shopName == "强烈" || shopName == "冷酷" ? "%" : "";
         
         
-        currentProperty.text = label + "+" + currentPassName. ToString()+ endString;
-        nextProperty.text = label + "+" + nextPassName + endString;
+        currentProperty.text = label + "+" + currentPropertyValue. ToString()+ endString;
+        nextProperty.text = label + "+" + nextPropertyValue + endString;
     }
     
     //点击升级解锁

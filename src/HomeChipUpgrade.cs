@@ -32,13 +32,13 @@ public class HomeChipUpgrade : DialogBase
         int upgradeAmount = chipConfigItem.upgradeProperty;
 
         // Same formula as HomeChipItem: level 1 shows only the base value.
-        int currentPassName = addBaseAmount + upgradeAmount * (currentUpgradeAmount - 1);
+        int currentPropertyValue = addBaseAmount + upgradeAmount * (currentUpgradeAmount - 1);
 
         // Percent sign whenever the per-level step is 1.
         string endString = upgradeAmount == 1 ? "%" : "";
         
         string label = chipConfigItem.addPropertyLabel;
         
-        currentProperty.text = label + "+" + currentPassName + endString;
+        currentProperty.text = label + "+" + currentPropertyValue + endString;
     }
 }

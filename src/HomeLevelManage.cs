@@ -254,9 +254,9 @@ public class HomeLevelManage : MonoBehaviour
         int level = GamePlayerData.GetLevel();  //当下关卡难度
 
         // Points at the 3rd slot of the current block of five, e.g. level 7 gives 8.
-        int num = 5 * Mathf.FloorToInt(level / 5f) + 3;
+        int claimLevel = 5 * Mathf.FloorToInt(level / 5f) + 3;
 
-        Toast.Show("通过第" + num + "关领取");
+        Toast.Show("通过第" + claimLevel + "关领取");
     }
     
     //高级宝箱点击
@@ -265,13 +265,13 @@ public class HomeLevelManage : MonoBehaviour
         int level = GamePlayerData.GetLevel();  //当下关卡难度
         int yu = level % 5;
         // End of the current block of five. On a boss level it is the level itself.
-        int num = 5 * Mathf.FloorToInt(level / 5f) + 5;
+        int claimLevel = 5 * Mathf.FloorToInt(level / 5f) + 5;
         
         if (yu == 0)
         {
-            num = level;
+            claimLevel = level;
         }
 
-        Toast.Show("通过第" + num + "关领取");
+        Toast.Show("通过第" + claimLevel + "关领取");
     }
 }

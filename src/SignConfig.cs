@@ -10,9 +10,9 @@ public class SignConfig
     public SignAwardType awardType;
     public int awardAmout;
 
-    public SignConfig(int datNumber, SignAwardType type, int amount)
+    public SignConfig(int dayNumber, SignAwardType type, int amount)
     {
-        day = datNumber;
+        day = dayNumber;
         awardType = type;
         awardAmout = amount;
     }

@@ -79,14 +79,14 @@ public class SignItem : MonoBehaviour
     public void GetAward()
     {
         var type = SignConfig.GetDayData(day - 1).awardType;
-        var star = awardImage.gameObject;
+        var awardGameObject = awardImage.gameObject;
         switch (type)
         {
             case SignAwardType.Money:
-                BridaRa.EventManager.Broadcast(GameUIEvent.CoinFlyEffect, star.transform.position, star);
+                BridaRa.EventManager.Broadcast(GameUIEvent.CoinFlyEffect, awardGameObject.transform.position, awardGameObject);
                 break;
             case SignAwardType.Diamond:
-                BridaRa.EventManager.Broadcast(GameUIEvent.DiamondFlyEffect, star.transform.position, star);
+                BridaRa.EventManager.Broadcast(GameUIEvent.DiamondFlyEffect, awardGameObject.transform.position, awardGameObject);
                 break;
         }
     }

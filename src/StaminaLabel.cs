@@ -81,19 +81,19 @@ public class StaminaLabel : MonoBehaviour
 
                 // Compares the leftover offline seconds with the countdown saved at exit to see
                 // whether that countdown also ran out while away.
-                int residueStamina = GamePlayerData.GetResidueStaminaRecoverTime() - _countDownTime;
+                int residueTime = GamePlayerData.GetResidueStaminaRecoverTime() - _countDownTime;
                 // Negative means the saved countdown ended offline, so one more point is due and
                 // the next one comes a full period after it, less the overshoot.
-                if (residueStamina < 0)
+                if (residueTime < 0)
                 {
-                    residueStamina *= -1;
+                    residueTime *= -1;
                     if (GamePlayerData.GetStamina() < maxStamina)
                     {
                         GamePlayerData.AddStamina(1);
                     }
-                    _countDownTime = StaminaMange.recoverTime - residueStamina;
+                    _countDownTime = StaminaMange.recoverTime - residueTime;
                 }
-                else if (residueStamina == 0)
+                else if (residueTime == 0)
                 {
                     if (GamePlayerData.GetStamina() < maxStamina)
                     {
@@ -104,7 +104,7 @@ public class StaminaLabel : MonoBehaviour
                 }
                 else
                 {
-                    _countDownTime = residueStamina;
+                    _countDownTime = residueTime;
                 }
             }
         }
