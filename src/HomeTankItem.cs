@@ -59,7 +59,7 @@ public class HomeTankItem : MonoBehaviour
         int debrisAmount = tankLocalityData.debrisAmount;
         int demand = TankManage.GetUpgradeDemand(tankLocalityData.level);
         // Fill is collected debris over the demand for the current level, e.g. 3 of 10 gives 0.3.
-        pro.size = (float)debrisAmount / (float)demand;
+        pro.size = (float)debrisAmount / demand;
         proLabel.text = debrisAmount.ToString() + "/" + demand.ToString();
         // Progress and level are shown even when the tank is locked; only the frame differs.
         if (tankLocalityData.isUnlock)//是解锁了

@@ -40,13 +40,13 @@ public class RandomSkinIdForFragment : ScriptableObject
         {
             // Weights 2,3,5 give a total of 10; a roll of 4 drops 2, leaving 2, which is not above
             // 3, so index 1 is chosen.
-            float randomNumber = UnityEngine.Random.Range(0f, 1f) * (float)totlWeight;
+            float randomNumber = UnityEngine.Random.Range(0f, 1f) * totlWeight;
             for (int i = 0; i < RandomSkinIdForFragment.staticItemList.Count; i++)
             {
                 ChestSkinDebrisConfigItm chestSkinDebrisConfigItm = RandomSkinIdForFragment.staticItemList[i];
-                if (randomNumber > (float)chestSkinDebrisConfigItm.weight)
+                if (randomNumber > chestSkinDebrisConfigItm.weight)
                 {
-                    randomNumber -= (float)chestSkinDebrisConfigItm.weight;
+                    randomNumber -= chestSkinDebrisConfigItm.weight;
                 }
                 else
                 {

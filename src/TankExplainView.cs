@@ -119,7 +119,7 @@ public class TankExplainView : DialogBase
         previewLevelLabel.text = "LV." + tankLocalityData.level;
         int debrisAmount = tankLocalityData.debrisAmount;
         // Fraction of fragments toward the next step, e.g. 30 of 50 gives a bar size of 0.6.
-        pro.size = ((float)debrisAmount / (float)_upgradeExpend);  
+        pro.size = ((float)debrisAmount / _upgradeExpend);  
         proLabel.text = debrisAmount +"/" + _upgradeExpend;
       
         //按钮信息
