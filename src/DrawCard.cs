@@ -66,13 +66,11 @@ public class DrawCard : MonoBehaviour
             
             ChestAwardsConfig chestAwardsConfig = HomeViewChestList. GetChestItemConfig(ChestType.NORMAL_FRAGMENT);
 
-            ChestAwardsConfig cac = chestAwardsConfig;
-            
             // A draw uses the NORMAL_FRAGMENT chest's reward table, rolled before the card dialog
             // opens.
             List<AwardViewItemData> awardViewItemDataList = chestAwardsConfig.GetAwardsResult();
 
-            DialogManager.OpenDialogWithData<ChestAwardsConfig>(openCardBagViewPrefab, cac,
+            DialogManager.OpenDialogWithData<ChestAwardsConfig>(openCardBagViewPrefab, chestAwardsConfig,
                 delegate(DialogBase dialogBase)
             {
                 OpenAwardView(awardViewItemDataList);

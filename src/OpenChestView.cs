@@ -28,8 +28,7 @@ public class OpenChestView : DialogBase
     {
         // The dialog data must be a ChestAwardsConfig.
         ChestAwardsConfig chestAwardsConfig = GetData<ChestAwardsConfig>();
-        Sprite spriteNumber = chestAwardsConfig.boxSprite;
-        boxImage.sprite = spriteNumber;
+        boxImage.sprite = chestAwardsConfig.boxSprite;
         boxImage.SetNativeSize();
 
         // 加载宝箱模型

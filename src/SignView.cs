@@ -128,14 +128,12 @@ public class SignView : DialogBase
 
     public void OpenGetChestView()
     {
-        var eventType = GameUIEvent.Day7GetAward;
-        EventManager.Broadcast(eventType);
+        EventManager.Broadcast(GameUIEvent.Day7GetAward);
         var chestItemConfig = HomeViewChestList.GetChestItemConfig(ChestType.HIGHER);
-        ChestAwardsConfig chestItemData = chestItemConfig;
         var awardItemDataList = chestItemConfig.GetAwardsResult();
 
         // The award list is rolled before the box dialog opens and shown once that dialog closes.
-        DialogManager.OpenDialogWithData(openBoxViewPrefab, chestItemData, delegate (DialogBase dialogBase)
+        DialogManager.OpenDialogWithData(openBoxViewPrefab, chestItemConfig, delegate (DialogBase dialogBase)
             {
                 OpenAwardView(awardItemDataList);
             },
