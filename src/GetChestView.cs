@@ -34,8 +34,6 @@ public class GetChestView : DialogBase
         // ChestAwardsConfig.
         chestAwardsConfig = GetData<ChestAwardsConfig>();
         _sellPrice = chestAwardsConfig.sellPrice;
-
-        _sellPrice = chestAwardsConfig.sellPrice;
         sellPriceLabel.text = _sellPrice.ToString();
 
         boxImage.sprite = chestAwardsConfig.boxSprite;
