@@ -14,7 +14,7 @@ public class StaminaLabel : MonoBehaviour
     public GameObject staminaGetView;
     public TextMeshProUGUI label;
     public GameObject flyTarget;
-    int _countDownTime = 300;
+    int _countDownTime = StaminaMange.recoverTime;
     public TextMeshProUGUI timeText;
     int _vipLevel = 0;
     bool _isRecoverStamina = false;    // 是否正在恢复体力
