@@ -47,8 +47,8 @@ public class ChipConfig : ScriptableObject
             isInit = true;
             
             // The asset must sit in a Resources folder under this exact name.
-            ChipConfig chipConfigAssetList = Resources.Load<ChipConfig>("chipConfigAsset");
-            staticItemList = chipConfigAssetList.itemList;
+            ChipConfig chipConfigAsset = Resources.Load<ChipConfig>("chipConfigAsset");
+            staticItemList = chipConfigAsset.itemList;
 
             for (int i = 0; i < staticItemList.Count; i++)
             {

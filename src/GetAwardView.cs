@@ -33,12 +33,12 @@ public class GetAwardView : DialogBase
         {
             AwardViewItemData item = _dataList[i];
             // Assumes Start has built one row per data entry before this button can be clicked.
-            GetAwardViewItem itemObj = awardItemList[i];
+            GetAwardViewItem awardViewItem = awardItemList[i];
 
             //获取对应的动画
             string key = "";
 
-            GameObject itemObject = itemObj.awardImage.gameObject;
+            GameObject itemObject = awardViewItem.awardImage.gameObject;
             switch (item.type)
             {
                 case AwardType.COIN:
@@ -62,12 +62,12 @@ public class GetAwardView : DialogBase
                     TankLocalityData.SetLocalityData(tankName, tankLocalityData);
 
                     // Fragments fly from the fragment icon, not from the award image.
-                    itemObject = itemObj.tankDebris.gameObject;
+                    itemObject = awardViewItem.tankDebris.gameObject;
 
                     break;
 
             }
-            EventManager.Broadcast<Vector3, GameObject>(key, itemObj.transform.position, itemObject);
+            EventManager.Broadcast<Vector3, GameObject>(key, awardViewItem.transform.position, itemObject);
         }
 
         if (_isTankDebris)

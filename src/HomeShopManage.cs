@@ -74,20 +74,20 @@ public class HomeShopManage : PanelInstance
         List<string> tankDebrisList = homeShopEveryDayData.shopTankDebrisList;
         for (int i = 0; i < tankDebrisList.Count; i++)
         {
-            GameObject tankDebrisItem2 = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
+            GameObject tankDebrisInstance = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
             TankConfigItem tankConfigItem = TankConfig.GetTankConfig(tankDebrisList[i]);
             // Overlays are taken by slot index. tankSoldItemList needs at least as many entries as
             // there are offers, which is four.
-            tankDebrisItem2.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem,tankSoldItemList[i]);
+            tankDebrisInstance.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem,tankSoldItemList[i]);
         }
         //芯片碎片购买
         CommonFunction.RemoveAllChildNode(chipDebrisRoot.transform);
         List<string> chipDebrisList = homeShopEveryDayData.shopChipDebrisList;
         for (int i = 0; i < chipDebrisList.Count; i++)
         {
-            GameObject chipDebrisItem2 = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
+            GameObject chipDebrisInstance = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
             ChipConfigItem chipConfigItem = ChipConfig.GetChipConfig(chipDebrisList[i]);
-            chipDebrisItem2.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
+            chipDebrisInstance.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
         }
         //获取每日金币可免费获取次数
         int todayGetMoneyNumber = homeShopEveryDayData.shopAddMoneyGetNumber;
@@ -216,11 +216,11 @@ public class HomeShopManage : PanelInstance
 
                 for (int i = 0; i < tankDebrisList.Count; i++)
                 {
-                    GameObject tankDebrisItem2 = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
+                    GameObject tankDebrisInstance = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
                     TankConfigItem tankConfigItem = TankConfig.GetTankConfig(tankDebrisList[i]);
                     // The same overlay objects are handed out again by index, so each overlay
                     // follows the new item in its slot.
-                    tankDebrisItem2.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem, tankSoldItemList[i]);
+                    tankDebrisInstance.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem, tankSoldItemList[i]);
                 }
             });
         }
@@ -254,9 +254,9 @@ public class HomeShopManage : PanelInstance
                 List<string> chipDebrisList = homeShopEveryDayData.shopChipDebrisList;
                 for (int i = 0; i < chipDebrisList.Count; i++)
                 {
-                    GameObject chipDebrisItem2 = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
+                    GameObject chipDebrisInstance = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
                     ChipConfigItem chipConfigItem = ChipConfig.GetChipConfig(chipDebrisList[i]);
-                    chipDebrisItem2.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
+                    chipDebrisInstance.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
                 }
             });
         }
