@@ -63,7 +63,7 @@ public class HomeShopManage : PanelInstance
         diamondVipLabel.text = "V" + (vipLevel + 1);
 
         // Next tier's allowances, shown as what the player would get on upgrading.
-        VipConfig vipConfig2 = VipConfig.GetVipLevelData(vipLevel + 1);
+        VipConfig nextVipConfig = VipConfig.GetVipLevelData(vipLevel + 1);
         //当天数据
         HomeShopEveryDayData homeShopEveryDayData = HomeShopEveryDayData.GetHomeShopEveryDayData();
         //坦克碎片购买
@@ -74,20 +74,20 @@ public class HomeShopManage : PanelInstance
         List<string> tankDebrisList = homeShopEveryDayData.shopTankDebrisList;
         for (int i = 0; i < tankDebrisList.Count; i++)
         {
-            GameObject tankDebrisItem2 = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
+            GameObject tankDebrisInstance = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
             TankConfigItem tankConfigItem = TankConfig.GetTankConfig(tankDebrisList[i]);
             // Overlays are taken by slot index. tankSoldItemList needs at least as many entries as
             // there are offers, which is four.
-            tankDebrisItem2.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem,tankSoldItemList[i]);
+            tankDebrisInstance.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem,tankSoldItemList[i]);
         }
         //芯片碎片购买
         CommonFunction.RemoveAllChildNode(chipDebrisRoot.transform);
         List<string> chipDebrisList = homeShopEveryDayData.shopChipDebrisList;
         for (int i = 0; i < chipDebrisList.Count; i++)
         {
-            GameObject chipDebrisItem2 = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
+            GameObject chipDebrisInstance = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
             ChipConfigItem chipConfigItem = ChipConfig.GetChipConfig(chipDebrisList[i]);
-            chipDebrisItem2.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
+            chipDebrisInstance.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
         }
         //获取每日金币可免费获取次数
         int todayGetMoneyNumber = homeShopEveryDayData.shopAddMoneyGetNumber;
@@ -96,13 +96,13 @@ public class HomeShopManage : PanelInstance
         // 5 with 2 used shows "3/5".
         int residueMoneyTimes = todayGetMoneySum - todayGetMoneyNumber;
         residueMoneyLabel.text = "剩余次数:" + residueMoneyTimes + "/" + todayGetMoneySum;
-        moneyVipNextLabel.text = vipConfig2.shopVideoAddMoneyNumber + "次";
+        moneyVipNextLabel.text = nextVipConfig.shopVideoAddMoneyNumber + "次";
         //获取每日钻石可免费获取次数
         int todayGetDiamondNumber = homeShopEveryDayData.shopAddDiamondGetNumber;
         int todayGetDiamondSum = vipConfig.shopVideoAddDiamondNumber;
         int residueDiamondTimes = todayGetDiamondSum - todayGetDiamondNumber;
         residueDiamondLabel.text = "剩余次数:" + residueDiamondTimes + "/" + todayGetDiamondSum;
-        diamondVipNextLabel.text = vipConfig2.shopVideoAddDiamondNumber + "次";
+        diamondVipNextLabel.text = nextVipConfig.shopVideoAddDiamondNumber + "次";
         //坦克碎片购买可刷新次数
         int todayRefreshTankDebrisNumber = homeShopEveryDayData.shopTankRefresh;
         // For example, 3 rerolls allowed with 1 used shows "(2/3)".
@@ -216,11 +216,11 @@ public class HomeShopManage : PanelInstance
 
                 for (int i = 0; i < tankDebrisList.Count; i++)
                 {
-                    GameObject tankDebrisItem2 = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
+                    GameObject tankDebrisInstance = Instantiate(tankDebrisItem.gameObject, Vector3.zero, transform.rotation, tankDebrisRoot.transform);
                     TankConfigItem tankConfigItem = TankConfig.GetTankConfig(tankDebrisList[i]);
                     // The same overlay objects are handed out again by index, so each overlay
                     // follows the new item in its slot.
-                    tankDebrisItem2.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem, tankSoldItemList[i]);
+                    tankDebrisInstance.GetComponent<HomeShopTankItem>().SetItemData(tankConfigItem, tankSoldItemList[i]);
                 }
             });
         }
@@ -254,9 +254,9 @@ public class HomeShopManage : PanelInstance
                 List<string> chipDebrisList = homeShopEveryDayData.shopChipDebrisList;
                 for (int i = 0; i < chipDebrisList.Count; i++)
                 {
-                    GameObject chipDebrisItem2 = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
+                    GameObject chipDebrisInstance = Instantiate(chipDebrisItem.gameObject, Vector3.zero, transform.rotation, chipDebrisRoot.transform);
                     ChipConfigItem chipConfigItem = ChipConfig.GetChipConfig(chipDebrisList[i]);
-                    chipDebrisItem2.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
+                    chipDebrisInstance.GetComponent<HomeShopChipItem>().SetItemData(chipConfigItem);
                 }
             });
         }
