@@ -16,9 +16,9 @@ public class ExcelTool
     /// <param name="rowNum">行数</param>
     public static DataRowCollection ReadExcel(string filePath, ref int columnNum, ref int rowNum)
     {
-        using FileStream steam = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-        //IExcelDataReader :  ExcelReaderFactory.CreateOpenXmlReader(steam) 读取Excel表格 ,
-        DataSet dataSet = ExcelReaderFactory.CreateOpenXmlReader(steam).AsDataSet();
+        using FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+        //IExcelDataReader :  ExcelReaderFactory.CreateOpenXmlReader(stream) 读取Excel表格 ,
+        DataSet dataSet = ExcelReaderFactory.CreateOpenXmlReader(stream).AsDataSet();
         columnNum = dataSet.Tables[0].Columns.Count;
         rowNum = dataSet.Tables[0].Rows.Count;
         return dataSet.Tables[0].Rows;
