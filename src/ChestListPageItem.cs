@@ -72,7 +72,7 @@ public class ChestListPageItem : MonoBehaviour
                 
                 // Fill grows from 0 to 1 as time passes, e.g. cd 600 with 150 s left gives 1 -
                 // 0.25 = 0.75. A cd of 0 would divide by zero.
-                pro.size = 1 - s / (float)_chestAwardsConfig.cd * 1f;
+                pro.size = 1 - s / (float)_chestAwardsConfig.cd;
                 RefreshCountdownLabel(s);
             }
 
@@ -224,7 +224,7 @@ public class ChestListPageItem : MonoBehaviour
         while (_chestListLocalItem.beginCountdown)
         {
             int s = _endTime - TimeManager.NowTime();
-            pro.size = 1 - s / (float)_chestAwardsConfig.cd * 1f;
+            pro.size = 1 - s / (float)_chestAwardsConfig.cd;
             
             Debug.Log(pro.size);
             if (s <= 0)

@@ -136,7 +136,7 @@ public class HomeShopManage : PanelInstance
                 SetShopEverydayData(homeShopEveryDayData);
                 // Only the counter label is updated here. The rest of the panel is not rebuilt.
                 residueMoneyLabel.text = "剩余次数:" + (todayGetMoneySum - todayGetMoneyNumber) + "/" + todayGetMoneySum;
-                EventManager.Broadcast(GameUIEvent.CoinFlyEffect, moneyPrototype.transform.position, moneyPrototype); ;
+                EventManager.Broadcast(GameUIEvent.CoinFlyEffect, moneyPrototype.transform.position, moneyPrototype);
             });
         }
         else
@@ -162,7 +162,7 @@ public class HomeShopManage : PanelInstance
                 homeShopEveryDayData.shopAddDiamondGetNumber = todayGetDiamondNumber;
                 SetShopEverydayData(homeShopEveryDayData);
                 residueDiamondLabel.text = "剩余次数:" + (todayGetDiamondSum - todayGetDiamondNumber) + "/" + todayGetDiamondSum;
-                EventManager.Broadcast(GameUIEvent.DiamondFlyEffect, diamondPrototype.transform.position, diamondPrototype); ;
+                EventManager.Broadcast(GameUIEvent.DiamondFlyEffect, diamondPrototype.transform.position, diamondPrototype);
             });
         }
         else
